@@ -55,7 +55,7 @@ public class Building_Battersea : MonoBehaviour {
 	void Update ()
 	{
 		if (buildUp) {
-			if (CameraManager.Instance.currentCameraId == (int)CAMERA_ID.Battersea) {
+			if (CameraManager.Instance.currentCameraId == (int)CameraController.CameraId.CamBattersea) {
 				// The shake grows from 0 to 3 over buildUpTime, and only while the Battersea
 				// camera is active.
 				CameraManager.Instance.Shake(currentBuildTime / buildUpTime * 3f);

@@ -37,7 +37,7 @@ public class Mission  {
     private static Dictionary<string, int> dt;
 
     
-    public Mission(string Name, string Desc, string GID, string Type, float Param1, float Param2, int Credits, int IID, bool partOfOriginalSetOfMissions) {
+    public Mission(string Name, string Desc, string GID, string Type, float Param1, float Param2, int Credits, int IID, bool partOfOriginalSetOfMissions = true) {
         this.Name = Name;
         this.Desc = Desc;
         this.GID = GID;

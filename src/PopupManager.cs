@@ -329,7 +329,7 @@ public class PopupManager : MonoBehaviour
             case PopupType.Bomb_Video_Complete:
                 HideAllLayouts(controller);
                 controller.bombsPopup.Display(true);
-                controller.bombsPopup.SetDisplay((int)PopupBombs.DisplayMode.bombReceived);
+                controller.bombsPopup.SetDisplay((int)PopupBombs.DisplayMode.receivedBombs);
                 break;
             case PopupType.Too_Many_Video_Views:
                 HideAllLayouts(controller);

@@ -182,9 +182,9 @@ public class TextManager : MonoBehaviour
 	{ 
 		// The currency already includes this round's cash, so this is the balance before the
 		// round.
-		startingCash = CurrencyManager.GetCurrency() - cash;
+		startingCash = DallaVo.CurrencyManager.GetCurrency() - cash;
 		
-		GO_currency.Text = CurrencyManager.GetCurrency().ToString("N0");
+		GO_currency.Text = DallaVo.CurrencyManager.GetCurrency().ToString("N0");
 		
 		currentCash = targetCash = cash;
 		

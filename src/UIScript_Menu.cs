@@ -272,7 +272,7 @@ public class UIScript_Menu : MonoBehaviour
 
     public void OpenPC ()
     {
-        if (AppController.Instance.GetMarket == AppController.marketType.GooglePlay) {
+        if (AppController.Instance.GetMarket == AppController.Market.Google) {
             NPFlurryController.ReportSingleEvent ("MainMenu PocketChange");
         }
     }
@@ -306,7 +306,7 @@ public class UIScript_Menu : MonoBehaviour
     public void Review ()
     {
         NPFlurryController.ReportSingleEvent ("Options Review");
-        if (AppController.Instance.GetMarket == AppController.marketType.GooglePlay) {
+        if (AppController.Instance.GetMarket == AppController.Market.Google) {
             // Google Play opens through the market scheme with the app id. Every other market
             // opens the fixed web store page.
             Application.OpenURL ("market://details?id=" + AppController.Instance.AppID);

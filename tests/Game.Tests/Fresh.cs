@@ -1,0 +1,52 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	// A new install: cleared PlayerPrefs, the game's statics as they were at load, singletons rebuilt.
+	public static class Fresh
+	{
+		const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		static Dictionary<FieldInfo, object> pristine;
+
+		public static void App()
+		{
+			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt"));
+			Debug.quiet = true;
+			Host.ClearPrefs();
+			Host.Start("__none__");
+			Prime31.GoogleIAB.ClearPaid();
+			Type[] types = typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToArray();
+			IEnumerable<FieldInfo> fields = types.SelectMany(t => t.GetFields(Statics)).Where(f => !f.IsLiteral && !f.IsInitOnly);
+			if (pristine == null) pristine = fields.ToDictionary(f => f, f => Copy(f.GetValue(null)));
+			foreach (KeyValuePair<FieldInfo, object> p in pristine) p.Key.SetValue(null, Copy(p.Value));
+			foreach (Type t in types.Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(DallaVo.SingletonBase<>)))
+			{
+				object instance = t.BaseType.GetProperty("Instance").GetValue(null);
+				t.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(instance, null);
+			}
+		}
+
+		// Plain data is copied so that a test's changes never reach the pristine values.
+		static object Copy(object v)
+		{
+			if (v == null || v is string || v is Delegate || v is UnityEngine.Object || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
+			if (v is Array) { Array a = (Array)((Array)v).Clone(); for (int i = 0; i < a.Length; i++) a.SetValue(Copy(a.GetValue(i)), i); return a; }
+			if (v is IList && v.GetType().IsGenericType) { IList l = (IList)Activator.CreateInstance(v.GetType()); foreach (object x in (IList)v) l.Add(Copy(x)); return l; }
+			if (v.GetType().Assembly != typeof(GameManager).Assembly || v.GetType().IsValueType) return v;
+			object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
+			for (Type t = v.GetType(); t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					f.SetValue(n, Copy(f.GetValue(v)));
+			return n;
+		}
+	}
+}
