@@ -17,6 +17,14 @@ namespace Game.Tests
 		const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static Dictionary<FieldInfo, object> pristine;
 
+		// A new install started as the phone starts it: the player's scenes, then the named scene.
+		public static void Start(string scene)
+		{
+			App();
+			Player.Scenes.Register();
+			Host.Start(scene);
+		}
+
 		public static void App()
 		{
 			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt"));

@@ -1,0 +1,105 @@
+// Stand-in for the Unity player on the phone: registers the scenes and prefabs, loads the first scene,
+// runs frames at a fixed step and reads typed commands, one a line, from standard input.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Program
+	{
+		// Seconds of frames run after each action, so that what it starts can be seen.
+		public const float Settle = 0.5f;
+
+		public static int Main(string[] args)
+		{
+			Scenes.Register();
+			Host.Start(Scenes.First);
+			Host.Run(1);
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0 || line.StartsWith("#")) continue;
+				Console.WriteLine("> " + line);
+				if (line == "quit") break;
+				Console.Write(Command(line));
+			}
+			Host.Quit();
+			return 0;
+		}
+
+		// Runs one typed command and returns what it prints.
+		public static string Command(string line)
+		{
+			string[] p = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			string arg = p.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : null;
+			switch (p[0])
+			{
+				case "press":
+					if (!Press(p[1], p.Length > 2 ? p[2] : null)) return "no active component has " + p[1] + "\n";
+					break;
+				case "touch":
+					Host.Touch(p.Length > 2 ? new Vector2(F(p[1]), F(p[2])) : new Vector2(Screen.width / 2f, Screen.height / 2f));
+					break;
+				case "key": Host.Key(Input.ParseKey(arg)); break;
+				case "alert":
+					if (!Prime31.EtceteraAndroid.AnswerAlert(arg)) return "no open alert has the button " + arg + "\n";
+					break;
+				case "click": Host.ClickGUI(arg); break;
+				case "wait": Host.Run(F(arg)); return "";
+				case "show": return Show();
+				case "pause": Host.Pause(true); return "";
+				case "resume": Host.Pause(false); break;
+				case "load": Application.LoadLevel(arg); break;
+				default: return "unknown command: " + p[0] + "\n";
+			}
+			Host.Run(Settle);
+			return "";
+		}
+
+		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		// As an EZ GUI button calls its method by name on its script.
+		public static bool Press(string method, string objectName)
+		{
+			foreach (GameObject g in Host.Objects.ToList())
+			{
+				if (!g.activeInHierarchy || (objectName != null && g.name != objectName)) continue;
+				foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>())
+				{
+					MethodInfo m = null;
+					for (Type t = b.GetType(); t != null && m == null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+						m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					if (m == null) continue;
+					try { m.Invoke(b, null); }
+					catch (TargetInvocationException e) { Console.Error.WriteLine("Exception in " + method + ": " + e.InnerException); }
+					return true;
+				}
+			}
+			return false;
+		}
+
+		// What the screen would show: the scene, the shown panels, the open alert and every visible text.
+		public static string Show()
+		{
+			System.Text.StringBuilder s = new System.Text.StringBuilder();
+			s.AppendLine("scene: " + Host.Scene);
+			GameObject[] live = Host.Objects.Where(g => g.activeInHierarchy).ToArray();
+			string[] panels = live.SelectMany(g => g.GetComponents<UIPanelBase>()).Select(p => p.name).ToArray();
+			if (panels.Length > 0) s.AppendLine("panels: " + string.Join(", ", panels));
+			foreach (UIPanelManager m in live.SelectMany(g => g.GetComponents<UIPanelManager>()))
+				if (m.CurrentPanel != null) s.AppendLine("current panel of " + m.name + ": " + m.CurrentPanel.name);
+			foreach (string popup in Scenes.Popups()) s.AppendLine("popup: " + popup);
+			if (Prime31.EtceteraAndroid.OpenAlertTitle != null)
+				s.AppendLine("alert: " + Prime31.EtceteraAndroid.OpenAlertTitle + " - " + Prime31.EtceteraAndroid.OpenAlertMessage +
+					" [" + string.Join("] [", Prime31.EtceteraAndroid.OpenAlertButtons) + "]");
+			foreach (SpriteText t in live.SelectMany(g => g.GetComponents<SpriteText>()))
+				if (!string.IsNullOrEmpty(t.Text)) s.AppendLine("  " + t.name + ": " + t.Text.Replace("\n", " / "));
+			foreach (string label in Host.GUILabels) s.AppendLine("  [" + label + "]");
+			return s.ToString();
+		}
+	}
+}
