@@ -364,9 +364,9 @@ public class MissionHandler : MonoBehaviour {
 		title.transform.localPosition = titleStartPos;
 		description.transform.localPosition = descriptionStartPos;
 		// The mission advances only after the 0.5 s dismiss, so the panel refills off screen; the
-		// reward added is that of the mission after advancing.
-		MissionSystem.AdvanceMission(zeroIndex);
+		// reward added is that of the completed mission, paid before advancing.
 		DallaVo.CurrencyManager.AddCurrency(MissionSystem.GetMissionCoins(zeroIndex));
+		MissionSystem.AdvanceMission(zeroIndex);
 		PopulateObjects();
 		panel.BringIn();
 

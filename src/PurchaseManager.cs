@@ -459,6 +459,18 @@ public class PurchaseManager : MonoBehaviour {
 	}
 	
 	public void RestoreTransactions() {
+		if (AppController.Instance.GetMarket == AppController.Market.Google) {
+			if (IABavailable) {
+				CheckSyncGoogleNonConsumables();
+				restoreTransactionsFinished();
+			} else {
+				restoreTransactionsFailed("billing is not available");
+			}
+		} else {
+			ResetInput input = new ResetInput();
+			input.Reset = true;
+			amazonIapService.GetPurchaseUpdates(input);
+		}
 	}
 	
 	private void billingAvailable(bool availability) {

@@ -32,7 +32,8 @@ namespace Game.Tests
 			Host.ClearPrefs();
 			Host.Start("__none__");
 			Prime31.GoogleIAB.ClearPaid();
-			Type[] types = typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToArray();
+			Type[] types = typeof(GameManager).Assembly.GetTypes().Concat(typeof(Prime31.GoogleIAB).Assembly.GetTypes().Where(t => t.Namespace != "UnityEngine"))
+				.Where(t => !t.ContainsGenericParameters).ToArray();
 			IEnumerable<FieldInfo> fields = types.SelectMany(t => t.GetFields(Statics)).Where(f => !f.IsLiteral && !f.IsInitOnly);
 			if (pristine == null) pristine = fields.ToDictionary(f => f, f => Copy(f.GetValue(null)));
 			foreach (KeyValuePair<FieldInfo, object> p in pristine) p.Key.SetValue(null, Copy(p.Value));
