@@ -30,8 +30,20 @@ public class UIPanelManager : MonoBehaviour
 	public enum MENU_DIRECTION { NONE, LEFT, RIGHT }
 
 	UIPanelBase current;
+	public bool dismissPanelsAtStart;	// set by a scene whose panels wait off screen: its child panels are put away once it runs
 
 	public UIPanelBase CurrentPanel { get { return current; } }
+
+	// On its first update, after every object of the scene has started.
+	void Update()
+	{
+		if (!dismissPanelsAtStart)
+			return;
+		dismissPanelsAtStart = false;
+		foreach (Transform t in transform)
+			if (t.GetComponent<UIPanelBase>() != null)
+				t.GetComponent<UIPanelBase>().Dismiss();
+	}
 
 	public void BringIn(UIPanelBase panel, MENU_DIRECTION direction)
 	{

@@ -57,8 +57,9 @@ namespace FyberPlugin
 			Console.WriteLine("Ad shown: " + Format);
 			if (callback == null)
 				return;
-			callback.OnAdFinished(this);
-			callback.OnAdClosed(this);
+			// The ad's own screen sends the app to the background; it comes back and reports on the next frame.
+			UnityEngine.Engine.Broadcast("OnApplicationPause", true);
+			UnityEngine.Engine.later.Add(() => { UnityEngine.Engine.Broadcast("OnApplicationPause", false); callback.OnAdFinished(this); callback.OnAdClosed(this); });
 		}
 	}
 

@@ -74,10 +74,24 @@ namespace Player
 					for (Type t = b.GetType(); t != null && m == null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
 						m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 					if (m == null) continue;
-					try { m.Invoke(b, null); }
-					catch (TargetInvocationException e) { Console.Error.WriteLine("Exception in " + method + ": " + e.InnerException); }
+					Host.OnInput(() =>
+					{
+						try { m.Invoke(b, null); }
+						catch (TargetInvocationException e) { Console.Error.WriteLine("Exception in " + method + ": " + e.InnerException); }
+					});
 					return true;
 				}
+			}
+			return false;
+		}
+
+		// Inside a scroll list item other than the snapped one: off the screen.
+		static bool Scrolled(GameObject g)
+		{
+			for (Transform t = g.transform; t.parent != null; t = t.parent)
+			{
+				UIScrollList l = t.parent.GetComponent<UIScrollList>();
+				if (l != null && (l.SnappedItem == null || l.SnappedItem.gameObject != t.gameObject)) return true;
 			}
 			return false;
 		}
@@ -87,16 +101,23 @@ namespace Player
 		{
 			System.Text.StringBuilder s = new System.Text.StringBuilder();
 			s.AppendLine("scene: " + Host.Scene);
+			foreach (string line in Games.Round()) s.AppendLine(line);
 			GameObject[] live = Host.Objects.Where(g => g.activeInHierarchy).ToArray();
 			string[] panels = live.SelectMany(g => g.GetComponents<UIPanelBase>()).Select(p => p.name).ToArray();
 			if (panels.Length > 0) s.AppendLine("panels: " + string.Join(", ", panels));
 			foreach (UIPanelManager m in live.SelectMany(g => g.GetComponents<UIPanelManager>()))
 				if (m.CurrentPanel != null) s.AppendLine("current panel of " + m.name + ": " + m.CurrentPanel.name);
+			foreach (PopupController c in live.SelectMany(g => g.GetComponents<PopupController>())) s.AppendLine("popup type: " + c.Type);
 			foreach (string popup in Scenes.Popups()) s.AppendLine("popup: " + popup);
+			foreach (UIScrollList l in live.SelectMany(g => g.GetComponents<UIScrollList>()))
+				if (l.SnappedItem != null) s.AppendLine("list " + l.name + ": item " + (l.SnappedItem.Index + 1) + " of " + l.Count + ", " + l.SnappedItem.gameObject.name);
+			string[] buttons = live.SelectMany(g => g.GetComponents<UIButton>()).Where(b => b.color.a > 0).Select(b => b.name).ToArray();
+			if (buttons.Length > 0) s.AppendLine("buttons: " + string.Join(", ", buttons));
+			s.AppendLine("sound volume: " + AudioListener.volume + (PlayerPrefs.HasKey("Sound") ? ", Sound key: " + PlayerPrefs.GetInt("Sound") : ""));
 			if (Prime31.EtceteraAndroid.OpenAlertTitle != null)
 				s.AppendLine("alert: " + Prime31.EtceteraAndroid.OpenAlertTitle + " - " + Prime31.EtceteraAndroid.OpenAlertMessage +
 					" [" + string.Join("] [", Prime31.EtceteraAndroid.OpenAlertButtons) + "]");
-			foreach (SpriteText t in live.SelectMany(g => g.GetComponents<SpriteText>()))
+			foreach (SpriteText t in live.Where(g => !Scrolled(g)).SelectMany(g => g.GetComponents<SpriteText>()))
 				if (!string.IsNullOrEmpty(t.Text)) s.AppendLine("  " + t.name + ": " + t.Text.Replace("\n", " / "));
 			foreach (string label in Host.GUILabels) s.AppendLine("  [" + label + "]");
 			return s.ToString();

@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static string pendingLevel;
 		internal static AsyncOperation pendingOp;
 		internal static bool inFixed;
+		internal static List<Action> later = new List<Action>(), input = new List<Action>();
 		static float fixedAccumulator;
 
 		internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed).ToList(); }
@@ -308,6 +309,9 @@ namespace UnityEngine
 			Time.timeSinceLevelLoad = 0;
 			AwakeAll(Live().Where(g => !old.Contains(g)).ToList());
 			foreach (GameObject g in Live()) if (g.activeInHierarchy) foreach (MonoBehaviour b in Behaviours(g)) if (b.selfEnabled) Send(b, "OnLevelWasLoaded", Application.loadedLevel, false);
+			// What the scene's Awakes destroyed (duplicate singletons) is gone before the first frame's Start.
+			foreach (KeyValuePair<Object, float> d in destroys.ToList())
+				if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
 		}
 
 		static void Each(string message)
@@ -334,6 +338,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
 			Time.frameCount++;
+			foreach (Action a in later.ToList()) { later.Remove(a); a(); }
 			foreach (GameObject g in Live())
 				foreach (MonoBehaviour b in Behaviours(g))
 					if (!b.started && b.awoken && b.selfEnabled && g.activeInHierarchy && !b.destroyed) { b.started = true; Send(b, "Start", null, false); }
@@ -346,6 +351,7 @@ namespace UnityEngine
 				Physics.Step(Time.fixedDeltaTime);
 				inFixed = false;
 			}
+			foreach (Action a in input.ToList()) { input.Remove(a); a(); }
 			Each("Update");
 			foreach (GameObject g in Live())
 				foreach (MonoBehaviour b in Behaviours(g))
@@ -382,6 +388,8 @@ namespace UnityEngine
 			foreach (GameObject g in Live().Where(g => g.transform.parent == null)) DestroyNow(g);
 			objects.Clear();
 			destroys.Clear();
+			later.Clear();
+			input.Clear();
 			pendingLevel = null; pendingOp = null;
 			fixedAccumulator = 0;
 			Time.time = Time.timeSinceLevelLoad = Time.realtimeSinceStartup = 0;

@@ -199,6 +199,8 @@ namespace UnityEngine
 		public static void Touch(Vector2 p) { Input.Press(p); }
 		public static void Key(KeyCode k) { Input.keysDown.Add(k); }
 		public static void ClickGUI(string label) { clickLabel = label; }
+		// Runs an action in the next frame, before Update, as UI input is handled on the phone.
+		public static void OnInput(Action a) { Engine.input.Add(a); }
 		public static IEnumerable<string> GUILabels { get { return guiLabels; } }
 		public static void Pause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); }
 		public static void Quit() { Engine.Broadcast("OnApplicationQuit", null); PlayerPrefs.Save(); }
