@@ -75,7 +75,7 @@ namespace Player
 			Put<BoxCollider>("Ground", new Vector3(0, -1, 0), null, "Ground").size = new Vector3(400, 2, 400);
 			// Buildings on the four corners of the junction, for wrecks to plough into.
 			for (int i = 0; i < 4; i++)
-				Put<BoxCollider>("Building" + (i + 1), new Vector3(i < 2 ? -21 : 21, 4, i % 2 == 0 ? -21 : 21)).size = new Vector3(30, 8, 30);
+				Put<BoxCollider>("Building" + (i + 1), new Vector3(i < 2 ? -25 : 25, 4, i % 2 == 0 ? -25 : 25)).size = new Vector3(30, 8, 30);
 			BoxCollider zone = Put<BoxCollider>("EmergencyZone", new Vector3(0, 1, 0), null, "EmergencyCollider");
 			zone.isTrigger = true;
 			zone.size = new Vector3(40, 4, 12);
@@ -107,8 +107,8 @@ namespace Player
 			Build.Fill(th);
 			Build.Obj("MissionController").AddComponent<MissionController>();
 			ParkedCarUpgrades parked = Build.Obj("ParkedCars").AddComponent<ParkedCarUpgrades>();
-			parked.UpgradeListOne = new List<GameObject> { Put<MeshRenderer>("ParkedSpot1", new Vector3(-20, 0, 12), parked.transform).gameObject };
-			parked.UpgradeListTwo = new List<GameObject> { Put<MeshRenderer>("ParkedSpot2", new Vector3(20, 0, -12), parked.transform).gameObject };
+			parked.UpgradeListOne = new List<GameObject> { Put<MeshRenderer>("ParkedSpot1", new Vector3(-20, 0, -7), parked.transform).gameObject };
+			parked.UpgradeListTwo = new List<GameObject> { Put<MeshRenderer>("ParkedSpot2", new Vector3(20, 0, 7), parked.transform).gameObject };
 			Build.Set(Build.Obj("UI").AddComponent<UILoad>(), "TypeToLoad", UILoad.Type.Game);
 		}
 
@@ -119,7 +119,7 @@ namespace Player
 			l.transform.localScale = new Vector3(LaneLength, 1, 4);
 			l.laneIndex = index;
 			l.playerControlled = player;
-			l.laneStopPoint = player ? StopPoint : LaneController.DEFAULT_STOP_POINT;
+			l.laneStopPoint = StopPoint;
 			l.excludedVehicles = new VehicleController[0];
 			return l;
 		}
@@ -135,7 +135,8 @@ namespace Player
 
 		static GameObject Effect(string name) { return Host.MakeAsset(() => Build.Obj(name)); }
 
-		// A vehicle prefab: a body the lanes move and that slides to a halt once wrecked, a box collider, wheels, indicators and its type's parts.
+		// A vehicle prefab: a body the lanes move and that slides to a halt once wrecked, a box collider,
+		// wheels, indicators and its type's parts.
 		static GameObject Vehicle(string name)
 		{
 			VehicleType type = (VehicleType)Enum.Parse(typeof(VehicleType), name);
@@ -226,6 +227,7 @@ namespace Player
 			UIPanel pause = Panel(pm.transform, "Panel_Pause");
 			Build.Set(ui, "go_pause_soundOn", Text(pause.transform, "Txt_SoundOn", "SOUND ON").gameObject);
 			Build.Set(ui, "go_pause_soundOff", Text(pause.transform, "Txt_SoundOff", "SOUND OFF").gameObject);
+			((GameObject)Build.Get(ui, "go_pause_soundOff")).SetActive(false);
 			UIPanel over = Panel(pm.transform, "Panel_GameOver");
 			UIPanel loading = Panel(pm.transform, "Panel_Loading");
 			Text(loading.transform, "Txt_Loading", "LOADING");
@@ -281,6 +283,7 @@ namespace Player
 		static MissionHandler Mission(Transform parent, int index)
 		{
 			UIPanel p = Panel(parent, "Panel_Mission" + (index + 1));
+			p.deactivateOnDismiss = false;	// it slides out and back while its handler refills it
 			p.gameObject.AddComponent<PackedSprite>();
 			MissionHandler m = Build.Obj("Mission" + (index + 1), p.transform).AddComponent<MissionHandler>();
 			Build.Set(m, "isGameOver", true);
@@ -294,14 +297,14 @@ namespace Player
 		public static IEnumerable<string> Round()
 		{
 			GameManager gm = Object.FindObjectOfType<GameManager>();
-			if (gm == null) yield break;
+			if (gm == null || gm.lanes == null) yield break;
 			PowerupManager bombs = Object.FindObjectOfType<PowerupManager>();
 			yield return "round: score " + gm.score + ", damage " + gm.damageScore + ", cash " + gm.iCashEarned +
 				(gm.GameOver ? (gm.TrafficJam ? ", traffic jam" : ", crashed") : "") + (bombs != null ? ", tap bombs " + bombs.GetUses() : "");
 			yield return "lights: " + string.Join(", ", Object.FindObjectsOfType<TrafficLight>().Select(t => t.name + " " +
 				(((Renderer[])Build.Get(t, "additionalGoRenderers"))[0].enabled ? "go" : ((Renderer[])Build.Get(t, "additionalStopRenderers"))[0].enabled ? "stop" : "off")));
 			foreach (LaneController l in gm.lanes.Where(l => l != null && l.vehicles != null))
-				yield return "  " + l.name + ": " + string.Join(" ", l.vehicles.Cast<VehicleController>().Select(v => v.type + "@" + (int)v.position + (!v.isUnderLaneControl ? " wrecked" : v.currentSpeed == 0 ? " stopped" : "")));
+				yield return "  " + l.name + ":" + string.Concat(l.vehicles.Cast<VehicleController>().Select(v => " " + v.type + "@" + (int)v.position + (!v.isUnderLaneControl ? " wrecked" : v.currentSpeed == 0 ? " stopped" : "")));
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace UnityEngine
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
-			if ((object)p != null && p.IsChildOf(this)) return;	// a transform cannot be its own parent or its child's child
+			if ((object)p != null && p.IsChildOf(this)) return;	// a transform cannot take itself or one of its descendants as parent
 			Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
 			List<Behaviour> before = Engine.EnabledBehaviours(gameObject);
 			if ((object)parentT != null) parentT.children.Remove(this);

@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Player.Program;
+
+namespace Game.Tests
+{
+	public class GameTests
+	{
+		static string Text(string name) { return Host.Objects.Where(g => g.name == name).Select(g => g.GetComponent<SpriteText>().Text).Single(); }
+
+		static void RunUntil(Func<bool> done, float seconds)
+		{
+			for (int i = 0; i < seconds / Host.Step && !done(); i++) Host.Frame();
+			Assert.True(done());
+		}
+
+		[Fact]
+		public void ARoundPlaysFromTheFirstTouchThroughACrashToTheSavedCoins()
+		{
+			Fresh.Start("Game_Traditional");
+			UnityEngine.Random.InitState(3);
+			Host.Run(1);
+			// A first run: the two tutorial popups come and go and FirstTime is saved.
+			Assert.True(PopupManager.Instance.CurrentPopup);
+			Command("press RightButtonLogic");
+			Command("press RightButtonLogic");
+			Host.Run(1);
+			Assert.False(PopupManager.Instance.CurrentPopup);
+			Assert.Equal(1, PlayerPrefs.GetInt("FirstTime"));
+
+			// Red lights: the player lanes queue up at the stop line.
+			GameManager game = GameManager.Instance;
+			Host.Run(4);
+			Assert.Contains(game.lanes.Where(l => l.playerControlled).SelectMany(l => l.vehicles.Cast<VehicleController>()), v => v.currentSpeed == 0);
+
+			// With the junction clear of cross traffic, a touch on the light button releases them: some get
+			// through and score, then released traffic meets the cross traffic.
+			RunUntil(() => game.lanes.Where(l => !l.playerControlled).SelectMany(l => l.vehicles.Cast<VehicleController>()).All(v => v.position < 25 || v.position > 70), 10);
+			Command("touch");
+			Assert.Equal("Go", UIController_Game.Instance.Btn_TrafficLights.StateName);
+			RunUntil(() => game.score > 0, 5);
+			RunUntil(() => game.GameOver, 60);
+			Assert.False(game.TrafficJam);
+			Assert.True(game.score > 0);
+			Assert.Equal(game.score.ToString("D6"), Text("Txt_MainScore"));
+			Assert.True(game.iCashEarned > 0);
+			Assert.True(game.damageScore > 0);
+
+			// The crash tutorial, then a tap bomb.
+			RunUntil(() => PopupManager.Instance.CurrentPopup, 3);
+			Command("press RightButtonLogic");
+			Assert.Equal(1, PlayerPrefs.GetInt("FirstCrash"));
+			int bombs = PowerupManager.Instance.GetUses();
+			Command("touch");
+			Assert.Equal(bombs - 1, PowerupManager.Instance.GetUses());
+
+			// The continue button: the summary, and the round's coins saved.
+			Host.Run(2);
+			Command("press BringInGameOver");
+			Host.Run(4);
+			Assert.Equal(game.score.ToString("N0"), Text("Txt_GOScore"));
+			Assert.StartsWith("$", Text("Txt_GODamage"));
+			int coins = PlayerPrefs.GetInt("CurrencyManager_Currency");
+			Assert.True(coins >= game.score / 100);
+			Assert.Equal(coins.ToString("N0"), Text("Txt_GOCash"));
+			Assert.Equal(coins.ToString("N0"), Text("Txt_GOCurrency"));
+			Assert.Contains("(" + MissionSystem.GetMissionProgress(0) + "/10)", Text("Txt_Mission1_description"));
+			Host.Quit();
+			Assert.Contains("CurrencyManager_Currency\t" + coins + "\n", File.ReadAllText(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE")));
+		}
+	}
+}
