@@ -121,6 +121,7 @@ namespace Player
 
 			money.gameObject.AddComponent<UIScript_IAP>();
 			SpriteText coins = Text(money.transform, "CoinShopBalance", EnableHelper.Type.MONEY);
+			money.gameObject.AddComponent<MoneyController>().currencyTxt = coins;
 
 			for (int i = 0; i < 3; i++) Mission(missions.transform, i);
 

@@ -49,7 +49,8 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object o)
 		{
 			GameObject g = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
-			if (g != null) g.transform.root.gameObject.keep = true;
+			if (g != null && g.transform.parent == null) g.keep = true;
+			else if (g != null) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects");
 		}
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }

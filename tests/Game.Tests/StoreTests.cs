@@ -33,6 +33,7 @@ namespace Game.Tests
 			GoogleIAB.MarkPaid(PurchaseManager.Instance.PICredits1);
 			Player.Program.Command("press CreditsOne");
 			Assert.Equal(65000, PlayerPrefs.GetInt("CurrencyManager_Currency"));
+			Assert.Contains("CoinShopBalance: " + 65000.ToString("N0"), Player.Program.Show());
 			Assert.Equal(1, PlayerPrefs.GetInt("PurchaseMade"));
 		}
 
