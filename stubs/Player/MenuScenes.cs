@@ -220,7 +220,7 @@ namespace Player
 		static GameObject LorezPopup()
 		{
 			GameObject g = Build.Obj("LorezPopup");
-			g.AddComponent<UIPanel>();
+			g.AddComponent<UIPanel>().deactivateOnDismiss = false;	// it fades out until PopupManager destroys it
 			PopupController c = g.AddComponent<PopupController>();
 			Transform std = Part(c, g.transform, "standardParent", "title", "fullDescription", "quaterDescription", "halfDescription", "iconImage", "exitButton");
 			Part(c, std, "leftButton", "leftButtonText", "leftButtonHelveticaText");
