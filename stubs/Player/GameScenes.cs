@@ -293,6 +293,13 @@ namespace Player
 			return Build.Fill(m);
 		}
 
+		// The mission banner waits above the UI camera's view between notices: off the screen.
+		public static bool Parked(GameObject g)
+		{
+			MissionPopup p = g.transform.GetComponentInParent<MissionPopup>();
+			return p != null && p.transform.localPosition.y > UIController_Game.Instance.UICamera.orthographicSize;
+		}
+
 		// What the round has computed, for the player's show command: score, lights and lanes.
 		public static IEnumerable<string> Round()
 		{

@@ -117,7 +117,7 @@ namespace Player
 			if (Prime31.EtceteraAndroid.OpenAlertTitle != null)
 				s.AppendLine("alert: " + Prime31.EtceteraAndroid.OpenAlertTitle + " - " + Prime31.EtceteraAndroid.OpenAlertMessage +
 					" [" + string.Join("] [", Prime31.EtceteraAndroid.OpenAlertButtons) + "]");
-			foreach (SpriteText t in live.Where(g => !Scrolled(g)).SelectMany(g => g.GetComponents<SpriteText>()))
+			foreach (SpriteText t in live.Where(g => !Scrolled(g) && !Games.Parked(g)).SelectMany(g => g.GetComponents<SpriteText>()))
 				if (!string.IsNullOrEmpty(t.Text) && t.color.a > 0) s.AppendLine("  " + t.name + ": " + t.Text.Replace("\n", " / "));
 			foreach (string label in Host.GUILabels) s.AppendLine("  [" + label + "]");
 			return s.ToString();

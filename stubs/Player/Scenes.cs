@@ -26,10 +26,11 @@ namespace Player
 			l.sprite = Build.Child<PackedSprite>(g.transform, "LoadingBar");
 		}
 
-		// The popups that are up: the active popup layouts' names.
+		// The popups that are up: the active popup layouts' names, and the video limit's message.
 		public static IEnumerable<string> Popups()
 		{
-			return Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BasePopupLayout>()).Select(p => p.name);
+			return Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BasePopupLayout>()).Select(p => p.name)
+				.Concat(Host.Objects.SelectMany(g => g.GetComponents<PopupController>()).Where(c => c.tooManyVideoViewsObject.activeInHierarchy).Select(c => c.tooManyVideoViewsObject.name));
 		}
 
 		static partial void RegisterMenus();

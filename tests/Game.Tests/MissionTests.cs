@@ -1,0 +1,123 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Player.Program;
+
+namespace Game.Tests
+{
+	public class MissionTests
+	{
+		static string Text(string name) { return Host.Objects.Where(g => g.name == name).Select(g => g.GetComponent<SpriteText>().Text).Single(); }
+		static int Coins() { return PlayerPrefs.GetInt("CurrencyManager_Currency"); }
+
+		static void RunUntil(Func<bool> done, float seconds)
+		{
+			for (int i = 0; i < seconds / Host.Step && !done(); i++) Host.Frame();
+			Assert.True(done());
+		}
+
+		// A player whose third slot has run through missions 2 to 8: slots hold 0 ("Pass 10 cars", 500 coins),
+		// 1 ("Use 5 taplosives", 500) and 9, so a completed slot is refilled by mission 10 (1000 coins):
+		// paying after advancing would pay the wrong sum.
+		static GameManager Round()
+		{
+			Fresh.App();
+			MissionSystem.Initialize();
+			for (int i = 2; i < 9; i++)
+			{
+				MissionSystem.IncrementProgression(MissionData.Data[i].GID, MissionData.Data[i].Param1);
+				MissionSystem.AdvanceMission(2);
+			}
+			PlayerPrefs.SetInt("FirstTime", 1);
+			PlayerPrefs.SetInt("FirstCrash", 1);
+			Player.Scenes.Register();
+			Host.Start("Game_Traditional");
+			UnityEngine.Random.InitState(3);
+			Host.Run(2);
+			return GameManager.Instance;
+		}
+
+		static void ToGameOver(GameManager game)
+		{
+			RunUntil(() => game.GameOver, 60);
+			Host.Run(2);
+			Command("press BringInGameOver");
+			Host.Run(4);
+		}
+
+		[Fact]
+		public void PassingTenCarsShowsTheBannerAndCollectThenNextPayItsCoinsAndBringTheNextMission()
+		{
+			GameManager game = Round();
+			// Release the queue while the cross lanes are clear, stop it when cross traffic comes, until the banner.
+			for (int i = 0; i < 900 && Text("Txt_PopupTitle") == ""; i++)
+			{
+				Host.Run(0.2f);
+				float[] cross = game.lanes.Where(l => !l.playerControlled).SelectMany(l => l.vehicles.Cast<VehicleController>()).Select(v => v.position).ToArray();
+				if (UIController_Game.Instance.Btn_TrafficLights.StateName == "Go" ? cross.Any(p => p >= 5 && p <= 40) : cross.All(p => p < 10 || p > 72)) Command("touch");
+			}
+			Assert.Contains("Txt_PopupTitle: SMOOTH\n  Txt_PopupAward: +500 CREDITS\n", Show());
+			Assert.False(game.GameOver);
+
+			if (UIController_Game.Instance.Btn_TrafficLights.StateName == "Stop") Command("touch");
+			ToGameOver(game);
+			Assert.Equal("MISSION COMPLETE", Text("Txt_Mission1_title"));
+			Assert.Equal("PASS 10 CARS THROUGH JUNCTIONS (10/10)", Text("Txt_Mission1_description"));
+			Assert.Equal("COLLECT 500", Text("Txt_Mission1_txt_collectValue"));
+
+			int coins = Coins();
+			Command("press Collect Mission1");
+			Host.Run(2);
+			Command("press Next Mission1");
+			Host.Run(1);
+			Assert.Equal(coins + 500, Coins());
+			Assert.Equal(10, PlayerPrefs.GetInt("ActiveMissionIndex1"));
+			Assert.Equal(1, PlayerPrefs.GetInt("Smooth"));
+			Assert.Equal(MissionData.Data[10].Name.ToUpper(), Text("Txt_Mission1_title"));
+			Host.Quit();
+			Assert.Contains("CurrencyManager_Currency\t" + (coins + 500) + "\n", System.IO.File.ReadAllText(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE")));
+		}
+
+		[Theory]
+		[InlineData("press Retry")]
+		[InlineData("press Menu")]
+		[InlineData("key Escape")]
+		public void LeavingTheGameOverPaysAndAdvancesACompletedMissionNotCollected(string exit)
+		{
+			GameManager game = Round();
+			Command("touch");
+			RunUntil(() => game.GameOver, 30);
+			Host.Run(1);
+			for (int i = 0; i < 5; i++) Command("touch");
+			Assert.Equal("DESTRUCTIVE", Text("Txt_PopupTitle"));
+			ToGameOver(game);
+			Assert.Equal("COLLECT 500", Text("Txt_Mission2_txt_collectValue"));
+
+			int coins = Coins();
+			Command(exit);
+			Assert.Equal(coins + 500, Coins());
+			Assert.Equal(new[] { 0, 10, 9 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+		}
+
+		[Fact]
+		public void AdvancingFillsTheSlotWithTheFirstMissionNeitherCompletedNorHeld()
+		{
+			Fresh.App();
+			MissionSystem.Initialize();
+			PlayerPrefs.SetInt(MissionData.Data[3].Name, 1);
+			MissionSystem.IncrementProgression(MissionData.Data[1].GID, MissionData.Data[1].Param1);
+			MissionSystem.AdvanceMission(1);
+			Assert.Equal(4, PlayerPrefs.GetInt("ActiveMissionIndex2"));
+			Assert.Equal(MissionData.Data[4].Name, MissionSystem.GetMissionName(1));
+			Assert.Equal(0, PlayerPrefs.GetFloat("ActiveMissionProgress2"));
+			Assert.False(MissionSystem.GetMissionComplete(1));
+
+			// With every mission done, advancing starts the whole set again.
+			foreach (Mission m in MissionData.Data) m.StoreAsCompleted();
+			MissionSystem.AdvanceMission(0);
+			Assert.Equal(new[] { 0, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+			Assert.Equal(0, PlayerPrefs.GetInt(MissionData.Data[0].Name));
+		}
+	}
+}
