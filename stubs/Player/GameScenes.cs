@@ -144,7 +144,7 @@ namespace Player
 			GameObject g = Build.Obj(name, null, "Vehicle");
 			Rigidbody r = g.AddComponent<Rigidbody>();
 			r.mass = bus ? 40 : 10;
-			r.drag = 3;
+			r.drag = 0.5f;
 			BoxCollider box = g.AddComponent<BoxCollider>();
 			box.size = new Vector3(2, bus ? 3 : 1.5f, bus ? 10 : small ? 3 : 4);
 			box.center = new Vector3(0, box.size.y / 2, 0);

@@ -185,6 +185,7 @@ namespace UnityEngine
 				foreach (Rigidbody r in g.components.OfType<Rigidbody>())
 				{
 					if (r.isKinematic || r.sleeping) continue;
+					if (r.useGravity) r.velocity += gravity * dt;
 					r.velocity *= Math.Max(0, 1 - r.drag * dt);
 					r.angularVelocity *= Math.Max(0, 1 - r.angularDrag * dt);
 					r.transform.position += r.velocity * dt;
@@ -206,7 +207,34 @@ namespace UnityEngine
 			foreach (var p in now) Contact(p.Item1, p.Item2, touching.Contains(p) ? "Stay" : "Enter");
 			foreach (var p in touching.ToList()) if (!now.Contains(p) && !p.Item1.destroyed && !p.Item2.destroyed) Contact(p.Item1, p.Item2, "Exit");
 			touching = now;
+			foreach (var p in now) if (!p.Item1.isTrigger && !p.Item2.isTrigger) Separate(p.Item1, p.Item2);
 		}
+
+		static bool Dynamic(Rigidbody r) { return r != null && !r.isKinematic; }
+
+		// Pushes overlapping boxes apart along the axis of least overlap; the bodies lose their
+		// approach speed on that axis, shared by mass when both move.
+		static void Separate(Collider a, Collider b)
+		{
+			if (a.destroyed || b.destroyed) return;
+			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+			bool da = Dynamic(ra), db = Dynamic(rb);
+			if (!da && !db) return;
+			Bounds x = a.bounds, y = b.bounds;
+			Vector3 overlap = Vector3.Min(x.max, y.max) - Vector3.Max(x.min, y.min);
+			int k = overlap.x < overlap.y ? (overlap.x < overlap.z ? 0 : 2) : (overlap.y < overlap.z ? 1 : 2);
+			float sign = x.center[k] < y.center[k] ? -1 : 1, share = da && db ? 0.5f : 1;
+			Vector3 push = Vector3.zero;
+			push[k] = overlap[k] * sign * share;
+			float va = da ? ra.velocity[k] : 0, vb = db ? rb.velocity[k] : 0;
+			if ((va - vb) * sign >= 0) { Move(ra, da, push); Move(rb, db, -push); return; }
+			float common = da && db ? (va * ra.mass + vb * rb.mass) / (ra.mass + rb.mass) : 0;
+			if (da) { Vector3 v = ra.velocity; v[k] = common; ra.velocity = v; }
+			if (db) { Vector3 v = rb.velocity; v[k] = common; rb.velocity = v; }
+			Move(ra, da, push); Move(rb, db, -push);
+		}
+
+		static void Move(Rigidbody r, bool dynamic, Vector3 d) { if (dynamic) r.transform.position += d; }
 
 		static void Contact(Collider a, Collider b, string phase)
 		{
