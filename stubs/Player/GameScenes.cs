@@ -76,6 +76,11 @@ namespace Player
 			// Buildings on the four corners of the junction, for wrecks to plough into.
 			for (int i = 0; i < 4; i++)
 				Put<BoxCollider>("Building" + (i + 1), new Vector3(i < 2 ? -25 : 25, 4, i % 2 == 0 ? -25 : 25)).size = new Vector3(30, 8, 30);
+			// A phone box on the kerb that a wreck knocks over (the phone box mission).
+			MissionCollider phonebox = Put<MissionCollider>("Phonebox", new Vector3(-8, 1.5f, 8));
+			phonebox.type = MissionCollider.Type.Phonebox;
+			phonebox.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+			phonebox.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 3, 1.5f);
 			BoxCollider zone = Put<BoxCollider>("EmergencyZone", new Vector3(0, 1, 0), null, "EmergencyCollider");
 			zone.isTrigger = true;
 			zone.size = new Vector3(40, 4, 12);
