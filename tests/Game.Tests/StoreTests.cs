@@ -54,7 +54,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnOwnedUnlockIsSyncedAtStartAndRestoredByRestore()
 		{
-			Menu("com.dallavo.trafficpanic4.unlockall");
+			Menu(((PurchaseManager)System.Activator.CreateInstance(typeof(PurchaseManager), true)).PIUnlockAll1);
 			Assert.Equal(1, PlayerPrefs.GetInt("UnlockAll"));
 
 			Host.ClearPrefs();
