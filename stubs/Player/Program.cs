@@ -103,7 +103,10 @@ namespace Player
 			s.AppendLine("scene: " + Host.Scene);
 			foreach (string line in Games.Round()) s.AppendLine(line);
 			GameObject[] live = Host.Objects.Where(g => g.activeInHierarchy).ToArray();
-			string[] panels = live.SelectMany(g => g.GetComponents<UIPanelBase>()).Select(p => p.name).ToArray();
+			// A panel manager shows one of its panels; the others wait off screen.
+			string[] panels = live.SelectMany(g => g.GetComponents<UIPanelBase>())
+				.Where(p => p.transform.parent == null || p.transform.parent.GetComponent<UIPanelManager>() == null || p.transform.parent.GetComponent<UIPanelManager>().CurrentPanel == p)
+				.Select(p => p.name).ToArray();
 			if (panels.Length > 0) s.AppendLine("panels: " + string.Join(", ", panels));
 			foreach (UIPanelManager m in live.SelectMany(g => g.GetComponents<UIPanelManager>()))
 				if (m.CurrentPanel != null) s.AppendLine("current panel of " + m.name + ": " + m.CurrentPanel.name);
