@@ -29,6 +29,7 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt"));
 			Debug.quiet = true;
+			UnityEngine.Random.InitState(1);
 			Host.ClearPrefs();
 			Host.Start("__none__");
 			Prime31.GoogleIAB.ClearPaid();
