@@ -105,7 +105,7 @@ namespace Player
 			GameObject[] live = Host.Objects.Where(g => g.activeInHierarchy).ToArray();
 			// A panel manager shows one of its panels; the others wait off screen.
 			string[] panels = live.SelectMany(g => g.GetComponents<UIPanelBase>())
-				.Where(p => p.transform.parent == null || p.transform.parent.GetComponent<UIPanelManager>() == null || p.transform.parent.GetComponent<UIPanelManager>().CurrentPanel == p)
+				.Where(p => { UIPanelManager m = p.transform.parent == null ? null : p.transform.parent.GetComponent<UIPanelManager>(); return m == null || m.CurrentPanel == p; })
 				.Select(p => p.name).ToArray();
 			if (panels.Length > 0) s.AppendLine("panels: " + string.Join(", ", panels));
 			foreach (UIPanelManager m in live.SelectMany(g => g.GetComponents<UIPanelManager>()))

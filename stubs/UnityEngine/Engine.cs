@@ -40,12 +40,12 @@ namespace UnityEngine
 					foreach (MonoBehaviour b in Behaviours(t.gameObject)) Wake(b);
 			List<Behaviour> after = EnabledBehaviours(g);
 			foreach (Behaviour b in before) if (!after.Contains(b)) Disable((MonoBehaviour)b, true);
-			foreach (Behaviour b in after) if (!before.Contains(b)) Send(b, "OnEnable", null, false);
+			foreach (Behaviour b in after) if (!before.Contains(b)) Send(b, "OnEnable", null);
 		}
 
 		static void Disable(MonoBehaviour b, bool deactivated)
 		{
-			Send(b, "OnDisable", null, false);
+			Send(b, "OnDisable", null);
 			if (deactivated) { foreach (Coroutine c in b.coroutines) c.done = true; }
 		}
 
@@ -53,7 +53,7 @@ namespace UnityEngine
 		{
 			if (b.awoken) return;
 			b.awoken = true;
-			Send(b, "Awake", null, false);
+			Send(b, "Awake", null);
 		}
 
 		internal static void ComponentAdded(Component c)
@@ -61,14 +61,14 @@ namespace UnityEngine
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b == null || !c.go.inScene || loading || !c.go.activeInHierarchy) return;
 			Wake(b);
-			if (b.selfEnabled && !b.destroyed) Send(b, "OnEnable", null, false);
+			if (b.selfEnabled && !b.destroyed) Send(b, "OnEnable", null);
 		}
 
 		internal static void EnabledChanged(Behaviour b)
 		{
 			MonoBehaviour m = b as MonoBehaviour;
 			if (m == null || !b.go.inScene || loading || !b.go.activeInHierarchy) return;
-			if (b.selfEnabled) { Wake(m); Send(m, "OnEnable", null, false); }
+			if (b.selfEnabled) { Wake(m); Send(m, "OnEnable", null); }
 			else Disable(m, false);
 		}
 
@@ -83,8 +83,6 @@ namespace UnityEngine
 			methods[key] = m;
 			return m;
 		}
-
-		internal static bool HasMethod(object target, string name) { return Find(target.GetType(), name) != null; }
 
 		internal static object Call(object target, string name, object arg)
 		{
@@ -102,7 +100,7 @@ namespace UnityEngine
 		}
 
 		// Sends a message to a component; true when it has the method.
-		internal static bool Send(Component c, string name, object arg, bool any)
+		internal static bool Send(Component c, string name, object arg)
 		{
 			MethodInfo m = Find(c.GetType(), name);
 			if (m == null) return false;
@@ -156,6 +154,12 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object o, float t) { destroys.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
 
+		static void DestroyDue()
+		{
+			foreach (KeyValuePair<Object, float> d in destroys.ToList())
+				if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
+		}
+
 		internal static void DestroyNow(Object o)
 		{
 			if (o.destroyed) return;
@@ -169,7 +173,7 @@ namespace UnityEngine
 					foreach (MonoBehaviour b in Behaviours(x))
 					{
 						if (x.inScene && on && b.selfEnabled) Disable(b, true);
-						if (x.inScene && b.awoken) Send(b, "OnDestroy", null, false);
+						if (x.inScene && b.awoken) Send(b, "OnDestroy", null);
 					}
 					foreach (Component c in x.components) c.destroyed = true;
 					x.destroyed = true;
@@ -186,7 +190,7 @@ namespace UnityEngine
 				if (b != null && comp.go.inScene)
 				{
 					if (b.isActiveAndEnabled) Disable(b, true);
-					if (b.awoken) Send(b, "OnDestroy", null, false);
+					if (b.awoken) Send(b, "OnDestroy", null);
 				}
 				comp.go.components.Remove(comp);
 			}
@@ -243,7 +247,7 @@ namespace UnityEngine
 					{
 						if (b.awoken) continue;
 						Wake(b);
-						if (b.selfEnabled && !b.destroyed && g.activeInHierarchy) Send(b, "OnEnable", null, false);
+						if (b.selfEnabled && !b.destroyed && g.activeInHierarchy) Send(b, "OnEnable", null);
 					}
 		}
 
@@ -308,27 +312,22 @@ namespace UnityEngine
 			Application.loadedLevel = Host.sceneOrder.IndexOf(name);
 			Time.timeSinceLevelLoad = 0;
 			AwakeAll(Live().Where(g => !old.Contains(g)).ToList());
-			foreach (GameObject g in Live()) if (g.activeInHierarchy) foreach (MonoBehaviour b in Behaviours(g)) if (b.selfEnabled) Send(b, "OnLevelWasLoaded", Application.loadedLevel, false);
+			Broadcast("OnLevelWasLoaded", Application.loadedLevel);
 			// What the scene's Awakes destroyed (duplicate singletons) is gone before the first frame's Start.
-			foreach (KeyValuePair<Object, float> d in destroys.ToList())
-				if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
+			DestroyDue();
 		}
 
-		static void Each(string message)
+		// Sends a message to every enabled behaviour on an active object; the frame's own messages only
+		// to those that have started.
+		static void Each(string message, object arg = null, bool startedOnly = true)
 		{
 			foreach (GameObject g in Live())
 				if (g.activeInHierarchy)
 					foreach (MonoBehaviour b in Behaviours(g))
-						if (b.selfEnabled && b.started && !b.destroyed && g.activeInHierarchy) Send(b, message, null, false);
+						if (b.selfEnabled && (b.started || !startedOnly) && !b.destroyed && g.activeInHierarchy) Send(b, message, arg);
 		}
 
-		internal static void Broadcast(string message, object arg)
-		{
-			foreach (GameObject g in Live())
-				if (g.activeInHierarchy)
-					foreach (MonoBehaviour b in Behaviours(g))
-						if (b.selfEnabled && !b.destroyed) Send(b, message, arg, false);
-		}
+		internal static void Broadcast(string message, object arg) { Each(message, arg, false); }
 
 		internal static void Frame(float dt)
 		{
@@ -341,7 +340,7 @@ namespace UnityEngine
 			foreach (Action a in later.ToList()) { later.Remove(a); a(); }
 			foreach (GameObject g in Live())
 				foreach (MonoBehaviour b in Behaviours(g))
-					if (!b.started && b.awoken && b.selfEnabled && g.activeInHierarchy && !b.destroyed) { b.started = true; Send(b, "Start", null, false); }
+					if (!b.started && b.awoken && b.selfEnabled && g.activeInHierarchy && !b.destroyed) { b.started = true; Send(b, "Start", null); }
 			fixedAccumulator += Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0)
 			{
@@ -370,8 +369,7 @@ namespace UnityEngine
 			Each("LateUpdate");
 			Host.BeginGUI();
 			Each("OnGUI");
-			foreach (KeyValuePair<Object, float> d in destroys.ToList())
-				if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
+			DestroyDue();
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;

@@ -143,7 +143,7 @@ namespace UnityEngine
 		{
 			bool any = false;
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed && Engine.Send(c, m, arg, true)) any = true;
+				if (c is MonoBehaviour && !c.destroyed && Engine.Send(c, m, arg)) any = true;
 			if (!any && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver on " + name);
 		}
 		public void BroadcastMessage(string m, object arg, SendMessageOptions o)

@@ -45,6 +45,15 @@ namespace Game.Tests
 			}
 		}
 
+		public static void RunUntil(Func<bool> done, float seconds)
+		{
+			for (int i = 0; i < seconds / Host.Step && !done(); i++) Host.Frame();
+			Assert.True(done());
+		}
+
+		// The text of the one object with that name.
+		public static string Text(string name) { return Host.Objects.Where(g => g.name == name).Select(g => g.GetComponent<SpriteText>().Text).Single(); }
+
 		// Plain data is copied so that a test's changes never reach the pristine values.
 		static object Copy(object v)
 		{

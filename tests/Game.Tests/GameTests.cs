@@ -4,19 +4,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Player.Program;
+using static Game.Tests.Fresh;
 
 namespace Game.Tests
 {
 	public class GameTests
 	{
-		static string Text(string name) { return Host.Objects.Where(g => g.name == name).Select(g => g.GetComponent<SpriteText>().Text).Single(); }
-
-		static void RunUntil(Func<bool> done, float seconds)
-		{
-			for (int i = 0; i < seconds / Host.Step && !done(); i++) Host.Frame();
-			Assert.True(done());
-		}
-
 		[Fact]
 		public void ARoundPlaysFromTheFirstTouchThroughACrashToTheSavedCoins()
 		{

@@ -3,19 +3,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Player.Program;
+using static Game.Tests.Fresh;
 
 namespace Game.Tests
 {
 	public class MissionTests
 	{
-		static string Text(string name) { return Host.Objects.Where(g => g.name == name).Select(g => g.GetComponent<SpriteText>().Text).Single(); }
 		static int Coins() { return PlayerPrefs.GetInt("CurrencyManager_Currency"); }
-
-		static void RunUntil(Func<bool> done, float seconds)
-		{
-			for (int i = 0; i < seconds / Host.Step && !done(); i++) Host.Frame();
-			Assert.True(done());
-		}
 
 		// A player whose third slot has run through missions 2 to 8: slots hold 0 ("Pass 10 cars", 500 coins),
 		// 1 ("Use 5 taplosives", 500) and 9, so a completed slot is refilled by mission 10 (1000 coins):

@@ -5,6 +5,7 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 using static Player.Program;
+using static Game.Tests.Fresh;
 
 namespace Game.Tests
 {
@@ -14,12 +15,6 @@ namespace Game.Tests
 		static PopupController Popup() { return UnityEngine.Object.FindObjectOfType<PopupController>(); }
 
 		static bool Shown(string name) { return Host.Objects.Any(g => g.name == name && g.activeInHierarchy); }
-
-		static void RunUntil(Func<bool> done, float seconds)
-		{
-			for (int i = 0; i < seconds / Host.Step && !done(); i++) Host.Frame();
-			Assert.True(done());
-		}
 
 		static void Menu()
 		{

@@ -5,6 +5,7 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 using static Player.Program;
+using static Game.Tests.Fresh;
 
 namespace Game.Tests
 {
@@ -24,12 +25,6 @@ namespace Game.Tests
 		static PopupManager.PopupType? Popup()
 		{
 			return Host.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<PopupController>()).Where(c => c != null).Select(c => (PopupManager.PopupType?)c.Type).SingleOrDefault();
-		}
-
-		static void RunUntil(Func<bool> done, float seconds)
-		{
-			for (int i = 0; i < seconds / Host.Step && !done(); i++) Host.Frame();
-			Assert.True(done());
 		}
 
 		// Play from the main menu (the first time: skip the bonus video and read the tutorials).
