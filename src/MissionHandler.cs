@@ -158,6 +158,8 @@ public class MissionHandler : MonoBehaviour {
 			if(!postedFB)
 			{
 				SocialNetworkingManager.Instance.PostingMissionIndex = zeroIndex;
+				Prime31.FacebookManager.dialogCompletedWithUrlEvent += facebookDialogURL;
+				Prime31.FacebookManager.dialogCompletedEvent += facebookDialogCompleted;
 				SocialNetworkingManager.Instance.Post(SocialNetworkingManager.SocialType.Facebook, 
 					SocialNetworkingManager.PostType.Mission);
 			}

@@ -1,5 +1,5 @@
 // Stand-in for the Prime31 Facebook and Twitter Android plugins: login opens a session and raises the
-// login event; a share or status post is printed and raises the success event.
+// login event; a share or status post is printed and raises the success event (a share also its dialog's result URL and completion).
 using System;
 using System.Collections.Generic;
 
@@ -17,9 +17,17 @@ namespace Prime31
 		public static event Action<string> shareDialogSucceededEvent;
 		public static event Action<P31Error> shareDialogFailedEvent;
 		public static event Action<object> graphRequestCompletedEvent;
+		public static event Action<string> dialogCompletedWithUrlEvent;
+		public static event Action dialogCompletedEvent;
 
 		internal static void RaiseSessionOpened() { if (sessionOpenedEvent != null) sessionOpenedEvent(); }
-		internal static void RaiseShareSucceeded(string postId) { if (shareDialogSucceededEvent != null) shareDialogSucceededEvent(postId); }
+		// The share dialog reports its result URL, then its completion, beside the share's success.
+		internal static void RaiseShareSucceeded(string postId)
+		{
+			if (dialogCompletedWithUrlEvent != null) dialogCompletedWithUrlEvent("fbconnect://success?post_id=" + postId);
+			if (dialogCompletedEvent != null) dialogCompletedEvent();
+			if (shareDialogSucceededEvent != null) shareDialogSucceededEvent(postId);
+		}
 	}
 
 	public static class FacebookAndroid

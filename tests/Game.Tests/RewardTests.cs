@@ -164,6 +164,13 @@ namespace Game.Tests
 				Command("press RightButtonLogic");
 				Command("alert OK");
 				Assert.Equal(coins + 1000, DallaVo.CurrencyManager.GetCurrency());
+				// Facebook pays it once more, once; an uncompleted mission's button does nothing.
+				Command("press Facebook Mission2");
+				Command("press Facebook Mission2");
+				Command("press Facebook Mission1");
+				Host.Run(3);
+				Assert.Equal(coins + 2000, DallaVo.CurrencyManager.GetCurrency());
+				Assert.Equal((coins + 2000 + MissionSystem.GetMissionCoins(1)).ToString("N0"), Text("Txt_GOCurrency"));
 			}
 			finally
 			{
