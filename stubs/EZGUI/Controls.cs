@@ -7,6 +7,8 @@ public class UIButton : SpriteRoot
 	public enum CONTROL_STATE { NORMAL, PRESSED }
 
 	public CONTROL_STATE controlState;	// the host sets PRESSED while a finger holds the button
+	public MonoBehaviour scriptWithMethodToInvoke;	// set in the prefab: the script and the method that a tap calls
+	public string methodToInvoke = "";
 }
 
 public class UIActionBtn : UIButton { }

@@ -25,6 +25,25 @@ namespace Player
 			return Obj(name, parent, tag).AddComponent<T>();
 		}
 
+		// A button wired as an EZ GUI prefab wires it: the script and the method that a tap calls.
+		public static T Wire<T>(T button, MonoBehaviour script, string method) where T : UIButton
+		{
+			button.scriptWithMethodToInvoke = script;
+			button.methodToInvoke = method;
+			return button;
+		}
+
+		public static UIButton Button(Transform parent, string name, MonoBehaviour script, string method)
+		{
+			return Wire(Child<UIButton>(parent, name), script, method);
+		}
+
+		// One button a method, each named after its method.
+		public static void Buttons(Transform parent, MonoBehaviour script, params string[] methods)
+		{
+			foreach (string m in methods) Button(parent, "Btn_" + m, script, m);
+		}
+
 		public static FieldInfo Field(Type t, string name)
 		{
 			for (; t != null; t = t.BaseType)

@@ -188,7 +188,7 @@ namespace Player
 		static Object GameUi()
 		{
 			Transform root = Build.Obj("LorezGame").transform;
-			root.gameObject.AddComponent<UIScript_Game>();
+			UIScript_Game script = root.gameObject.AddComponent<UIScript_Game>();
 			UIController_Game ui = root.gameObject.AddComponent<UIController_Game>();
 			Camera cam = Put<Camera>("UICamera", new Vector3(0, 0, -100), root);
 			cam.orthographic = true;
@@ -197,9 +197,9 @@ namespace Player
 			UIStateToggleBtn lights = Put<UIStateToggleBtn>("Btn_TrafficLights", new Vector3(560, -280, 0), root);
 			lights.states = new[] { "Stop", "Go" };
 			GameObject score = Build.Obj("ScoreBackground", root);
-			GameObject cont = Build.Obj("Btn_Continue", root);
+			GameObject cont = Build.Button(root, "Btn_Continue", script, "BringInGameOver").gameObject;
+			cont.AddComponent<EnableHelper>().type = EnableHelper.Type.Game_Continue;
 			Text(cont.transform, "Txt_Continue", "CONTINUE");
-			cont.SetActive(false);
 			SpriteText damage = Text(root, "Txt_Damage", "");
 			damage.gameObject.AddComponent<DamageCounter>();
 			Build.Set(damage.GetComponent<DamageCounter>(), "damageCount", damage);
@@ -215,7 +215,7 @@ namespace Player
 			Build.Set(ui, "uiCamera", cam);
 			Build.Set(ui, "btn_trafficLights", lights);
 			Build.Set(ui, "go_crash_continue", cont);
-			Build.Set(ui, "go_pause", Build.Obj("Btn_Pause", root));
+			Build.Set(ui, "go_pause", Build.Button(root, "Btn_Pause", script, "Pause").gameObject);
 			Build.Set(ui, "go_scoreBackground", score);
 			Build.Set(ui, "go_missionPopup", popup.gameObject);
 			Build.Set(ui, "txt_mainScore", Text(score.transform, "Txt_MainScore", "000000"));
@@ -230,10 +230,13 @@ namespace Player
 			pm.dismissPanelsAtStart = true;
 			GameNav nav = pm.gameObject.AddComponent<GameNav>();
 			UIPanel pause = Panel(pm.transform, "Panel_Pause");
-			Build.Set(ui, "go_pause_soundOn", Text(pause.transform, "Txt_SoundOn", "SOUND ON").gameObject);
-			Build.Set(ui, "go_pause_soundOff", Text(pause.transform, "Txt_SoundOff", "SOUND OFF").gameObject);
-			((GameObject)Build.Get(ui, "go_pause_soundOff")).SetActive(false);
+			Build.Buttons(pause.transform, script, "Resume", "Retry", "Menu");
+			Transform sound = Build.Button(pause.transform, "Btn_Sound", script, "Sound").transform;
+			Build.Set(ui, "go_pause_soundOn", Helped(Text(sound, "Txt_SoundOn", "SOUND ON"), EnableHelper.Type.SoundOn));
+			Build.Set(ui, "go_pause_soundOff", Helped(Text(sound, "Txt_SoundOff", "SOUND OFF"), EnableHelper.Type.SoundOff));
 			UIPanel over = Panel(pm.transform, "Panel_GameOver");
+			Build.Buttons(over.transform, script, "Retry", "Menu", "MenuVehicleShop", "GetBombs");
+			Build.Buttons(Helped(Text(over.transform, "Txt_BombOffer", "TAP BOMBS OFFER"), EnableHelper.Type.Bomb_Offer_GameOver).transform, script, "MenuBombShop");
 			UIPanel loading = Panel(pm.transform, "Panel_Loading");
 			Text(loading.transform, "Txt_Loading", "LOADING");
 			Build.Child<PackedSprite>(loading.transform, "LoadingBar").gameObject.AddComponent<AnimatedLoadingBar>();
@@ -257,9 +260,12 @@ namespace Player
 			Build.Set(tm, "GOdamage", texts[1]);
 			Build.Set(tm, "GOcash", texts[3]);
 			Build.Set(tm, "GO_currency", texts[4]);
+			Helped(Text(texts[0].transform, "Txt_RecordScore", "NEW RECORD"), EnableHelper.Type.GameOver_Record_Score);
+			Helped(Text(texts[1].transform, "Txt_RecordDamage", "NEW RECORD"), EnableHelper.Type.GameOver_Record_Damage);
 			Build.Set(go, "missions", Enumerable.Range(0, 3).Select(i => Mission(over.transform, i)).ToArray());
 			UIPanel credits = Panel(over.transform, "Panel_Credits");
 			Text(credits.transform, "Txt_Credits", "GET MORE COINS");
+			Build.Buttons(credits.transform, script, "MenuCreditsShop");
 			credits.gameObject.SetActive(false);
 			Build.Set(go, "panel_credits", credits);
 			Build.Fill(go);
@@ -285,6 +291,21 @@ namespace Player
 
 		static UIPanel Panel(Transform parent, string name) { return Build.Child<UIPanel>(parent, name); }
 
+		// An element that EnableHelper shows, hides or fills each time it is enabled.
+		static GameObject Helped(Component c, EnableHelper.Type type)
+		{
+			c.gameObject.AddComponent<EnableHelper>().type = type;
+			return c.gameObject;
+		}
+
+		// The mission panel's buttons, each calling its handler.
+		public static MissionHandler MissionButtons(MissionHandler m)
+		{
+			foreach (string[] b in new[] { new[] { "btn_collect", "Collect" }, new[] { "btn_next", "Next" }, new[] { "btn_fb", "Facebook" }, new[] { "btn_twitter", "Twitter" } })
+				Build.Wire((UIButton)Build.Get(m, b[0]), m, b[1]);
+			return m;
+		}
+
 		static MissionHandler Mission(Transform parent, int index)
 		{
 			UIPanel p = Panel(parent, "Panel_Mission" + (index + 1));
@@ -295,14 +316,16 @@ namespace Player
 			Build.Set(m, "zeroIndex", index);
 			foreach (string t in new[] { "title", "description", "txt_collect", "txt_collectValue", "txt_next" })
 				Build.Set(m, t, Text(m.transform, "Txt_Mission" + (index + 1) + "_" + t, ""));
-			return Build.Fill(m);
+			return MissionButtons(Build.Fill(m));
 		}
 
-		// The mission banner waits above the UI camera's view between notices: off the screen.
+		// The mission banner and the menu's drop-down wait above the UI camera's view between notices: off the screen.
 		public static bool Parked(GameObject g)
 		{
 			MissionPopup p = g.transform.GetComponentInParent<MissionPopup>();
-			return p != null && p.transform.localPosition.y > UIController_Game.Instance.UICamera.orthographicSize;
+			DropDownController d = g.transform.GetComponentInParent<DropDownController>();
+			return p != null && p.transform.localPosition.y > UIController_Game.Instance.UICamera.orthographicSize ||
+				d != null && d.transform.position.y > UIController_Menu.Instance.UICamera.orthographicSize;
 		}
 
 		// What the round has computed, for the player's show command: score, lights and lanes.

@@ -89,7 +89,7 @@ namespace Player
 			Transform r = root.transform;
 			MenuNav nav = root.AddComponent<MenuNav>();
 			UIController_Menu ui = root.AddComponent<UIController_Menu>();
-			root.AddComponent<UIScript_Menu>();
+			UIScript_Menu script = root.AddComponent<UIScript_Menu>();
 			Camera uiCamera = Build.Child<Camera>(r, "UICamera");
 			uiCamera.orthographic = true;
 			uiCamera.orthographicSize = 320;
@@ -104,33 +104,40 @@ namespace Player
 			Build.Set(Build.Set(Build.Set(Build.Set(init, "landingPanel", landing), "mainPanel", menu), "shopPanel", shop), "creditsPanel", money);
 
 			Text(menu.transform, "MoreGames", EnableHelper.Type.More_Games_Text);
+			Build.Buttons(menu.transform, script, "PlayGame", "BringInOptions", "BringInMissions", "BringInShopFromMenu", "OpenLeaderboards", "OpenPC", "MoreGamesMenu", "BonusPressed");
 			Text(Build.Obj("AffordableBadge", menu.transform).transform, "AffordableItems", EnableHelper.Type.Affordable_Shop_Items);
 
-			UIButton soundOn = Build.Child<UIButton>(options.transform, "SoundOn"), soundOff = Build.Child<UIButton>(options.transform, "SoundOff");
+			UIButton soundOn = Build.Button(options.transform, "SoundOn", script, "Sound"), soundOff = Build.Button(options.transform, "SoundOff", script, "Sound");
+			Build.Buttons(options.transform, script, "BringInMenuFromOptions", "Feedback", "Review", "ShareEmail", "ShareFacebook", "ShareTwitter", "RestoreTransactions", "MoreGamesOptions");
 			soundOn.gameObject.AddComponent<EnableHelper>().type = EnableHelper.Type.SoundOn;
 			soundOff.gameObject.AddComponent<EnableHelper>().type = EnableHelper.Type.SoundOff;
 			Helped(options.transform, "Facebook", EnableHelper.Type.Menu_Facebook);
 			Helped(options.transform, "Twitter", EnableHelper.Type.Menu_Twitter);
 
-			ShopList(shop.transform, ui);
+			ShopList(shop.transform, ui, script);
 			UIPanel unlock = Panel(shop.transform, "Unlock", true);
-			unlock.gameObject.AddComponent<UIScript_IAP>();
+			Build.Buttons(unlock.transform, unlock.gameObject.AddComponent<UIScript_IAP>(), "UnlockAll", "UnlockAllWithTap");
+			Build.Buttons(unlock.transform, script, "DismissUnlock");
 			Build.Fill(unlock.gameObject.AddComponent<UnlockController>());
-			UIButton unlockAll = Build.Child<UIButton>(shop.transform, "UnlockAllButton");
+			UIButton unlockAll = Build.Button(shop.transform, "UnlockAllButton", script, "BringInUnlock");
 			unlockAll.gameObject.AddComponent<EnableHelper>().type = EnableHelper.Type.Shop_UnlockAll;
 
-			money.gameObject.AddComponent<UIScript_IAP>();
+			CoinPacks(money.transform);
+			Build.Buttons(money.transform, script, "BringInShopFromCredits");
 			SpriteText coins = Text(money.transform, "CoinShopBalance", EnableHelper.Type.MONEY);
 			money.gameObject.AddComponent<MoneyController>().currencyTxt = coins;
 
 			for (int i = 0; i < 3; i++) Mission(missions.transform, i);
+			Build.Buttons(missions.transform, script, "BringInMenuFromMissions");
 
 			UIPanel loading = Panel(r, "Loading");
 			Build.Child<PackedSprite>(loading.transform, "LoadingBar").gameObject.AddComponent<AnimatedLoadingBar>();
 			UIPanel leftLogo = Panel(landing.transform, "LeftLogo"), rightLogo = Panel(landing.transform, "RightLogo"), start = Panel(landing.transform, "Start");
+			Build.Buttons(start.transform, script, "StartMenu");
 			GameObject dropDown = Build.Obj("DropDown", r);
 			dropDown.transform.position = new Vector3(0, 1000, 0);
 			DropDownController dd = dropDown.AddComponent<DropDownController>();
+			Build.Buttons(dropDown.transform, script, "DismissDropDown");
 			Build.Set(Build.Set(dd, "txt_title", Build.Child<SpriteText>(dropDown.transform, "DropDownTitle")), "txt_description", Build.Child<SpriteText>(dropDown.transform, "DropDownText"));
 
 			object[] navFields = {
@@ -150,15 +157,16 @@ namespace Player
 
 		// The shop: the scroll list with its vehicle, city and bomb items, the tabs, the arrows and the
 		// balance on its own currency panel.
-		static void ShopList(Transform shop, UIController_Menu ui)
+		static void ShopList(Transform shop, UIController_Menu ui, UIScript_Menu script)
 		{
+			Build.Buttons(shop, script, "BringInMenuBackwards", "BringInCredits", "GetBombs");
 			GameObject g = Build.Obj("ShopList", shop);
 			g.AddComponent<UIScrollList>();
 			ShopListController list = g.AddComponent<ShopListController>();
 			UIPanel currency = Panel(shop, "Currency");
 			ui.ShopCurrencyText = Text(currency.transform, "ShopBalance", EnableHelper.Type.MONEY);
 			Build.Set(ui, "tabHighlight", Build.Child<PackedSprite>(shop, "TabHighlight"));
-			PackedSprite bombsTab = Build.Child<PackedSprite>(shop, "BombsTab");
+			PackedSprite bombsTab = Tab(shop, "BombsTab", script, "BringInBomb");
 			Text(Build.Obj("BombAlert", bombsTab.transform).transform, "BombCount", EnableHelper.Type.Bomb_Alert);
 
 			List<GameObject> vehicles = Enumerable.Range(0, (int)VehicleType.YellowCab).Select(i => (VehicleType)i)
@@ -167,15 +175,29 @@ namespace Player
 				.Select(v => Item<UIScript_VehicleShopItem>(v.ToString(), ShopPrices.GetVehiclePrice(v, false) == 0, s => s.VehicleType = v)).ToList();
 			List<GameObject> cities = new[] { Levels.RandomLevel, Levels.Traditional, Levels.Classic, Levels.Historic, Levels.Tourist }
 				.Select(l => Item<UIScript_LevelShopItem>(l.ToString(), ShopPrices.GetLevelPrice(l, false) == 0, s => s.LevelType = l)).ToList();
-			cities.Add(Bought("AllLevels"));
-			List<GameObject> bombs = new[] { "Bombs500", "Bombs2500", "BombsUnlimited" }.Select(Bought).ToList();
+			cities.Add(Bought("AllLevels", "UnlockLevels"));
+			List<GameObject> bombs = new[] { "Bombs500", "Bombs2500", "BombsUnlimited" }.Select((b, i) => Bought(b, new[] { "TapsplosionOne", "TapsplosionTwo", "TapsplosionThree" }[i])).ToList();
 
 			object[] fields = {
 				"vehicleItemPrefabs", vehicles, "cityItemPrefabs", cities, "bombItemPrefabs", bombs, "panel_currency", currency,
-				"PS_vehiclesTab", Build.Child<PackedSprite>(shop, "VehiclesTab"), "PS_scenesTab", Build.Child<PackedSprite>(shop, "ScenesTab"), "PS_bombsTab", bombsTab,
+				"PS_vehiclesTab", Tab(shop, "VehiclesTab", script, "BringInVehicle"), "PS_scenesTab", Tab(shop, "ScenesTab", script, "BringInCity"), "PS_bombsTab", bombsTab,
 				"left", Build.Child<UIActionBtn>(shop, "Left"), "right", Build.Child<UIActionBtn>(shop, "Right") };
 			for (int i = 0; i < fields.Length; i += 2) Build.Set(list, (string)fields[i], fields[i + 1]);
 			Build.Fill(list);
+		}
+
+		// A shop tab: its sprite, and the button on it that changes the list.
+		static PackedSprite Tab(Transform shop, string name, UIScript_Menu script, string method)
+		{
+			PackedSprite tab = Build.Child<PackedSprite>(shop, name);
+			Build.Button(tab.transform, "Btn_" + name, script, method);
+			return tab;
+		}
+
+		// The coin packs: buttons that buy them through the store, as the coin shop has them.
+		public static void CoinPacks(Transform parent)
+		{
+			Build.Buttons(parent, parent.gameObject.AddComponent<UIScript_IAP>(), "CreditsOne", "CreditsTwo", "CreditsThree", "CreditsFour", "CreditsFive");
 		}
 
 		// A shop item prefab: locked and unlocked parts, the price on the locked part unless it is free.
@@ -191,14 +213,16 @@ namespace Player
 			s.iapText = Text(s.lockedParent.transform, name + " IAP");
 			s.selectionText = Text(s.unlockedParent.transform, name + " Selection");
 			s.selectionSprite = Build.Child<PackedSprite>(s.unlockedParent.transform, "SelectionSprite");
+			Build.Buttons(g.transform, s, "Click_Main");
+			if (!free) Build.Buttons(s.lockedParent.transform, s, "Click_Credits");
 			return g;
 		}
 
-		// A store item prefab bought through the store: its buttons call UIScript_IAP.
-		static GameObject Bought(string name)
+		// A store item prefab bought through the store: its button calls UIScript_IAP.
+		static GameObject Bought(string name, string method)
 		{
 			GameObject g = Build.Obj(name);
-			g.AddComponent<UIScript_IAP>();
+			Build.Buttons(g.transform, g.AddComponent<UIScript_IAP>(), method);
 			return g;
 		}
 
@@ -212,7 +236,7 @@ namespace Player
 			description.characterSize = 20;
 			description.maxWidth = 450;
 			Build.Set(Build.Set(Build.Set(h, "zeroIndex", i), "title", Text(h.transform, "Mission" + (i + 1) + " Title")), "description", description);
-			Build.Fill(h);
+			Games.MissionButtons(Build.Fill(h));
 		}
 
 		// The popup: one panel whose PopupController shows the standard, hiscore, offer, currency or
@@ -242,6 +266,12 @@ namespace Player
 			received.text = "{0} TAP BOMBS";
 			Build.Set(c.bombsPopup, "receivedBombsDescriptionText", received);
 			Build.Fill(c);
+			foreach (string[] b in new[] { new[] { "leftButton", "LeftButtonLogic" }, new[] { "rightButton", "RightButtonLogic" }, new[] { "exitButton", "ExitButtonLogic" } })
+				Build.Wire(((GameObject)Build.Get(c, b[0])).AddComponent<UIButton>(), c, b[1]);
+			Build.Buttons(((GameObject)Build.Get(c, "hiscoreParent")).transform, c, "Facebook", "Twitter");
+			Build.Button(offers, "OffersLeftButton", c, "LeftButtonLogic");
+			Build.Button(offers, "OffersRightButton", c, "RightButtonLogic");
+			CoinPacks(((GameObject)Build.Get(c, "currencyParent")).transform);
 			return g;
 		}
 
@@ -262,8 +292,8 @@ namespace Player
 		{
 			T l = Build.Child<T>(c.transform, name);
 			Build.Set(l, "popupController", c);
-			Build.Set(l, "displayModeElements", modes.Select(m => Build.Obj(m, l.transform)).ToArray());
-			Build.Set(l, "closeButtonObject", Build.Obj("Close", l.transform));
+			Build.Set(l, "displayModeElements", modes.Select(m => Build.Button(Build.Obj(m, l.transform).transform, "Confirm", l, "OnConfirm").transform.parent.gameObject).ToArray());
+			Build.Set(l, "closeButtonObject", Build.Button(l.transform, "Close", l, "CancelPressed").gameObject);
 			return l;
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player on the phone: registers the scenes and prefabs, loads the first scene,
 // runs frames at a fixed step and reads typed commands, one a line, from standard input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -39,7 +40,14 @@ namespace Player
 			switch (p[0])
 			{
 				case "press":
-					if (!Press(p[1], p.Length > 2 ? p[2] : null)) return "no active component has " + p[1] + "\n";
+					if (!Press(p[1], p.Length > 2 ? p[2] : null)) return "no button on screen calls " + p[1] + (p.Length > 2 ? " on " + p[2] : "") + "\n";
+					break;
+				case "hold":
+					UIButton held = Buttons().FirstOrDefault(b => b.name == p[1]);
+					if (held == null) return "no button " + p[1] + " on screen\n";
+					held.controlState = UIButton.CONTROL_STATE.PRESSED;
+					Host.Run(F(p[2]));
+					held.controlState = UIButton.CONTROL_STATE.NORMAL;
 					break;
 				case "touch":
 					Host.Touch(p.Length > 2 ? new Vector2(F(p[1]), F(p[2])) : new Vector2(Screen.width / 2f, Screen.height / 2f));
@@ -53,6 +61,8 @@ namespace Player
 				case "show": return Show();
 				case "pause": Host.Pause(true); return "";
 				case "resume": Host.Pause(false); break;
+				case "offline": Host.reachability = NetworkReachability.NotReachable; return "";
+				case "online": Host.reachability = NetworkReachability.ReachableViaLocalAreaNetwork; return "";
 				case "load": Application.LoadLevel(arg); break;
 				default: return "unknown command: " + p[0] + "\n";
 			}
@@ -62,27 +72,26 @@ namespace Player
 
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-		// As an EZ GUI button calls its method by name on its script.
+		// The buttons of active objects, as the prefabs wire them.
+		static IEnumerable<UIButton> Buttons() { return Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<UIButton>()); }
+
+		// A tap on a button wired to that method (on the named button or script object), which calls
+		// the method by name on its script, as an EZ GUI button does.
 		public static bool Press(string method, string objectName)
 		{
-			foreach (GameObject g in Host.Objects.ToList())
+			UIButton button = Buttons().FirstOrDefault(b => b.methodToInvoke == method && b.scriptWithMethodToInvoke != null &&
+				(objectName == null || b.name == objectName || b.scriptWithMethodToInvoke.name == objectName));
+			if (button == null) return false;
+			MonoBehaviour script = button.scriptWithMethodToInvoke;
+			MethodInfo m = null;
+			for (Type t = script.GetType(); m == null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+				m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			Host.OnInput(() =>
 			{
-				if (!g.activeInHierarchy || (objectName != null && g.name != objectName)) continue;
-				foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>())
-				{
-					MethodInfo m = null;
-					for (Type t = b.GetType(); t != null && m == null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
-						m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-					if (m == null) continue;
-					Host.OnInput(() =>
-					{
-						try { m.Invoke(b, null); }
-						catch (TargetInvocationException e) { Console.Error.WriteLine("Exception in " + method + ": " + e.InnerException); }
-					});
-					return true;
-				}
-			}
-			return false;
+				try { m.Invoke(script, null); }
+				catch (TargetInvocationException e) { Console.Error.WriteLine("Exception in " + method + ": " + e.InnerException); }
+			});
+			return true;
 		}
 
 		// Inside a scroll list item other than the snapped one: off the screen.
@@ -114,7 +123,8 @@ namespace Player
 			foreach (string popup in Scenes.Popups()) s.AppendLine("popup: " + popup);
 			foreach (UIScrollList l in live.SelectMany(g => g.GetComponents<UIScrollList>()))
 				if (l.SnappedItem != null) s.AppendLine("list " + l.name + ": item " + (l.SnappedItem.Index + 1) + " of " + l.Count + ", " + l.SnappedItem.gameObject.name);
-			string[] buttons = live.SelectMany(g => g.GetComponents<UIButton>()).Where(b => b.color.a > 0).Select(b => b.name).ToArray();
+			string[] buttons = Buttons().Where(b => b.color.a > 0 && !Scrolled(b.gameObject) && !Games.Parked(b.gameObject))
+				.Select(b => b.name + (b.scriptWithMethodToInvoke != null ? " (" + b.methodToInvoke + ")" : "")).ToArray();
 			if (buttons.Length > 0) s.AppendLine("buttons: " + string.Join(", ", buttons));
 			s.AppendLine("sound volume: " + AudioListener.volume + (PlayerPrefs.HasKey("Sound") ? ", Sound key: " + PlayerPrefs.GetInt("Sound") : ""));
 			if (Prime31.EtceteraAndroid.OpenAlertTitle != null)

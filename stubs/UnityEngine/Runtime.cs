@@ -190,11 +190,14 @@ namespace UnityEngine
 		public static void Start(string scene)
 		{
 			Engine.Reset();
+			background = false;
 			errors.Clear();
 			LoadNow(scene);
 		}
 		public static void LoadNow(string scene) { Engine.LoadScene(scene); }
-		public static void Frame() { Engine.Frame(Step); }
+		static bool background;
+		// No frames run while the app is in the background.
+		public static void Frame() { if (!background) Engine.Frame(Step); }
 		public static void Run(float seconds) { for (int i = 0; i < Mathf.CeilToInt(seconds / Step - 0.001f); i++) Frame(); }
 		public static void Touch(Vector2 p) { Input.Press(p); }
 		public static void Key(KeyCode k) { Input.keysDown.Add(k); }
@@ -202,7 +205,7 @@ namespace UnityEngine
 		// Runs an action in the next frame, before Update, as UI input is handled on the phone.
 		public static void OnInput(Action a) { Engine.input.Add(a); }
 		public static IEnumerable<string> GUILabels { get { return guiLabels; } }
-		public static void Pause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); }
+		public static void Pause(bool paused) { background = paused; Engine.Broadcast("OnApplicationPause", paused); }
 		public static void Quit() { Engine.Broadcast("OnApplicationQuit", null); PlayerPrefs.Save(); }
 		public static void ClearPrefs() { PlayerPrefs.Reload(); PlayerPrefs.DeleteAll(); }
 		public static IEnumerable<GameObject> Objects { get { return Engine.Live(); } }

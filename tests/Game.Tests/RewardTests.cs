@@ -124,11 +124,13 @@ namespace Game.Tests
 				Assert.Equal("market://details?id=" + AppController.Instance.AppID, Host.openedUrls.Last());
 				Command("press MoreGamesOptions");
 				Assert.StartsWith("https://play.google.com/store/apps/developer", Host.openedUrls.Last());
-				Host.reachability = NetworkReachability.NotReachable;
+				Command("press BringInMenuFromOptions");
+				Host.Run(1);
+				Command("offline");
 				Command("press OpenLeaderboards");
 				Assert.Equal("No Connection", EtceteraAndroid.OpenAlertTitle);
 				Command("alert OK");
-				Host.reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+				Command("online");
 
 				// The fourth round of a session may set a record: a crash, five tap bombs for the second mission.
 				for (int i = 0; i < 3; i++) Command("load Game_Traditional");

@@ -47,6 +47,7 @@ namespace Game.Tests
 			if (PopupManager.Instance.CurrentPopup) Command("press RightButtonLogic");
 			Command("press BringInGameOver");
 			Host.Run(4);
+			if (PopupManager.Instance.CurrentPopup) Command("press ExitButtonLogic");	// a record's popup
 			Command("press MenuVehicleShop");
 			Host.Run(4);
 		}
