@@ -158,6 +158,8 @@ namespace Game.Tests
 				Command("alert OK");
 
 				Host.Run(5);
+				Assert.Contains("  Txt_RecordDamage: NEW RECORD\n", Show());	// the record marker of the damage, not of the score
+				Assert.DoesNotContain("Txt_RecordScore", Show());
 				Command("press Collect Mission2");
 				Host.Run(3);
 				int coins = DallaVo.CurrencyManager.GetCurrency();

@@ -137,6 +137,9 @@ namespace Game.Tests
 			CurrencyManager.RemoveCurrency(coins - 100000);
 			Command("press RightButtonLogic");
 			Assert.Equal(PopupManager.PopupType.Shop_Coins, Popup());
+			Command("press CreditsOne currencyParent");	// its coin packs buy through the store, which answers unpaid
+			Assert.Equal("Purchase Failed", EtceteraAndroid.OpenAlertTitle);
+			Command("alert OK");
 			Command("press ExitButtonLogic");
 			Assert.Equal(PopupManager.PopupType.Shop_Offer, Popup());
 			CurrencyManager.AddCurrency(coins - 100000);
