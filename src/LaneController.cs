@@ -484,7 +484,7 @@ public class LaneController : MonoBehaviour {
             var v = (VehicleController)vehicles[iter];
 
 			if(v != null) {
-                if (v.type == VehicleType.Hummer)
+                if (v.type == VehicleType.MonsterTruck)
                 {
 					v.EndGameCalled();
 				}

@@ -18,23 +18,16 @@ namespace Player
 	{
 		const float LaneLength = 120, StopPoint = 56, Stopping = 2;
 
-		// Free vehicles every game allows, and the shop vehicles a game adds when they are selected.
-		static readonly string[] FreeVehicles = { "Hatchback", "Micro", "Taxi", "WhiteVan" };
-		static readonly string[] ShopVehicles = { "ThreeWheeler", "Bus", "Sports", "Luxury", "Police" };
-
 		public static void Register()
 		{
 			foreach (ShopItemHandler.Levels l in Enum.GetValues(typeof(ShopItemHandler.Levels)))
 				if (l != ShopItemHandler.Levels.RandomLevel && l != ShopItemHandler.Levels.MAX)
 					Host.RegisterScene("Game_" + l, () => Game(l));
 			Host.RegisterAsset("UI/Game/Lorez/LorezGame", GameUi);
-			foreach (string v in FreeVehicles.Concat(ShopVehicles))
-				Host.RegisterAsset("Vehicles/" + v, () => Vehicle(v));
+			Vehicles.Register();
 			foreach (string c in new[] { "Green", "Blue" })
 				Host.RegisterAsset("Vehicles/AlternateTextures/miniDiffuse" + c, () => Build.Art(typeof(Texture2D), "miniDiffuse" + c));
 		}
-
-		static VehicleController Prefab(string name) { return ((GameObject)Host.Asset("Vehicles/" + name)).GetComponent<VehicleController>(); }
 
 		static T Put<T>(string name, Vector3 at, Transform parent = null, string tag = null) where T : Component
 		{
@@ -44,7 +37,7 @@ namespace Player
 		}
 
 		// Children carrying a renderer: lights, wheels.
-		static GameObject[] Lamps(Transform parent, string name, int n)
+		internal static GameObject[] Lamps(Transform parent, string name, int n)
 		{
 			return Enumerable.Range(1, n).Select(i => Build.Child<MeshRenderer>(parent, name + i).gameObject).ToArray();
 		}
@@ -60,8 +53,8 @@ namespace Player
 			gm.costPerDamage = 10;
 			gm.accelerationSoundGeneral = new AudioClip[2];
 			gm.explosions = new AudioClip[2];
-			gm.allowedVehicles = FreeVehicles.Select(Prefab).ToArray();
-			Build.Set(gm, "vehicleControllers", ShopVehicles.Select(Prefab).ToArray());
+			gm.allowedVehicles = Vehicles.Free.Select(Vehicles.Prefab).ToArray();
+			Build.Set(gm, "vehicleControllers", Vehicles.Shop.Select(Vehicles.Prefab).ToArray());
 			gm.lanes = new[]
 			{
 				Lane("Lane1", 1, true, new Vector3(0, 2, -3), 0),
@@ -139,49 +132,6 @@ namespace Player
 		}
 
 		static GameObject Effect(string name) { return Host.MakeAsset(() => Build.Obj(name)); }
-
-		// A vehicle prefab: a body the lanes move and that slides to a halt once wrecked, a box collider,
-		// wheels, indicators and its type's parts.
-		static GameObject Vehicle(string name)
-		{
-			VehicleType type = (VehicleType)Enum.Parse(typeof(VehicleType), name);
-			bool bus = type == VehicleType.Bus, small = type == VehicleType.ThreeWheeler || type == VehicleType.Micro;
-			GameObject g = Build.Obj(name, null, "Vehicle");
-			Rigidbody r = g.AddComponent<Rigidbody>();
-			r.mass = bus ? 40 : 10;
-			r.drag = 0.5f;
-			BoxCollider box = g.AddComponent<BoxCollider>();
-			box.size = new Vector3(2, bus ? 3 : 1.5f, bus ? 10 : small ? 3 : 4);
-			box.center = new Vector3(0, box.size.y / 2, 0);
-			g.AddComponent<MeshRenderer>();
-			g.AddComponent<AudioSource>();
-			Lamps(g.transform, "wheel", 4);
-			g.AddComponent<IndicatorFlasher>().indicatorLights = Lamps(g.transform, "Indicator", 2);
-			VehicleController v;
-			if (type == VehicleType.Taxi)
-			{
-				v = g.AddComponent<TaxiController>();
-				g.AddComponent<HeadlightFlasher>().headlights = Lamps(g.transform, "Headlight", 2);
-			}
-			else if (type == VehicleType.Police)
-			{
-				v = g.AddComponent<EmergencyVehicleController>();
-				Build.Set(v, "isEmergencyVehicle", true);
-				EmergencyLightFlasher e = g.AddComponent<EmergencyLightFlasher>();
-				e.redLights = Lamps(g.transform, "Red", 1);
-				e.blueLights = Lamps(g.transform, "Blue", 1);
-			}
-			else v = g.AddComponent<VehicleController>();
-			if (type == VehicleType.Hatchback || type == VehicleType.WhiteVan)
-				g.AddComponent<VehicleColours>().colours = new List<Color> { Color.red, Color.blue, Color.white };
-			v.type = type;
-			v.accelerationType = bus ? VehicleController.AccelerationType.Heavy : type == VehicleType.Sports ? VehicleController.AccelerationType.Sports : VehicleController.AccelerationType.General;
-			v.maxPoints = bus ? 200 : 100;
-			v.minPoints = 10;
-			Build.Set(v, "playValue", bus ? 60 : 38);
-			v.BannedLevels = new List<ShopItemHandler.Levels>();
-			return Build.Fill(v, "indicatorFlasher", "audioSource", "AS_custom", "customMusic", "headlightFlasher").gameObject;
-		}
 
 		// The game UI, placed by UILoad above the world: its orthographic camera sees one unit a pixel
 		// and looks along z at the full-screen button tagged MainButton that changes the lights.
@@ -316,7 +266,7 @@ namespace Player
 			yield return "lights: " + string.Join(", ", Object.FindObjectsOfType<TrafficLight>().Select(t => t.name + " " +
 				(((Renderer[])Build.Get(t, "additionalGoRenderers"))[0].enabled ? "go" : ((Renderer[])Build.Get(t, "additionalStopRenderers"))[0].enabled ? "stop" : "off")));
 			foreach (LaneController l in gm.lanes.Where(l => l != null && l.vehicles != null))
-				yield return "  " + l.name + ":" + string.Concat(l.vehicles.Cast<VehicleController>().Select(v => " " + v.type + "@" + (int)v.position + (!v.isUnderLaneControl ? " wrecked" : v.currentSpeed == 0 ? " stopped" : "")));
+				yield return "  " + l.name + ":" + string.Concat(l.vehicles.Cast<VehicleController>().Select(v => " " + v.type + "@" + (int)v.position + (!v.isUnderLaneControl ? " wrecked" : v.currentSpeed == 0 ? " stopped" : "") + Vehicles.Acts(v)));
 		}
 	}
 }

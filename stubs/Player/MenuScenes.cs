@@ -161,9 +161,7 @@ namespace Player
 			PackedSprite bombsTab = Build.Child<PackedSprite>(shop, "BombsTab");
 			Text(Build.Obj("BombAlert", bombsTab.transform).transform, "BombCount", EnableHelper.Type.Bomb_Alert);
 
-			List<GameObject> vehicles = Enumerable.Range(0, (int)VehicleType.YellowCab).Select(i => (VehicleType)i)
-				.Where(v => ShopPrices.GetVehiclePrice(v, false) > 0 || v == VehicleType.Bus || v == VehicleType.ThreeWheeler)
-				.OrderBy(v => ShopPrices.GetVehiclePrice(v, false))
+			List<GameObject> vehicles = Vehicles.Sold.OrderBy(v => ShopPrices.GetVehiclePrice(v, false))
 				.Select(v => Item<UIScript_VehicleShopItem>(v.ToString(), ShopPrices.GetVehiclePrice(v, false) == 0, s => s.VehicleType = v)).ToList();
 			List<GameObject> cities = new[] { Levels.RandomLevel, Levels.Traditional, Levels.Classic, Levels.Historic, Levels.Tourist }
 				.Select(l => Item<UIScript_LevelShopItem>(l.ToString(), ShopPrices.GetLevelPrice(l, false) == 0, s => s.LevelType = l)).ToList();

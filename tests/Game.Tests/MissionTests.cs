@@ -44,8 +44,8 @@ namespace Game.Tests
 		public void PassingTenCarsShowsTheBannerAndCollectThenNextPayItsCoinsAndBringTheNextMission()
 		{
 			GameManager game = Round();
-			// Release the queue while the cross lanes are clear, stop it when cross traffic comes, until the banner.
-			for (int i = 0; i < 900 && Text("Txt_PopupTitle") == ""; i++)
+			// Release the queue while the cross lanes are clear, stop it when cross traffic comes, until its banner (a passing coach may bring Coach Trip's first).
+			for (int i = 0; i < 900 && Text("Txt_PopupTitle") != "SMOOTH"; i++)
 			{
 				Host.Run(0.2f);
 				float[] cross = game.lanes.Where(l => !l.playerControlled).SelectMany(l => l.vehicles.Cast<VehicleController>()).Select(v => v.position).ToArray();

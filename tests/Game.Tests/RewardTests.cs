@@ -56,7 +56,7 @@ namespace Game.Tests
 			Command("press RightButtonLogic");
 			Command("press RightButtonLogic");
 			Host.Run(4);
-			RunUntil(() => game.lanes.Where(l => !l.playerControlled).SelectMany(l => l.vehicles.Cast<VehicleController>()).All(v => v.position < 25 || v.position > 70), 10);
+			RunUntil(() => game.lanes.Where(l => !l.playerControlled).SelectMany(l => l.vehicles.Cast<VehicleController>()).All(v => v.position < 10 || v.position > 70), 10);
 			Command("touch");
 			// The first cars through score twice their points for the time they waited, and twice their cash.
 			VehicleController[] cars = null;
