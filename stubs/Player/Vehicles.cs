@@ -124,7 +124,7 @@ namespace Player
 					Build.Set(fireworks, "fireworks", Enumerable.Range(1, 3).Select(i =>
 					{
 						AudioSource a = Part<AudioSource>(t, "Firework" + i, new Vector3(0, top, i - 2));
-						Build.Child<ParticleSystem>(a.transform, "Sparks").enableEmission = false;
+						Part<ParticleSystem>(a.transform, "Sparks", Vector3.zero).enableEmission = false;
 						return a.gameObject;
 					}).ToArray());
 					Build.Fill(Build.Set(fireworks, "audio_whistles", new AudioClip[2]));
@@ -132,7 +132,7 @@ namespace Player
 				case V.IceCreamVan:
 					Rigidbody ball = Part<Rigidbody>(t, "Ball", new Vector3(0, top + 1, 0));
 					ball.isKinematic = true;
-					ball.mass = 5;
+					ball.mass = 1;
 					ball.gameObject.AddComponent<SphereCollider>().radius = 1;
 					v.gameObject.AddComponent<IceCreamController>().rigidBall = ball;
 					break;
@@ -150,7 +150,7 @@ namespace Player
 					TransporterController transporter = v.gameObject.AddComponent<TransporterController>();
 					transporter.transportedCars = Enumerable.Range(0, 2).Select(i =>
 					{
-						Rigidbody car = Part<Rigidbody>(t, "CargoCar" + (i + 1), new Vector3(0, top + 0.75f, i * 5 - 2.5f));
+						Rigidbody car = Part<Rigidbody>(t, "CargoCar" + (i + 1), new Vector3(0, top + 0.75f, i * 8 - 4));
 						car.isKinematic = true;
 						car.mass = 10;
 						car.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 1.5f, 4);
@@ -166,7 +166,7 @@ namespace Player
 					cc.radius = 1.4f;
 					cc.height = 5;
 					cc.direction = 2;
-					Build.Child<ParticleSystem>(drum.transform, "Dust");
+					Part<ParticleSystem>(drum.transform, "Dust", Vector3.zero);
 					v.gameObject.AddComponent<CementMixerController>().transMixer = drum.transform;
 					break;
 				case V.BigRig:
@@ -192,14 +192,14 @@ namespace Player
 		{
 			GameObject g = Build.Obj("MonsterTruckPhysics");
 			MonsterTruckPhysics p = g.AddComponent<MonsterTruckPhysics>();
-			Rigidbody body = Part<Rigidbody>(g.transform, "Body", new Vector3(0, 3, 0));
+			Rigidbody body = Part<Rigidbody>(g.transform, "Body", new Vector3(0, 1, 0));
 			body.mass = 40;
 			body.gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 2, 5);
 			List<MonsterTruckRigidbody> parts = new List<MonsterTruckRigidbody> { Build.Set(body.gameObject.AddComponent<MonsterTruckRigidbody>(), "rigidbody", body) };
 			List<MonsterTruckWheels> wheels = new List<MonsterTruckWheels>();
 			for (int i = 0; i < 4; i++)
 			{
-				Rigidbody w = Part<Rigidbody>(g.transform, "Wheel" + (i + 1), new Vector3(i < 2 ? -1 : 1, 1, i % 2 == 0 ? -1.5f : 1.5f));
+				Rigidbody w = Part<Rigidbody>(g.transform, "Wheel" + (i + 1), new Vector3(i < 2 ? -2.6f : 2.6f, 1, i % 2 == 0 ? -1.5f : 1.5f));
 				w.mass = 10;
 				w.gameObject.AddComponent<SphereCollider>().radius = 1;
 				w.gameObject.AddComponent<ConstantTorque>().torque = new Vector3(20, 0, 0);
@@ -209,7 +209,7 @@ namespace Player
 			foreach (GameObject o in g.GetComponentsInChildren<Transform>().Select(c => c.gameObject)) o.layer = Layer;
 			object[] fields = {
 				"mainTransform", body.transform, "mainRigidbody", body, "pushForce", 1000f, "monsterTruckWheels", wheels.ToArray(),
-				"monsterTruckRigidbodies", parts.ToArray(), "raycastOrigins", new[] { Part<Transform>(g.transform, "RayOrigin", new Vector3(0, 3, 2.6f)) },
+				"monsterTruckRigidbodies", parts.ToArray(), "raycastOrigins", new[] { Part<Transform>(g.transform, "RayOrigin", new Vector3(0, 1, 2.6f)) },
 				"immediateHaltLayerMask", (LayerMask)1, "vehicleLayerMask", (LayerMask)(1 << Layer) };
 			for (int i = 0; i < fields.Length; i += 2) Build.Set(p, (string)fields[i], fields[i + 1]);
 			return g;
