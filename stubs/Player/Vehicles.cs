@@ -1,7 +1,6 @@
 // Stand-in for the game's vehicle prefabs (Resources "Vehicles/<Type>"), built in code in their plainest
 // form: a body the lanes move, the controller its type uses, and its type's own script with the parts
 // and numbers that script reads; blank art.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
