@@ -73,14 +73,6 @@ namespace Player
 			Build.Fill(gm, "loadingPanel");
 
 			Put<BoxCollider>("Ground", new Vector3(0, -1, 0), null, "Ground").size = new Vector3(400, 2, 400);
-			// Buildings on the four corners of the junction, for wrecks to plough into.
-			for (int i = 0; i < 4; i++)
-				Put<BoxCollider>("Building" + (i + 1), new Vector3(i < 2 ? -25 : 25, 4, i % 2 == 0 ? -25 : 25)).size = new Vector3(30, 8, 30);
-			// A phone box on the kerb that a wreck knocks over (the phone box mission).
-			MissionCollider phonebox = Put<MissionCollider>("Phonebox", new Vector3(-8, 1.5f, 8));
-			phonebox.type = MissionCollider.Type.Phonebox;
-			phonebox.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-			phonebox.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 3, 1.5f);
 			BoxCollider zone = Put<BoxCollider>("EmergencyZone", new Vector3(0, 1, 0), null, "EmergencyCollider");
 			zone.isTrigger = true;
 			zone.size = new Vector3(40, 4, 12);
@@ -111,9 +103,7 @@ namespace Player
 			th.currentScene = TouchHandler.Scene.Game;
 			Build.Fill(th);
 			Build.Obj("MissionController").AddComponent<MissionController>();
-			ParkedCarUpgrades parked = Build.Obj("ParkedCars").AddComponent<ParkedCarUpgrades>();
-			parked.UpgradeListOne = new List<GameObject> { Put<MeshRenderer>("ParkedSpot1", new Vector3(-20, 0, -7), parked.transform).gameObject };
-			parked.UpgradeListTwo = new List<GameObject> { Put<MeshRenderer>("ParkedSpot2", new Vector3(20, 0, 7), parked.transform).gameObject };
+			Streets.Game(level, cc);
 			Build.Set(Build.Obj("UI").AddComponent<UILoad>(), "TypeToLoad", UILoad.Type.Game);
 		}
 
