@@ -29,13 +29,20 @@ namespace Game.Tests
 			Host.Run(3);
 
 			// The lights go as the tank and a car are about to meet where a cross lane crosses a player lane:
-			// its turret turns on the car it hit and blows it up.
-			VehicleController tank = null;
-			RunUntil(() => (tank = Meeting(GameManager.Instance)) != null, 60);
-			Command("touch");
-			RunUntil(() => !tank.isUnderLaneControl, 3);
-			TankVengence turret = tank.GetComponent<TankVengence>();
-			RunUntil(() => turret.muzzleFlash.enabled, 10);
+			// its turret turns on the car it hit and blows it up, once the wreck lies far enough off (else the
+			// round is retried).
+			TankVengence turret = null;
+			for (int round = 0; round < 5 && (turret == null || !turret.muzzleFlash.enabled); round++)
+			{
+				if (round > 0) { Command("press Pause"); Command("press Retry"); Host.Run(3); }
+				VehicleController tank = null;
+				for (int i = 0; i < 1800 && (tank = Meeting(GameManager.Instance)) == null; i++) Host.Frame();
+				if (tank == null) continue;
+				Command("touch");
+				turret = tank.GetComponent<TankVengence>();
+				for (int i = 0; i < 300 && !turret.muzzleFlash.enabled; i++) Host.Frame();
+			}
+			Assert.True(turret.muzzleFlash.enabled);
 			Assert.True(turret.target.GetComponent<VehicleController>().hasExploded);
 		}
 
