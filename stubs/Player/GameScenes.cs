@@ -268,7 +268,7 @@ namespace Player
 				d != null && d.transform.position.y > UIController_Menu.Instance.UICamera.orthographicSize;
 		}
 
-		// What the round has computed, for the player's show command: score, lights and lanes.
+		// What the round has computed, for the player's show command: score, lights, camera and lanes.
 		public static IEnumerable<string> Round()
 		{
 			GameManager gm = Object.FindObjectOfType<GameManager>();
@@ -278,6 +278,7 @@ namespace Player
 				(gm.GameOver ? (gm.TrafficJam ? ", traffic jam" : ", crashed") : "") + (bombs != null ? ", tap bombs " + bombs.GetUses() : "");
 			yield return "lights: " + string.Join(", ", Object.FindObjectsOfType<TrafficLight>().Select(t => t.name + " " +
 				(((Renderer[])Build.Get(t, "additionalGoRenderers"))[0].enabled ? "go" : ((Renderer[])Build.Get(t, "additionalStopRenderers"))[0].enabled ? "stop" : "off")));
+			yield return "camera: " + (CameraController.CameraId)CameraManager.Instance.currentCameraId;
 			foreach (LaneController l in gm.lanes.Where(l => l != null && l.vehicles != null))
 				yield return "  " + l.name + ":" + string.Concat(l.vehicles.Cast<VehicleController>().Select(v => " " + v.type + "@" + (int)v.position + (!v.isUnderLaneControl ? " wrecked" : v.currentSpeed == 0 ? " stopped" : "") + Vehicles.Acts(v)));
 		}
