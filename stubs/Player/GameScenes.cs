@@ -1,6 +1,6 @@
 // Stand-in for the game's Unity game scenes and their prefabs, built in code in their plainest form:
-// a junction of two player lanes and two cross-traffic lanes, traffic lights, vehicle prefabs, the
-// cameras, the game UI prefab and the placeholder textures the vehicles load.
+// a junction of two player lanes and two cross-traffic lanes, traffic lights, the cameras, the game UI
+// prefab and the placeholder textures the vehicles load (vehicle prefabs: Vehicles.cs; streets: Streets.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
