@@ -29,7 +29,7 @@ namespace Player
 				Host.RegisterAsset("Vehicles/AlternateTextures/miniDiffuse" + c, () => Build.Art(typeof(Texture2D), "miniDiffuse" + c));
 		}
 
-		static T Put<T>(string name, Vector3 at, Transform parent = null, string tag = null) where T : Component
+		internal static T Put<T>(string name, Vector3 at, Transform parent = null, string tag = null) where T : Component
 		{
 			T c = Build.Child<T>(parent, name, tag);
 			c.transform.localPosition = at;

@@ -58,7 +58,7 @@ namespace Player
 		// box physics here, whose blasts give a thrown car few contacts: it burns after a blast or two.
 		static GameObject Parked(Vector3 at, bool alongX)
 		{
-			VehicleController v = ((GameObject)Object.Instantiate(Host.Asset("Vehicles/Hatchback"), at, Quaternion.Euler(0, alongX ? 270 : 0, 0))).GetComponent<VehicleController>();
+			VehicleController v = ((GameObject)Object.Instantiate(Vehicles.Prefab(VehicleType.Hatchback).gameObject, at, Quaternion.Euler(0, alongX ? 270 : 0, 0))).GetComponent<VehicleController>();
 			v.isParked = true;
 			v.explosionDamageThreshold = 40;
 			return v.gameObject;
@@ -66,8 +66,7 @@ namespace Player
 
 		static BoxCollider Box(string name, Vector3 at, Vector3 size, Transform parent = null)
 		{
-			BoxCollider b = Build.Child<BoxCollider>(parent, name);
-			b.transform.localPosition = at;
+			BoxCollider b = Games.Put<BoxCollider>(name, at, parent);
 			b.size = size;
 			return b;
 		}

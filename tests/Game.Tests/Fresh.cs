@@ -17,10 +17,12 @@ namespace Game.Tests
 		const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static Dictionary<FieldInfo, object> pristine;
 
-		// A new install started as the phone starts it: the player's scenes, then the named scene.
-		public static void Start(string scene)
+		// A new install started as the phone starts it: the player's scenes, then the named scene; setUp
+		// first writes the save or the store's state that the install starts from.
+		public static void Start(string scene, Action setUp = null)
 		{
 			App();
+			if (setUp != null) setUp();
 			Player.Scenes.Register();
 			Host.Start(scene);
 		}

@@ -16,17 +16,17 @@ namespace Game.Tests
 		// paying after advancing would pay the wrong sum.
 		static GameManager Round()
 		{
-			Fresh.App();
-			MissionSystem.Initialize();
-			for (int i = 2; i < 9; i++)
+			Fresh.Start("Game_Traditional", () =>
 			{
-				MissionSystem.IncrementProgression(MissionData.Data[i].GID, MissionData.Data[i].Param1);
-				MissionSystem.AdvanceMission(2);
-			}
-			PlayerPrefs.SetInt("FirstTime", 1);
-			PlayerPrefs.SetInt("FirstCrash", 1);
-			Player.Scenes.Register();
-			Host.Start("Game_Traditional");
+				MissionSystem.Initialize();
+				for (int i = 2; i < 9; i++)
+				{
+					MissionSystem.IncrementProgression(MissionData.Data[i].GID, MissionData.Data[i].Param1);
+					MissionSystem.AdvanceMission(2);
+				}
+				PlayerPrefs.SetInt("FirstTime", 1);
+				PlayerPrefs.SetInt("FirstCrash", 1);
+			});
 			UnityEngine.Random.InitState(3);
 			Host.Run(2);
 			return GameManager.Instance;

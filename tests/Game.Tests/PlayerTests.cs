@@ -31,11 +31,7 @@ namespace Game.Tests
 		[Fact]
 		public void NoFramesRunInTheBackgroundAndThePauseShowsTheSavedSound()
 		{
-			Fresh.App();
-			PlayerPrefs.SetInt("FirstTime", 1);
-			PlayerPrefs.SetInt("Sound", 1);
-			Player.Scenes.Register();
-			Host.Start("Game_Traditional");
+			Fresh.Start("Game_Traditional", () => { PlayerPrefs.SetInt("FirstTime", 1); PlayerPrefs.SetInt("Sound", 1); });
 			Host.Run(4);
 			float[] lanes = GameManager.Instance.lanes.SelectMany(l => l.vehicles.Cast<VehicleController>()).Select(v => v.position).ToArray();
 			Command("pause");

@@ -11,10 +11,7 @@ namespace Game.Tests
 	{
 		static void Menu(params string[] owned)
 		{
-			Fresh.App();
-			foreach (string sku in owned) GoogleIAB.MarkPaid(sku);
-			Player.Scenes.Register();
-			Host.Start(Player.Scenes.First);
+			Fresh.Start(Player.Scenes.First, () => { foreach (string sku in owned) GoogleIAB.MarkPaid(sku); });
 			Host.Run(8);
 		}
 

@@ -12,15 +12,15 @@ namespace Game.Tests
 		// holds the given mission: those before it are done.
 		static void Crashed(string scene, int mission)
 		{
-			Fresh.App();
-			MissionSystem.Initialize();
-			foreach (Mission m in MissionData.Data.Take(mission)) m.StoreAsCompleted();
-			if (mission > 0) MissionSystem.AdvanceMission(0);
-			PlayerPrefs.SetInt("FirstTime", 1);
-			PlayerPrefs.SetInt("FirstCrash", 1);
-			PlayerPrefs.SetInt("Powerup_Uses_AfterTouch", 10);
-			Player.Scenes.Register();
-			Host.Start(scene);
+			Fresh.Start(scene, () =>
+			{
+				MissionSystem.Initialize();
+				foreach (Mission m in MissionData.Data.Take(mission)) m.StoreAsCompleted();
+				if (mission > 0) MissionSystem.AdvanceMission(0);
+				PlayerPrefs.SetInt("FirstTime", 1);
+				PlayerPrefs.SetInt("FirstCrash", 1);
+				PlayerPrefs.SetInt("Powerup_Uses_AfterTouch", 10);
+			});
 			UnityEngine.Random.InitState(3);
 			Host.Run(1);
 			Command("touch");
