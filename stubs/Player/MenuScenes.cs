@@ -238,7 +238,8 @@ namespace Player
 		}
 
 		// The popup: one panel whose PopupController shows the standard, hiscore, offer, currency or
-		// reward layout, each part under the parent that the code shows or hides.
+		// reward layout or the video limit's message, each part and button under the parent that the
+		// code shows or hides.
 		static GameObject LorezPopup()
 		{
 			GameObject g = Build.Obj("LorezPopup");
@@ -269,6 +270,8 @@ namespace Player
 			Build.Buttons(((GameObject)Build.Get(c, "hiscoreParent")).transform, c, "Facebook", "Twitter");
 			Build.Button(offers, "OffersLeftButton", c, "LeftButtonLogic");
 			Build.Button(offers, "OffersRightButton", c, "RightButtonLogic");
+			Build.Button(offers, "OffersExitButton", c, "ExitButtonLogic");
+			Build.Button(c.tooManyVideoViewsObject.transform, "CloseButton", c, "InstantlyDismiss");
 			CoinPacks(((GameObject)Build.Get(c, "currencyParent")).transform);
 			return g;
 		}

@@ -72,8 +72,8 @@ namespace Player
 
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-		// The buttons of active objects, as the prefabs wire them.
-		static IEnumerable<UIButton> Buttons() { return Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<UIButton>()); }
+		// The buttons on screen, as the prefabs wire them: not faded out.
+		static IEnumerable<UIButton> Buttons() { return Host.Objects.Where(OnScreen).SelectMany(g => g.GetComponents<UIButton>()).Where(b => b.color.a > 0); }
 
 		// A tap on a button wired to that method (on the named button or script object), which calls
 		// the method by name on its script, as an EZ GUI button does.
@@ -94,6 +94,10 @@ namespace Player
 			return true;
 		}
 
+		// On screen: active, not parked above the view, not inside a scroll list item other than the snapped
+		// one, and not waiting off screen in a panel manager's panel.
+		static bool OnScreen(GameObject g) { return g.activeInHierarchy && !Scrolled(g) && !Games.Parked(g) && !Waiting(g); }
+
 		// Inside a scroll list item other than the snapped one: off the screen.
 		static bool Scrolled(GameObject g)
 		{
@@ -105,6 +109,18 @@ namespace Player
 			return false;
 		}
 
+		// Under a panel manager's panel other than its current one (or a panel inside it): a panel manager
+		// shows one of its panels; the others wait off screen.
+		static bool Waiting(GameObject g)
+		{
+			for (Transform t = g.transform; t.parent != null; t = t.parent)
+			{
+				UIPanelManager m = t.parent.GetComponent<UIPanelManager>();
+				if (m != null && t.GetComponent<UIPanelBase>() != null && m.CurrentPanel != t.GetComponent<UIPanelBase>()) return true;
+			}
+			return false;
+		}
+
 		// What the screen would show: the scene, the shown panels, the open alert and every visible text.
 		public static string Show()
 		{
@@ -112,19 +128,15 @@ namespace Player
 			s.AppendLine("scene: " + Host.Scene);
 			foreach (string line in Games.Round()) s.AppendLine(line);
 			GameObject[] live = Host.Objects.Where(g => g.activeInHierarchy).ToArray();
-			// A panel manager shows one of its panels; the others wait off screen.
-			string[] panels = live.SelectMany(g => g.GetComponents<UIPanelBase>())
-				.Where(p => { UIPanelManager m = p.transform.parent == null ? null : p.transform.parent.GetComponent<UIPanelManager>(); return m == null || m.CurrentPanel == p; })
-				.Select(p => p.name).ToArray();
+			string[] panels = live.Where(OnScreen).SelectMany(g => g.GetComponents<UIPanelBase>()).Select(p => p.name).ToArray();
 			if (panels.Length > 0) s.AppendLine("panels: " + string.Join(", ", panels));
 			foreach (UIPanelManager m in live.SelectMany(g => g.GetComponents<UIPanelManager>()))
 				if (m.CurrentPanel != null) s.AppendLine("current panel of " + m.name + ": " + m.CurrentPanel.name);
 			foreach (PopupController c in live.SelectMany(g => g.GetComponents<PopupController>())) s.AppendLine("popup type: " + c.Type);
 			foreach (string popup in Scenes.Popups()) s.AppendLine("popup: " + popup);
-			foreach (UIScrollList l in live.SelectMany(g => g.GetComponents<UIScrollList>()))
+			foreach (UIScrollList l in live.Where(OnScreen).SelectMany(g => g.GetComponents<UIScrollList>()))
 				if (l.SnappedItem != null) s.AppendLine("list " + l.name + ": item " + (l.SnappedItem.Index + 1) + " of " + l.Count + ", " + l.SnappedItem.gameObject.name);
-			string[] buttons = Buttons().Where(b => b.color.a > 0 && !Scrolled(b.gameObject) && !Games.Parked(b.gameObject))
-				.Select(b => b.name + (b.scriptWithMethodToInvoke != null ? " (" + b.methodToInvoke + ")" : "")).ToArray();
+			string[] buttons = Buttons().Select(b => b.name + (b.scriptWithMethodToInvoke != null ? " (" + b.methodToInvoke + ")" : "")).ToArray();
 			if (buttons.Length > 0) s.AppendLine("buttons: " + string.Join(", ", buttons));
 			s.AppendLine("sound volume: " + AudioListener.volume + (PlayerPrefs.HasKey("Sound") ? ", Sound key: " + PlayerPrefs.GetInt("Sound") : ""));
 			if (Prime31.EtceteraAndroid.OpenAlertTitle != null)

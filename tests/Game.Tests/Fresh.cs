@@ -53,6 +53,16 @@ namespace Game.Tests
 			Assert.True(done());
 		}
 
+		// Taps a shop item's main button once the arrows have scrolled the list to it, as a player does.
+		public static string ClickItem(string item)
+		{
+			UIScrollList list = UnityEngine.Object.FindObjectOfType<UIScrollList>();
+			string arrow = "Right";
+			for (int i = 0; i < 2 * list.Count + 2 && list.SnappedItem.gameObject.name != item; i++)
+				if (Player.Program.Command("hold " + arrow + " 0.1") != "") arrow = "Left";
+			return Player.Program.Command("press Click_Main " + item);
+		}
+
 		// The text of the one object with that name.
 		public static string Text(string name) { return Host.Objects.Where(g => g.name == name).Select(g => g.GetComponent<SpriteText>().Text).Single(); }
 

@@ -3,6 +3,7 @@ using DallaVo;
 using UnityEngine;
 using Xunit;
 using static Player.Program;
+using static Game.Tests.Fresh;
 
 namespace Game.Tests
 {
@@ -12,20 +13,39 @@ namespace Game.Tests
 		[Fact]
 		public void OnlyAButtonOnScreenIsPressedAndAHeldArrowScrollsTheShop()
 		{
-			Fresh.Start(Player.Scenes.First);
+			Fresh.Start(Player.Scenes.First, () => PlayerPrefs.SetInt("FirstTime", 1));
 			Host.Run(8);
+			CurrencyManager.AddCurrency(500000);
 			Command("press BringInShopFromMenu");
 			Command("press BringInVehicle");
 			UIScrollList list = Object.FindObjectOfType<UIScrollList>();
 			int snapped = list.SnappedItem.Index;
-			Assert.Equal("no button on screen calls SetBought on Micro(Clone)\n", Command("press SetBought Micro(Clone)"));
-			Assert.StartsWith("no button on screen calls", Command("press PlayGame"));
-			Assert.Equal(0, PlayerPrefs.GetInt("UnlockedItemMicro"));
-			Assert.Equal(0, CurrencyManager.GetCurrency());
-
 			Command("hold Right 1");
 			Assert.True(list.SnappedItem.Index > snapped + 3);
 			Assert.Contains("list ShopList: item " + (list.SnappedItem.Index + 1) + " of ", Show());
+
+			// An item scrolled off is not on screen until the arrows bring it back.
+			Assert.NotEqual("Tank(Clone)", list.SnappedItem.gameObject.name);
+			Assert.Equal("no button on screen calls Click_Main on Tank(Clone)\n", Command("press Click_Main Tank(Clone)"));
+			Assert.StartsWith("no button on screen calls", Command("press PlayGame"));
+			Assert.Equal(500000, CurrencyManager.GetCurrency());
+			Assert.Equal("", ClickItem("Tank(Clone)"));
+			Assert.Equal(370000, CurrencyManager.GetCurrency());
+
+			// Back from a round, the shop's panel waits off screen behind the main menu.
+			Command("press BringInMenuBackwards");
+			Host.Run(1);
+			Command("press PlayGame");
+			Command("press CancelPressed");
+			Host.Run(3);
+			Command("press Pause");
+			Command("press Menu");
+			Host.Run(4);
+			Assert.Equal("Menu", MenuNav.Instance.PanelManager.CurrentPanel.name);
+			Assert.Contains("panels: Menu\n", Show());
+			Assert.DoesNotContain("ShopList", Show());
+			Assert.DoesNotContain("(BringInMenuBackwards)", Show());
+			Assert.StartsWith("no button on screen calls", Command("press UnlockAll"));
 		}
 
 		[Fact]

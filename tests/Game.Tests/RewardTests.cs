@@ -42,8 +42,8 @@ namespace Game.Tests
 			Host.Run(1);
 			Command("press BonusPressed");
 			Assert.Contains("tooManyVideoViewsObject", Player.Scenes.Popups());
-			Command("press ExitButtonLogic");
-			Host.Run(1);
+			Command("press InstantlyDismiss");
+			Assert.Null(Popup());
 
 			// With the bonus running, Play goes straight to the game, whose timer shows.
 			Command("press PlayGame");

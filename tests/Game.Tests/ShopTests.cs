@@ -58,22 +58,22 @@ namespace Game.Tests
 			Menu(45000);
 			Command("press BringInShopFromMenu");
 			Command("press BringInVehicle");
-			Command("press Click_Main Luxury(Clone)");
+			ClickItem("Luxury(Clone)");
 			Assert.Equal(15000, CurrencyManager.GetCurrency());
 			Assert.Equal(1, PlayerPrefs.GetInt("UnlockedItemLuxury"));
 			Assert.Equal(1, PlayerPrefs.GetInt("SelectedItemLuxury"));
 			Assert.Equal("15,000", UIController_Menu.Instance.ShopCurrencyText.Text);
 
-			Command("press Click_Main Sports(Clone)");
+			ClickItem("Sports(Clone)");
 			Assert.Equal("Not enough Coins", EtceteraAndroid.OpenAlertTitle);
 			Command("alert Buy Coins");
 			Assert.Equal("Money", MenuNav.Instance.PanelManager.CurrentPanel.name);
 			Assert.Equal(0, PlayerPrefs.GetInt("UnlockedItemSports"));
 
 			Command("press BringInShopFromCredits");
-			Command("press Click_Main Luxury(Clone)");
+			ClickItem("Luxury(Clone)");
 			Assert.Equal(0, PlayerPrefs.GetInt("SelectedItemLuxury"));
-			Command("press Click_Main Luxury(Clone)");
+			ClickItem("Luxury(Clone)");
 			Assert.Equal(1, PlayerPrefs.GetInt("SelectedItemLuxury"));
 			Command("press BringInMenuBackwards");
 			Host.Run(1);
@@ -87,7 +87,7 @@ namespace Game.Tests
 			Menu(500000);
 			Command("press BringInShopFromMenu");
 			Command("press BringInCity");
-			Command("press Click_Main Classic(Clone)");
+			ClickItem("Classic(Clone)");
 			Assert.Equal(PopupManager.PopupType.Shop_Classic, Popup());
 			Assert.Equal("150,000", Text("rightButtonHelveticaText"));
 			Command("press RightButtonLogic");
@@ -95,9 +95,9 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("UnlockedItemClassic"));
 			Assert.Equal(1, PlayerPrefs.GetInt("SelectedItemClassic"));
 
-			Command("press Click_Main Traditional(Clone)");
+			ClickItem("Traditional(Clone)");
 			Assert.Equal(0, PlayerPrefs.GetInt("SelectedItemClassic"));
-			Command("press Click_Main Classic(Clone)");
+			ClickItem("Classic(Clone)");
 			Assert.Equal(0, PlayerPrefs.GetInt("SelectedItemTraditional"));
 			Command("press BringInMenuBackwards");
 			Host.Run(1);
@@ -105,8 +105,10 @@ namespace Game.Tests
 			Assert.Equal("Game_Classic", Host.Scene);
 		}
 
-		[Fact]
-		public void AfterRoundsTheShopDropsABannerThenOffersADiscount()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void AfterRoundsTheShopDropsABannerThenOffersADiscount(bool missOut)
 		{
 			Menu(500000);
 			for (int i = 0; i < 6; i++)
@@ -132,6 +134,17 @@ namespace Game.Tests
 			Assert.Equal(PopupManager.PopupType.Shop_Miss, Popup());
 			Command("press LeftButtonLogic");
 			Assert.Equal(PopupManager.PopupType.Shop_Offer, Popup());
+			Command("press ExitButtonLogic");
+			Assert.Equal(PopupManager.PopupType.Shop_Miss, Popup());
+			if (missOut)
+			{
+				Command("press ExitButtonLogic");	// the offer is missed for good
+				Host.Run(1);
+				Assert.Null(Popup());
+				Assert.False(PopupEvaluation.Instance.Eligible);
+				return;
+			}
+			Command("press LeftButtonLogic");
 
 			int coins = CurrencyManager.GetCurrency();
 			CurrencyManager.RemoveCurrency(coins - 100000);

@@ -20,7 +20,7 @@ namespace Game.Tests
 			CurrencyManager.AddCurrency(130000);
 			Command("press BringInShopFromMenu");
 			Command("press BringInVehicle");
-			Command("press Click_Main Tank(Clone)");
+			ClickItem("Tank(Clone)");
 			Assert.Equal(1, PlayerPrefs.GetInt("SelectedItemTank"));
 			Command("press BringInMenuBackwards");
 			Host.Run(1);
