@@ -73,7 +73,7 @@ namespace Player
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 		// The buttons on screen, as the prefabs wire them: not faded out.
-		static IEnumerable<UIButton> Buttons() { return Host.Objects.Where(OnScreen).SelectMany(g => g.GetComponents<UIButton>()).Where(b => b.color.a > 0); }
+		static IEnumerable<UIButton> Buttons() { return Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<UIButton>()).Where(b => b.color.a > 0 && OnScreen(b.gameObject)); }
 
 		// A tap on a button wired to that method (on the named button or script object), which calls
 		// the method by name on its script, as an EZ GUI button does.
@@ -94,9 +94,9 @@ namespace Player
 			return true;
 		}
 
-		// On screen: active, not parked above the view, not inside a scroll list item other than the snapped
-		// one, and not waiting off screen in a panel manager's panel.
-		static bool OnScreen(GameObject g) { return g.activeInHierarchy && !Scrolled(g) && !Games.Parked(g) && !Waiting(g); }
+		// On screen, for an active object: not parked above the view, not inside a scroll list item other
+		// than the snapped one, and not waiting off screen in a panel manager's panel.
+		static bool OnScreen(GameObject g) { return !Scrolled(g) && !Games.Parked(g) && !Waiting(g); }
 
 		// Inside a scroll list item other than the snapped one: off the screen.
 		static bool Scrolled(GameObject g)
@@ -116,7 +116,8 @@ namespace Player
 			for (Transform t = g.transform; t.parent != null; t = t.parent)
 			{
 				UIPanelManager m = t.parent.GetComponent<UIPanelManager>();
-				if (m != null && t.GetComponent<UIPanelBase>() != null && m.CurrentPanel != t.GetComponent<UIPanelBase>()) return true;
+				UIPanelBase p = t.GetComponent<UIPanelBase>();
+				if (m != null && p != null && m.CurrentPanel != p) return true;
 			}
 			return false;
 		}
@@ -128,13 +129,13 @@ namespace Player
 			s.AppendLine("scene: " + Host.Scene);
 			foreach (string line in Games.Round()) s.AppendLine(line);
 			GameObject[] live = Host.Objects.Where(g => g.activeInHierarchy).ToArray();
-			string[] panels = live.Where(OnScreen).SelectMany(g => g.GetComponents<UIPanelBase>()).Select(p => p.name).ToArray();
+			string[] panels = live.SelectMany(g => g.GetComponents<UIPanelBase>()).Where(p => OnScreen(p.gameObject)).Select(p => p.name).ToArray();
 			if (panels.Length > 0) s.AppendLine("panels: " + string.Join(", ", panels));
 			foreach (UIPanelManager m in live.SelectMany(g => g.GetComponents<UIPanelManager>()))
 				if (m.CurrentPanel != null) s.AppendLine("current panel of " + m.name + ": " + m.CurrentPanel.name);
 			foreach (PopupController c in live.SelectMany(g => g.GetComponents<PopupController>())) s.AppendLine("popup type: " + c.Type);
 			foreach (string popup in Scenes.Popups()) s.AppendLine("popup: " + popup);
-			foreach (UIScrollList l in live.Where(OnScreen).SelectMany(g => g.GetComponents<UIScrollList>()))
+			foreach (UIScrollList l in live.SelectMany(g => g.GetComponents<UIScrollList>()).Where(l => OnScreen(l.gameObject)))
 				if (l.SnappedItem != null) s.AppendLine("list " + l.name + ": item " + (l.SnappedItem.Index + 1) + " of " + l.Count + ", " + l.SnappedItem.gameObject.name);
 			string[] buttons = Buttons().Select(b => b.name + (b.scriptWithMethodToInvoke != null ? " (" + b.methodToInvoke + ")" : "")).ToArray();
 			if (buttons.Length > 0) s.AppendLine("buttons: " + string.Join(", ", buttons));
