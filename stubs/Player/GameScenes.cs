@@ -177,13 +177,16 @@ namespace Player
 			UIPanel over = Panel(pm.transform, "Panel_GameOver");
 			Build.Buttons(over.transform, script, "Retry", "Menu", "MenuVehicleShop", "GetBombs");
 			Build.Buttons(Helped(Text(over.transform, "Txt_BombOffer", "TAP BOMBS OFFER"), EnableHelper.Type.Bomb_Offer_GameOver).transform, script, "MenuBombShop");
-			UIPanel loading = Panel(pm.transform, "Panel_Loading");
+			// The loading and tip panels are brought in by themselves, not through the panel manager.
+			UIPanel loading = Panel(root, "Panel_Loading");
+			loading.gameObject.SetActive(false);
 			Text(loading.transform, "Txt_Loading", "LOADING");
 			Build.Child<PackedSprite>(loading.transform, "LoadingBar").gameObject.AddComponent<AnimatedLoadingBar>();
 			Build.Set(nav, "pausePanel", pause);
 			Build.Set(nav, "gameoverPanel", over);
 			Build.Set(nav, "loadingPanel", loading);
-			UIPanel tip = Panel(pm.transform, "Panel_Tip");
+			UIPanel tip = Panel(root, "Panel_Tip");
+			tip.gameObject.SetActive(false);
 			Text(tip.transform, "Txt_Tip", "TAP TO CHANGE THE LIGHTS");
 			Build.Set(nav, "tipPanel", tip);
 			PackedSprite title = Build.Child<PackedSprite>(over.transform, "GameOverTitle");

@@ -11,7 +11,8 @@ namespace Player
 {
 	public static class Program
 	{
-		// Seconds of frames run after each action, so that what it starts can be seen.
+		// Seconds of frames run after each action, so that what it starts can be seen; they stop once the
+		// menu blocks input, so that a tap at once after it falls in the blocked time.
 		public const float Settle = 0.5f;
 
 		public static int Main(string[] args)
@@ -37,6 +38,9 @@ namespace Player
 		{
 			string[] p = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			string arg = p.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : null;
+			// EZ GUI ignores input while a UIManager of the scene blocks it.
+			if ((p[0] == "press" || p[0] == "hold") && Blocked())
+				return "input is blocked: " + p[0] + " takes nothing\n";
 			switch (p[0])
 			{
 				case "press":
@@ -66,9 +70,11 @@ namespace Player
 				case "load": Application.LoadLevel(arg); break;
 				default: return "unknown command: " + p[0] + "\n";
 			}
-			Host.Run(Settle);
+			for (int i = 0; i < Mathf.CeilToInt(Settle / Host.Step - 0.001f) && !Blocked(); i++) Host.Frame();
 			return "";
 		}
+
+		static bool Blocked() { return Host.Objects.Any(g => g.GetComponents<UIManager>().Any(m => m.blockInput)); }
 
 		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
@@ -143,7 +149,7 @@ namespace Player
 			if (Prime31.EtceteraAndroid.OpenAlertTitle != null)
 				s.AppendLine("alert: " + Prime31.EtceteraAndroid.OpenAlertTitle + " - " + Prime31.EtceteraAndroid.OpenAlertMessage +
 					" [" + string.Join("] [", Prime31.EtceteraAndroid.OpenAlertButtons) + "]");
-			foreach (SpriteText t in live.Where(g => !Scrolled(g) && !Games.Parked(g)).SelectMany(g => g.GetComponents<SpriteText>()))
+			foreach (SpriteText t in live.SelectMany(g => g.GetComponents<SpriteText>()).Where(t => OnScreen(t.gameObject)))
 				if (!string.IsNullOrEmpty(t.Text) && t.color.a > 0) s.AppendLine("  " + t.name + ": " + t.Text.Replace("\n", " / "));
 			foreach (string label in Host.GUILabels) s.AppendLine("  [" + label + "]");
 			return s.ToString();

@@ -43,6 +43,7 @@ namespace Game.Tests
 			Host.Run(4);
 			Assert.Equal("Menu", MenuNav.Instance.PanelManager.CurrentPanel.name);
 			Assert.Contains("panels: Menu\n", Show());
+			Assert.DoesNotContain("ShopBalance", Show());
 			Assert.DoesNotContain("ShopList", Show());
 			Assert.DoesNotContain("(BringInMenuBackwards)", Show());
 			Assert.StartsWith("no button on screen calls", Command("press UnlockAll"));

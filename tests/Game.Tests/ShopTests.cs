@@ -37,7 +37,7 @@ namespace Game.Tests
 		}
 
 		// A round to its end, then the game-over summary's shop button; back on the menu after the shop.
-		static void Round(bool first)
+		static void Round(bool first, bool offer = false)
 		{
 			Play(first);
 			Host.Run(2);
@@ -49,6 +49,8 @@ namespace Game.Tests
 			Host.Run(4);
 			if (PopupManager.Instance.CurrentPopup) Command("press ExitButtonLogic");	// a record's popup
 			Command("press MenuVehicleShop");
+			if (offer)	// the menu blocks input while the offer is about to open: leaving the shop at once is refused
+				Assert.Equal("input is blocked: press takes nothing\n", Command("press BringInMenuBackwards"));
 			Host.Run(4);
 		}
 
@@ -118,7 +120,7 @@ namespace Game.Tests
 					Command("press BringInMenuBackwards");
 					Host.Run(1);
 				}
-				Round(i == 0);
+				Round(i == 0, i == 5);
 				if (i == 0) Command("press RightButtonLogic");	// the shop tutorial's free coins
 				if (i == 1)
 				{
@@ -128,6 +130,7 @@ namespace Game.Tests
 				}
 			}
 			Assert.Equal(PopupManager.PopupType.Shop_Offer, Popup());
+			Assert.Equal("Shop", MenuNav.Instance.PanelManager.CurrentPanel.name);
 			Assert.Equal(VehicleType.JetCar, PopupEvaluation.Instance.OfferedItem.vehicleType);
 			Assert.Equal("NOW :   187,500", Text("offers_nowText"));
 			Command("press LeftButtonLogic");
