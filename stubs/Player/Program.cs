@@ -70,7 +70,7 @@ namespace Player
 				case "load": Application.LoadLevel(arg); break;
 				default: return "unknown command: " + p[0] + "\n";
 			}
-			for (int i = 0; i < Mathf.CeilToInt(Settle / Host.Step - 0.001f) && !Blocked(); i++) Host.Frame();
+			Host.Run(Settle, Blocked);
 			return "";
 		}
 

@@ -198,7 +198,8 @@ namespace UnityEngine
 		static bool background;
 		// No frames run while the app is in the background.
 		public static void Frame() { if (!background) Engine.Frame(Step); }
-		public static void Run(float seconds) { for (int i = 0; i < Mathf.CeilToInt(seconds / Step - 0.001f); i++) Frame(); }
+		// Frames for that many seconds, or until the given condition holds.
+		public static void Run(float seconds, Func<bool> until = null) { for (int i = 0; i < Mathf.CeilToInt(seconds / Step - 0.001f) && (until == null || !until()); i++) Frame(); }
 		public static void Touch(Vector2 p) { Input.Press(p); }
 		public static void Key(KeyCode k) { Input.keysDown.Add(k); }
 		public static void ClickGUI(string label) { clickLabel = label; }

@@ -49,7 +49,7 @@ namespace Game.Tests
 
 		public static void RunUntil(Func<bool> done, float seconds)
 		{
-			for (int i = 0; i < seconds / Host.Step && !done(); i++) Host.Frame();
+			Host.Run(seconds, done);
 			Assert.True(done());
 		}
 
