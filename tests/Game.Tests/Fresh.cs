@@ -63,8 +63,8 @@ namespace Game.Tests
 			return Player.Program.Command("press Click_Main " + item);
 		}
 
-		// The text of the one object with that name.
-		public static string Text(string name) { return Host.Objects.Where(g => g.name == name).Select(g => g.GetComponent<SpriteText>().Text).Single(); }
+		// The text of the one active object with that name.
+		public static string Text(string name) { return Host.Objects.Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<SpriteText>().Text).Single(); }
 
 		// Plain data is copied so that a test's changes never reach the pristine values.
 		static object Copy(object v)

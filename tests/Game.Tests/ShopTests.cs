@@ -20,8 +20,6 @@ namespace Game.Tests
 			CurrencyManager.AddCurrency(coins);
 		}
 
-		static string Text(string name) { return Host.Objects.Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<SpriteText>().Text).Single(); }
-
 		static PopupManager.PopupType? Popup()
 		{
 			return Host.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<PopupController>()).Where(c => c != null).Select(c => (PopupManager.PopupType?)c.Type).SingleOrDefault();
