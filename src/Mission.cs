@@ -128,9 +128,13 @@ public class Mission  {
 
     public void ReportConsecutive(int killsFromShot) {
         if (HasCompletedThisSession) { return; }
-        // Only the last array element is overwritten, so the sum counts just the most recent
-        // report.
-        this.consecutiveKills[consecutiveKills.Length - 1] = killsFromShot;
+        // The window slides: older reports shift down and the newest takes the last element.
+        for (int i = 1; i < consecutiveKills.Length; i++) {
+            consecutiveKills[i - 1] = consecutiveKills[i];
+        }
+        if (consecutiveKills.Length > 0) {
+            this.consecutiveKills[consecutiveKills.Length - 1] = killsFromShot;
+        }
     }
 
     public void ReportTimedOccurance() {

@@ -224,8 +224,7 @@ public class MissionController : MonoBehaviour {
 			MissionSystem.IncrementProgression("CRASH_BIGRIG", 1f);
 			break;
 		case VehicleType.AmericanPolice:
-			// This increments a PASS goal from a crash, unlike the other crash cases.
-			MissionSystem.IncrementProgression("PASS_POLICE", 1f);
+			MissionSystem.IncrementProgression("CRASH_POLICE", 1f);
 			MissionSystem.IncrementProgression("CRASH_USPOLICE", 1f);
 			break;
 		case VehicleType.AdTruck:

@@ -147,13 +147,14 @@ public class MissionPopup : MonoBehaviour
 					direction = Direction.In;
 					active = false;
 					transform.localPosition = Vector3.up * UIController_Game.Instance.UICamera.orthographicSize * 2.0f;
-					// Only the first queued mission is taken; the loop breaks after one, and
-					// BringIn skips it if it has already been shown.
+					// Queued missions are taken in order until one shows; BringIn skips one that
+					// has already been shown.
 					for (int c = 0; c < queuedMissions.Count; c++)
 					{
 						BringIn(queuedMissions[c]);
 						queuedMissions.RemoveAt(c);
-						break;
+						if (active) break;
+						c--;
 					}
 				}
 				break;

@@ -535,8 +535,8 @@ public static class MissionSystem {
         int[] missionIndices = { activeMissionIndex1, activeMissionIndex2, activeMissionIndex3 };
         for (int i = 0; i < MissionData.Data.Length; i++) {
             Mission m = MissionData.Data[i];
-            // When no candidate exists, every mission is complete or already occupies a slot, and
-            // the whole set restarts from the beginning.
+            // When no candidate exists and every mission is complete, the whole set restarts from
+            // the beginning; while other slots still hold incomplete missions, the slot keeps its own.
             if ((m.IsStoredAsCompleted == false) && missionIndices.Any((int j) => j == i) == false) {
                 missionIndices[index] = i;
                 missionsCompleted = false;
@@ -554,7 +554,7 @@ public static class MissionSystem {
             if (CompletedCount == 5 || CompletedCount == 20 || CompletedCount == 35 || CompletedCount == 50 || CompletedCount == 100 || CompletedCount == TotalCount) {
                 NPFlurryController.ReportSingleEvent("Missions " + CompletedCount + " Complete");
             }
-        } else {
+        } else if (CompletedCount == TotalCount) {
             // StartMissionsFromStart already saves, but the save below runs anyway and writes the
             // same state.
             NPFlurryController.ReportSingleEvent("Missions " + TotalCount + " Complete");

@@ -94,6 +94,58 @@ namespace Game.Tests
 			Assert.Equal(new[] { 0, 10, 9 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
 		}
 
+		// A banner already shown, asked for again while another shows, lets the next mission's banner through.
+		[Fact]
+		public void QueuedBannersShowInTurnPastOneAlreadyShown()
+		{
+			GameManager game = Round();
+			string[] names = Enumerable.Range(0, 3).Select(i => MissionSystem.GetMissionName(i).ToUpper()).ToArray();
+			MissionSystem.IncrementProgression(MissionSystem.GetMissionGID(0), 100);
+			RunUntil(() => Text("Txt_PopupTitle") == names[0], 1);
+			MissionSystem.IncrementProgression(MissionSystem.GetMissionGID(1), 100);
+			RunUntil(() => Text("Txt_PopupTitle") == names[1], 20);
+			MissionSystem.IncrementProgression(MissionSystem.GetMissionGID(0), 1);
+			MissionSystem.IncrementProgression(MissionSystem.GetMissionGID(2), 100);
+			RunUntil(() => Text("Txt_PopupTitle") == names[2], 10);
+			Assert.False(game.GameOver);
+		}
+
+		[Fact]
+		public void CrashingAUsPoliceCarAdvancesNoPassGoal()
+		{
+			int burglars = Array.FindIndex(MissionData.Data, m => m.GID == "PASS_POLICE");
+			Fresh.Start("Game_Traditional", () =>
+			{
+				for (int i = 0; i < burglars; i++) MissionData.Data[i].StoreAsCompleted();
+				MissionSystem.AdvanceMission(0);
+			});
+			Host.Run(1);
+			Assert.Equal("PASS_POLICE", MissionSystem.GetMissionGID(0));
+			MissionController.Instance.CarCrash(VehicleType.AmericanPolice);
+			Assert.Equal(0, PlayerPrefs.GetFloat("ActiveMissionProgress1"));
+			MissionController.Instance.CarPass(VehicleType.AmericanPolice);
+			Assert.Equal(1, PlayerPrefs.GetFloat("ActiveMissionProgress1"));
+		}
+
+		// Kills reported within a consecutive mission's window add up; a window of none counts nothing.
+		[Fact]
+		public void ConsecutiveKillsAddUpWithinTheWindow()
+		{
+			Fresh.App();
+			Mission m = new Mission("Chain", "Kill {0}", "KILL", "CONSECUTIVE", 3, 2, 500, 1);
+			m.Reset();
+			m.ReportConsecutive(1);
+			m.ReportConsecutive(1);
+			Assert.False(m.HasCompletedThisSession);
+			m.ReportConsecutive(2);
+			Assert.True(m.HasCompletedThisSession);
+
+			Mission none = new Mission("None", "Kill {0}", "KILL", "CONSECUTIVE", 1, 0, 500, 1);
+			none.Reset();
+			none.ReportConsecutive(5);
+			Assert.False(none.HasCompletedThisSession);
+		}
+
 		[Fact]
 		public void AdvancingFillsTheSlotWithTheFirstMissionNeitherCompletedNorHeld()
 		{
@@ -112,6 +164,14 @@ namespace Game.Tests
 			MissionSystem.AdvanceMission(0);
 			Assert.Equal(new[] { 0, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
 			Assert.Equal(0, PlayerPrefs.GetInt(MissionData.Data[0].Name));
+
+			// While the other two slots hold the last unfinished missions, the set does not restart.
+			foreach (Mission m in MissionData.Data.Skip(3)) m.StoreAsCompleted();
+			MissionData.Data[0].StoreAsCompleted();
+			MissionSystem.AdvanceMission(0);
+			Assert.Equal(new[] { 0, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+			Assert.Equal(1, PlayerPrefs.GetInt(MissionData.Data[5].Name));
+			Assert.Equal(MissionSystem.TotalCount - 2, MissionSystem.CompletedCount);
 		}
 	}
 }
