@@ -26,7 +26,7 @@ public class BigRigController : VehicleController
 	{
         // The truck collider takes the detached-trailer bounds before the trailer gets its own
         // body.
-        mainBoxCollider.size = truckWithTrailerDetachedColliderBounds.extents;
+        mainBoxCollider.size = truckWithTrailerDetachedColliderBounds.size;
         mainBoxCollider.center = truckWithTrailerDetachedColliderBounds.center;
 
         Rigidbody mainRigidBody = base.gameObject.GetComponent<Rigidbody>();

@@ -117,7 +117,7 @@ public class Building_Battersea : MonoBehaviour {
 		
 		// This is the outward direction from the world origin, and its upward part is then made
 		// positive and scaled by 3.5 so the chimney is thrown up and out.
-		Vector3 direction = -Vector3.Normalize(chimneys[i].transform.position);	// Direction away from the world origin
+		Vector3 direction = Vector3.Normalize(chimneys[i].transform.position);	// Direction away from the world origin
 		direction.y = Mathf.Abs(direction.y) * 3.5f;
 		// Force scales with mass, so each chimney reaches a similar speed whatever its weight.
 		chimneys[i].AddForceAtPosition(direction * chimneys[i].mass * 1000, chimneys[i].gameObject.transform.position + direction);

@@ -293,8 +293,9 @@ public class CameraController : MonoBehaviour {
 		if (CameraManager.Instance.IsBattersea() && !CameraManager.Instance.IsMatrixMode()) {
 			forced = true;
 		}
-        // In matrix mode SelectCamera must run every frame, even while switching is locked.
-        if (ableToChange || CameraManager.Instance.IsMatrixMode()) {
+        // In matrix mode, and while the Battersea camera is forced, SelectCamera must run every
+        // frame, even while switching is locked.
+        if (ableToChange || CameraManager.Instance.IsMatrixMode() || forced) {
             SelectCamera(forced);
         }
 		

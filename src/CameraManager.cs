@@ -143,8 +143,8 @@ public sealed class CameraManager : SingletonBase<CameraManager> {
     /// <summary>
     /// Moves the collision cube to the weighted centre of the tracked objects. Weights: base 0.25;
     /// damaged cars +0.75 (1.0 in total); set to explode +100; on fire +5; tank targeting +200. A
-    /// tank's target also adds its position at weight 150, which is counted in totalWeight so the
-    /// division stays balanced.
+    /// tank's target also adds its position at weight 150, which is counted in totalWeight (not in
+    /// the tank's own weight) so the division stays balanced.
     /// </summary>
     public void UpdateAverageCollisionLocation() {
         Vector3 averageLocation = Vector3.zero;
@@ -193,7 +193,7 @@ public sealed class CameraManager : SingletonBase<CameraManager> {
                         weight += 200.0f;
                         if (tv.target) {
                             averageLocation += tv.target.position * 150.0f;  //we do really wanna see him put the tank to use
-                            weight += 150.0f;
+                            totalWeight += 150.0f;
                         }
 
                         somethingToSee = true;

@@ -18,8 +18,8 @@ public class DeactivateGameObjectPerPlatform : MonoBehaviour {
 	 * PerPlatformDisable - handles the actual setting inactive of the gameobject when it is set to be deactivated on android.
 	 */
 	void PerPlatformDisable () {
-		// Runs on every enable, so an object with this flag set can never stay active.
-		if(deactivateOnAndroid){
+		// Runs on every enable, so an object with this flag set can never stay active on Android.
+		if(deactivateOnAndroid && Application.platform == RuntimePlatform.Android){
 			gameObject.SetActive(false);
 		} 
 	}

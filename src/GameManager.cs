@@ -420,7 +420,7 @@ public class GameManager : MonoBehaviour {
 						tl.SetState(TrafficLight.State.stop);
 					}
 
-					GetComponent<AudioSource>().PlayOneShot(lightsGoClick);
+					GetComponent<AudioSource>().PlayOneShot(lightsStopClick);
 
 					// Marks when the lights went to stop; PlaySkid only plays within 0.25 s of
 					// this.
@@ -433,7 +433,7 @@ public class GameManager : MonoBehaviour {
 						tl.SetState(TrafficLight.State.go);
 					}
 					
-					GetComponent<AudioSource>().PlayOneShot(lightsStopClick);
+					GetComponent<AudioSource>().PlayOneShot(lightsGoClick);
 				}
 			}
 		}
@@ -711,9 +711,8 @@ public class GameManager : MonoBehaviour {
 
     private bool AudioPlayedThisFrame()
     {
-        // Allows 2 clips per frame with the cap at 3: the third request sees 2+1 >= 3 and is
-        // refused.
-        if ((clipsPlayedThisFrame + 1) >= MAX_CLIPS_PLAYED_IN_A_FRAME)
+        // Allows up to MAX_CLIPS_PLAYED_IN_A_FRAME clips per frame; the next request is refused.
+        if (clipsPlayedThisFrame >= MAX_CLIPS_PLAYED_IN_A_FRAME)
         {
             return true;
         }

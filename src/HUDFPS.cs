@@ -23,9 +23,8 @@ public class HUDFPS : MonoBehaviour
     void Update()
     {
         timeleft -= Time.deltaTime;
-        // Adds this frame's rate scaled by timeScale, so a paused game adds 0; with deltaTime 0
-        // the division gives infinity.
-        accum += Time.timeScale/Time.deltaTime;
+        // Adds this frame's rate scaled by timeScale; a frame with deltaTime 0 adds 0.
+        accum += Time.deltaTime > 0 ? Time.timeScale/Time.deltaTime : 0;
         ++frames;
  
         // Interval ended - update FPS string and start new interval

@@ -260,21 +260,20 @@ public class LaneController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only player lanes award points, cash and mission progress. AI lanes just mark vehicles as
-	/// survived.
+	/// Only player lanes award points, cash and mission progress. AI lanes just release a long
+	/// vehicle's slot.
 	/// </summary>
 	private void VehicleSurvived(ref VehicleController vehicle) {
 		// let the game manager know our vehicle has just survived...
 		
+		if(vehicle.type == VehicleType.Truck || vehicle.type == VehicleType.Coach || vehicle.type == VehicleType.Bus || vehicle.type == VehicleType.Transporter || vehicle.type == VehicleType.FuelTanker || vehicle.type == VehicleType.BigRig) {
+			// This releases the long-vehicle slot taken in GetVehicle, in every lane.
+			longVehicleCount--;
+		}
+
 		if(playerControlled) {
             MissionController.Instance.CarPass(vehicle.type);
 
-
-			if(vehicle.type == VehicleType.Truck || vehicle.type == VehicleType.Coach || vehicle.type == VehicleType.Bus || vehicle.type == VehicleType.Transporter || vehicle.type == VehicleType.FuelTanker || vehicle.type == VehicleType.BigRig) {
-				// This releases the long-vehicle slot taken in GetVehicle. BigRig is counted here
-				// but never counted up there.
-				longVehicleCount--;
-			}
 
 			if(vehicle.customAudioPlaying) {
 				StartCoroutine( WaitToAllowCustomMusic(2) );
@@ -335,6 +334,9 @@ public class LaneController : MonoBehaviour {
 		
 		// break if we can't spawn the proposed vehicle
 		if(!CanSpawn(ref vehicle)) {
+			// A long vehicle that did not fit gives back the slot GetVehicle took for it.
+			if(vehicle.type == VehicleType.Truck || vehicle.type == VehicleType.Coach || vehicle.type == VehicleType.Bus || vehicle.type == VehicleType.Transporter || vehicle.type == VehicleType.FuelTanker || vehicle.type == VehicleType.BigRig)
+				longVehicleCount--;
 			if(playerControlled) {
 				// wait to finish jam
 				StartCoroutine( WaitToFinishJam() );
@@ -398,7 +400,7 @@ public class LaneController : MonoBehaviour {
 		
 		// While trucks are not yet allowed, or once two long vehicles are already counted, a long
 		// pick is swapped for entry 0 of the list.
-		if(vehicle.type == VehicleType.Truck || vehicle.type == VehicleType.Coach || vehicle.type == VehicleType.Bus || vehicle.type == VehicleType.Transporter || vehicle.type == VehicleType.FuelTanker) {
+		if(vehicle.type == VehicleType.Truck || vehicle.type == VehicleType.Coach || vehicle.type == VehicleType.Bus || vehicle.type == VehicleType.Transporter || vehicle.type == VehicleType.FuelTanker || vehicle.type == VehicleType.BigRig) {
 			if(!spawnTrucks) {
                 // truncate to the first vehicle which should be the cheapest
                 vehicle = (VehicleController)(tmpAllowedVehicles[0]);
@@ -428,9 +430,8 @@ public class LaneController : MonoBehaviour {
             }
         }
 
-        // Both names point to the same list object, so every Add through either name appears in
-        // both.
-        allowedVehiclesNoEmergency = allowedVehicles;
+        // A copy, so the emergency vehicles added to allowedVehicles stay out of it.
+        allowedVehiclesNoEmergency = new ArrayList(allowedVehicles);
 
         AddPaidForVehicles();
     }

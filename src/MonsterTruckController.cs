@@ -28,6 +28,7 @@ public class MonsterTruckController : VehicleController
 		var monsterTruckPhysicsGameObject = Instantiate( physicsTruck, transform.position, transform.rotation ) as GameObject;
 
 		var monsterTruckPhysics = monsterTruckPhysicsGameObject.GetComponent<MonsterTruckPhysics>();
+		monsterTruckPhysics.SetVelocity(rigidbody.velocity);
 
 		// Destroying this object also ends the controller, so the flag matters only for repeated
 		// calls in the same frame.

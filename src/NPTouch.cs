@@ -23,6 +23,7 @@ public class NPTouch
 	bool _moved;
 	NPTouchComponent _parent;
 	int _fingerId;
+	bool _usingMouseEvents;
 
 	Vector2 _direction;
 
@@ -64,6 +65,7 @@ public class NPTouch
 		_parent = null;
 
 		_fingerId = 0;
+		_usingMouseEvents = true;
 
 		_touchedObjectsOnMove = new List<GameObject>();
 	}
@@ -94,13 +96,13 @@ public class NPTouch
 	}
 
 	/// <summary>
-	/// The getter returns the property itself, so reading it recurses until the stack overflows.
+	/// True for a touch made from the mouse position.
 	/// </summary>
 	public bool usingMouseEvents
 	{
 		get 
 		{
-			return usingMouseEvents;
+			return _usingMouseEvents;
 		}
 		set
 		{

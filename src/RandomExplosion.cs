@@ -57,9 +57,8 @@ public class RandomExplosion : MonoBehaviour
 		this.matrixEligible = matrixEligible;
 		this.destroyNearest = destroyNearest;
 
-		// Roll is 0..100 inclusive, so percentageToExplode 100 always detonates and 0 still
-		// detonates about one time in 101.
-		int randomizer = Random.Range(0, 101);
+		// Roll is 1..100 inclusive, so percentageToExplode 100 always detonates and 0 never does.
+		int randomizer = Random.Range(1, 101);
 		if(randomizer <= percentageToExplode)
 		{
 			timeToExplode = Random.Range(minimumTimeToExplode, maximumTimeToExplode);
@@ -147,11 +146,11 @@ public class RandomExplosion : MonoBehaviour
 					{
 						float currentDistanceFromCenter = Vector3.Distance(element.transform.position, randomCentre);
 
-						// Keeps the last rigidbody inside 5 units, not the closest one; the keeper
-						// may be null if that collider has no VehicleController.
-						if(currentDistanceFromCenter < cachedRadius)
+						// Keeps the vehicle closest to the centre within 5 units.
+						if(currentDistanceFromCenter < cachedRadius && component != null)
 						{
 							moreComponent = component;
+							cachedRadius = currentDistanceFromCenter;
 						}
 					}
 

@@ -66,8 +66,8 @@ public class TankVengence : MonoBehaviour
 		
 		upright = true;
 		
-		// The absolute value means a turret facing exactly away also counts as aligned.
-		if ( Mathf.Abs( Vector3.Dot( turret.forward, directionToTarget.normalized ) ) > 0.99f && shootTimesUp )
+		// Only a turret facing the target counts as aligned.
+		if ( Vector3.Dot( turret.forward, directionToTarget.normalized ) > 0.99f && shootTimesUp )
 		{
 			// canShoot clears at once inside Shoot, so the next frame disables the component and
 			// no second shot starts.

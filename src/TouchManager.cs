@@ -9,8 +9,8 @@ using System.Collections;
 public class TouchManager : MonoBehaviour {
 	
 	/// <summary>
-	/// Creates the container object on first access, so reading Instance never returns null, but an
-	/// instance already in a scene is only picked up if it was assigned first.
+	/// Creates the container object on first access, so reading Instance never returns null; an
+	/// instance already in a scene assigns itself in Awake.
 	/// </summary>
 	public static TouchManager Instance {
 		get {
@@ -66,9 +66,9 @@ public class TouchManager : MonoBehaviour {
 		touchRecievers = new ArrayList();
 		
 		screenCoordinatesOfTouch = new Vector3(0, 0, 0);
-		// Forces touch mode on every Awake and overrides any value set in the inspector, so mouse
-		// input needs this flag cleared after Awake.
-		useTouchEvents = true;
+		mInstance = this;
+		// A device always takes touches; in the editor the inspector's choice stands.
+		if(!Application.isEditor) useTouchEvents = true;
 	}
 	
 	/**

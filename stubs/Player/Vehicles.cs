@@ -170,13 +170,13 @@ namespace Player
 					break;
 				case V.BigRig:
 					// The trailer rides on the rig's body until a crash: the rig's box then shrinks to the cab,
-					// whose size the code reads from the bounds' extents.
+					// the bounds' size.
 					BoxCollider trailer = Part<BoxCollider>(t, "Trailer", new Vector3(0, box.center.y, -2.5f));
 					trailer.size = new Vector3(2, box.size.y, 9);
 					((BigRigController)v).trailerCollider = trailer;
 					Build.Set(v, "trailer", trailer.gameObject);
 					Build.Set(v, "mainBoxCollider", box);
-					Build.Set(v, "truckWithTrailerDetachedColliderBounds", new Bounds(new Vector3(0, box.center.y, 4.5f), new Vector3(4, box.size.y * 2, 10)));
+					Build.Set(v, "truckWithTrailerDetachedColliderBounds", new Bounds(new Vector3(0, box.center.y, 4.5f), new Vector3(2, box.size.y, 5)));
 					break;
 				case V.MonsterTruck:
 					Build.Set(v, "rigidbody", v.GetComponent<Rigidbody>());

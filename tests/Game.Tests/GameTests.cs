@@ -10,6 +10,58 @@ namespace Game.Tests
 {
 	public class GameTests
 	{
+		static readonly VehicleType[] Long = { VehicleType.Truck, VehicleType.Coach, VehicleType.Bus, VehicleType.Transporter, VehicleType.FuelTanker, VehicleType.BigRig };
+
+		static object Field(LaneController lane, string name)
+		{
+			return typeof(LaneController).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(lane);
+		}
+
+		static void Round(Action setUp = null)
+		{
+			Fresh.Start("Game_Traditional", () => { PlayerPrefs.SetInt("FirstTime", 1); PlayerPrefs.SetInt("FirstCrash", 1); if (setUp != null) setUp(); });
+			UnityEngine.Random.InitState(3);
+		}
+
+		// Cross lanes count the long vehicles they hold: one that has passed through gives its slot back.
+		[Fact]
+		public void CrossLanesGiveBackALongVehiclesSlotOnceItHasPassed()
+		{
+			Round();
+			LaneController[] cross = GameManager.Instance.lanes.Where(l => !l.playerControlled).ToArray();
+			int most = 0;
+			for (int t = 0; t < 10; t++)
+			{
+				Host.Run(1);
+				most = Math.Max(most, cross.Max(l => (int)Field(l, "longVehicleCount")));
+			}
+			Assert.False(GameManager.Instance.GameOver);
+			Assert.True(most > 0);
+			foreach (LaneController l in cross)
+				Assert.Equal(l.vehicles.Cast<VehicleController>().Count(v => Long.Contains(v.type)), (int)Field(l, "longVehicleCount"));
+		}
+
+		// With a bought ambulance in the pool, the list a lane picks from during the emergency cooldown holds none.
+		[Fact]
+		public void EmergencyVehiclesStayOutOfTheCooldownList()
+		{
+			Round(() => ShopItemHandler.Instance.UnlockVehicle(VehicleType.Ambulance));
+			Host.Run(1);
+			foreach (LaneController l in GameManager.Instance.lanes)
+			{
+				Assert.Contains(((System.Collections.ArrayList)Field(l, "allowedVehicles")).Cast<VehicleController>(), v => v.IsEmergencyVehicle);
+				Assert.DoesNotContain(((System.Collections.ArrayList)Field(l, "allowedVehiclesNoEmergency")).Cast<VehicleController>(), v => v.IsEmergencyVehicle);
+			}
+		}
+
+		[Fact]
+		public void ATouchManagerInTheSceneIsTheOneTheGameUses()
+		{
+			Fresh.App();
+			TouchManager touch = new GameObject("Touch").AddComponent<TouchManager>();
+			Assert.Same(touch, TouchManager.Instance);
+		}
+
 		[Fact]
 		public void ARoundPlaysFromTheFirstTouchThroughACrashToTheSavedCoins()
 		{

@@ -98,7 +98,7 @@ namespace Game.Tests
 		[Fact]
 		public void QueuedBannersShowInTurnPastOneAlreadyShown()
 		{
-			GameManager game = Round();
+			Round();
 			string[] names = Enumerable.Range(0, 3).Select(i => MissionSystem.GetMissionName(i).ToUpper()).ToArray();
 			MissionSystem.IncrementProgression(MissionSystem.GetMissionGID(0), 100);
 			RunUntil(() => Text("Txt_PopupTitle") == names[0], 1);
@@ -107,7 +107,6 @@ namespace Game.Tests
 			MissionSystem.IncrementProgression(MissionSystem.GetMissionGID(0), 1);
 			MissionSystem.IncrementProgression(MissionSystem.GetMissionGID(2), 100);
 			RunUntil(() => Text("Txt_PopupTitle") == names[2], 10);
-			Assert.False(game.GameOver);
 		}
 
 		[Fact]

@@ -21,7 +21,7 @@ namespace Game.Tests
 				PlayerPrefs.SetInt("FirstCrash", 1);
 				PlayerPrefs.SetInt("Powerup_Uses_AfterTouch", 10);
 			});
-			UnityEngine.Random.InitState(3);
+			UnityEngine.Random.InitState(1);
 			Host.Run(1);
 			Command("touch");
 			RunUntil(() => GameManager.Instance.GameOver, 30);

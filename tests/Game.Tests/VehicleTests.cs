@@ -46,6 +46,69 @@ namespace Game.Tests
 			Assert.True(turret.target.GetComponent<VehicleController>().hasExploded);
 		}
 
+		// A round under way, with no tutorials.
+		static void Round()
+		{
+			Fresh.Start("Game_Traditional", () => { PlayerPrefs.SetInt("FirstTime", 1); PlayerPrefs.SetInt("FirstCrash", 1); });
+			Host.Run(1);
+		}
+
+		// A vehicle of that type, off the lanes, as a crash throws one.
+		static VehicleController Put(VehicleType type, Vector3 at)
+		{
+			return (VehicleController)Object.Instantiate(Player.Vehicles.Prefab(type), at, Quaternion.identity);
+		}
+
+		[Fact]
+		public void ABigRigHitLosesItsTrailerAndItsBoxShrinksToTheCab()
+		{
+			Round();
+			BigRigController rig = (BigRigController)Put(VehicleType.BigRig, new Vector3(0, 0, -150));
+			BoxCollider box = rig.GetComponent<BoxCollider>();
+			float height = box.size.y;
+			VehicleController car = Put(VehicleType.Sports, new Vector3(4, 0, -150));
+			car.laneIndex = rig.laneIndex + 1;
+			car.GetComponent<Rigidbody>().velocity = new Vector3(-20, 0, 0);
+			RunUntil(() => rig.trailerCollider.transform.parent == null, 2);
+			Assert.Equal(new Vector3(2, height, 5), box.size);
+		}
+
+		// The collision cube sits at the weighted centre: a targeting tank's target weighs 150 beside the tank.
+		[Fact]
+		public void ATargetingTankPutsTheCollisionCubeBetweenItAndItsTarget()
+		{
+			Round();
+			VehicleController tank = Put(VehicleType.Tank, new Vector3(100, 0, -150));
+			VehicleController car = Put(VehicleType.Sports, new Vector3(120, 0, -150));
+			Host.Frame();
+			tank.GetComponent<TankVengence>().SetTarget(car.transform);
+			Host.Frame();
+			Assert.True(tank.GetComponent<TankVengence>().IsTargetting());
+			CameraManager.Instance.CollisionObjects.Clear();
+			CameraManager.Instance.CollisionObjects.Add(tank.gameObject);
+			CameraManager.Instance.UpdateAverageCollisionLocation();
+			Assert.InRange(CameraManager.Instance.Controller.collisionCube.transform.position.x, 100, 120);
+		}
+
+		// A blast that destroys the nearest vehicle takes the nearest, whatever else lies in range.
+		[Fact]
+		public void ABlastDestroysTheNearestVehicle()
+		{
+			Round();
+			VehicleController near = Put(VehicleType.Sports, new Vector3(0, 0, -150));
+			VehicleController far = Put(VehicleType.Sports, new Vector3(40, 0, -150));
+			GameObject crate = new GameObject("Crate");
+			crate.transform.position = new Vector3(2, 0, -150);
+			crate.AddComponent<BoxCollider>();
+			crate.AddComponent<Rigidbody>();
+			RandomExplosion blast = new GameObject("Blast").AddComponent<RandomExplosion>();
+			typeof(RandomExplosion).GetField("destructionRadius", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(blast, 100f);
+			blast.Detonate(RandomExplosion.ExplosionType.None, new Vector3(0, 0, -150), 0, 0, 100, 800, 80, false, true);
+			Host.Run(0.5f);
+			Assert.Equal(near.explosionDamageThreshold, near.damage);
+			Assert.NotEqual(far.explosionDamageThreshold, far.damage);
+		}
+
 		// A tank at the front of a stopped player lane, or in the cross lane it meets first a second away
 		// from the crossing, when the other has a car there.
 		static VehicleController Meeting(GameManager game)
