@@ -190,6 +190,6 @@ public class ADManager : MonoBehaviour {
 
 	private void EnableAudioListeners(bool enable)
 	{
-		AudioListener.volume = (enable) ? 1 : 0;
+		AudioListener.volume = (enable) ? Mathf.Abs(PlayerPrefs.GetInt("Sound") - 1) : 0;
 	}
 }

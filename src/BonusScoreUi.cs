@@ -93,8 +93,8 @@ public class BonusScoreUi : MonoBehaviour
 		
 			if(hideIfNoBonus)
 			{
-				// Deactivating here calls OnDisable straight away, which unsubscribes bonusEnabled
-				// before TimerEndedEvent is added below.
+				// Deactivating here calls OnDisable straight away, which unsubscribes bonusEnabled,
+				// and TimerEndedEvent is then not added below.
 				this.gameObject.SetActive(false);
 			}
 			
@@ -109,7 +109,10 @@ public class BonusScoreUi : MonoBehaviour
 			}
 		}	
 		
-		timer.TimerEndedEvent += TimerEndedListener;
+		if(gameObject.activeSelf)
+		{
+			timer.TimerEndedEvent += TimerEndedListener;
+		}
 	}
 	
 	void OnDisable()

@@ -31,6 +31,7 @@ public class CameraShakeUI : MonoBehaviour
 		{
 			currentMagnitude -= Time.deltaTime * decreaseRate;
 			cachedTrans.localPosition = new Vector3(Random.Range(0, baseStrength * currentMagnitude), Random.Range(0,baseStrength * currentMagnitude),originalPosition.z );
+			if (currentMagnitude <= 0) cachedTrans.localPosition = originalPosition;
 		}
 	}
 	

@@ -19,6 +19,7 @@ public class DropDownController : MonoBehaviour
 
     [SerializeField]
     private SpriteText txt_title;
+	private float titleSize;
 	[SerializeField]
     private SpriteText txt_description;
  
@@ -27,6 +28,7 @@ public class DropDownController : MonoBehaviour
 	/// </summary>
 	void Awake () 
 	{
+		titleSize = txt_title.characterSize;
 		facts = new List<string>();
 		
 		facts.Add("Did you know that Buckingham Palace has 1,514 doors and 760 windows");
@@ -245,7 +247,8 @@ public class DropDownController : MonoBehaviour
 			}
 		}
 		
-		// Shrinks the title in steps of 0.1 until it fits within 261 units.
+		// Shrinks the title, from its first size, in steps of 0.1 until it fits within 261 units.
+		txt_title.SetCharacterSize(titleSize);
 		while (txt_title.GetWidth(txt_title.Text) > 261)
 		{
 			txt_title.SetCharacterSize(txt_title.characterSize - 0.1f);

@@ -154,6 +154,7 @@ public sealed class GameNav : MonoBehaviour {
 	int maxSinceLastBombOffer = 5;
 	
     public void Retry() {
+        Time.timeScale = 1;
         Application.LoadLevel(Application.loadedLevelName);
     }
 }

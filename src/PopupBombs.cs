@@ -4,6 +4,7 @@ public class PopupBombs : BasePopupLayout
 {
 	[SerializeField] SpriteText getBombsDescriptionText = null;
 	[SerializeField] SpriteText receivedBombsDescriptionText = null;
+	string receivedBombsFormat;
 
 	public enum DisplayMode 
 	{
@@ -22,8 +23,9 @@ public class PopupBombs : BasePopupLayout
 	{
 		base.Display(display);
 		
-		// The text's current value serves as the format string, and BombsReceived fills in {0}.
-		receivedBombsDescriptionText.Text = string.Format(receivedBombsDescriptionText.text, PowerupManager.Instance.BombsReceived);
+		// The text's first value is kept as the format string, and BombsReceived fills in {0}.
+		if (receivedBombsFormat == null) receivedBombsFormat = receivedBombsDescriptionText.text;
+		receivedBombsDescriptionText.Text = string.Format(receivedBombsFormat, PowerupManager.Instance.BombsReceived);
 	}
 
 	public override void CancelPressed()

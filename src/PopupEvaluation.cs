@@ -178,8 +178,8 @@ public class PopupEvaluation : MonoBehaviour {
     private bool NeededShopItem() {
         // We can just award if we know that there is something we can award
         bool awardItem = false;
-        // A level mission ends the slot loop at once and returns true. If that level is already
-        // unlocked, offeredItem keeps whatever value it had before.
+        // A level mission for a locked level ends the slot loop at once and returns true; an
+        // unlocked level offers nothing.
         bool updateType = false;
 
         // Goes through the three mission slots in order. An earlier slot wins for levels, while
@@ -193,7 +193,7 @@ public class PopupEvaluation : MonoBehaviour {
                     // once, even when it is already unlocked.
                     if (PlayerPrefs.GetInt("Discounted_" + ShopItemHandler.Levels.Classic.ToString()) == 0) {
                         PlayerPrefs.SetInt("Discounted_" + ShopItemHandler.Levels.Classic.ToString(), 1);
-                        updateType = true;
+                        updateType = !ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Classic);
 
                         // Just in case it is already unlocked
                         if (!ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Classic))
@@ -204,7 +204,7 @@ public class PopupEvaluation : MonoBehaviour {
                 case "MULTI_HISTORIC":
                     if (PlayerPrefs.GetInt("Discounted_" + ShopItemHandler.Levels.Historic.ToString()) == 0) {
                         PlayerPrefs.SetInt("Discounted_" + ShopItemHandler.Levels.Historic.ToString(), 1);
-                        updateType = true;
+                        updateType = !ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Historic);
 
                         // Just in case it is already unlocked
                         if (!ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Historic))
@@ -215,7 +215,7 @@ public class PopupEvaluation : MonoBehaviour {
                 case "MULTI_TOURIST":
                     if (PlayerPrefs.GetInt("Discounted_" + ShopItemHandler.Levels.Tourist.ToString()) == 0) {
                         PlayerPrefs.SetInt("Discounted_" + ShopItemHandler.Levels.Tourist.ToString(), 1);
-                        updateType = true;
+                        updateType = !ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Tourist);
 
                         // Just in case it is already unlocked
                         if (!ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Tourist))

@@ -66,6 +66,7 @@ public class PopupManager : MonoBehaviour
 
         if (!leftBtn) { controller.GO_LeftButton.SetActiveRecursively(false); }
         else { controller.GO_LeftButton.SetActiveRecursively(true); }
+        controller.GO_RightButton.SetActiveRecursively(true);
 
         SpriteText rightBtn = controller.Txt_RightButton;
         // All description and button texts are blanked so unused fields from a previous type don't
@@ -73,6 +74,7 @@ public class PopupManager : MonoBehaviour
         controller.Txt_HalfDescription.Text = controller.Txt_QuaterDescription.Text = controller.Txt_FullDescription.Text = controller.Txt_LeftButton_Helvetica.Text = controller.Txt_LeftButton.Text = controller.Txt_RightButton_Helvetica.Text = rightBtn.Text = string.Empty;
         controller.Txt_FullDescription.SetCharacterSize(20);
         controller.PS_IconImage.PlayAnim(0);
+        controller.PS_MainImage.gameObject.SetActive(true);
         controller.Hacked_MainImage.gameObject.SetActive(false);
 
         switch (type)
@@ -268,7 +270,7 @@ public class PopupManager : MonoBehaviour
                 controller.Offers_GO_HiscoreTextParent.SetActive(false);
                 controller.Offers_GO_RandomTextParent.SetActive(false);
 
-                // Same slot choice as Shop_Offer, with a shorter vehicle list.
+                // Same slot choice as Shop_Offer.
                 string items = PopupEvaluation.Instance.OfferedItem.name;
                 if (items == "Classic" || items == "Historic" || items == "Tourist")
                 {
@@ -276,7 +278,7 @@ public class PopupManager : MonoBehaviour
                     controller.PS_ShopImageTwo.gameObject.SetActive(false);
                     controller.PS_ShopImageThree.PlayAnim(items);
                 }
-                else if (items == "Tractor" || items == "Transporter" || items == "WhiteVan" || items == "Digger" || items == "FireworksTruck" || items == "JetCar")
+                else if (items == "Tractor" || items == "Transporter" || items == "WhiteVan" || items == "Digger" || items == "FireworksTruck" || items == "JetCar" || items == "IceCreamVan" || items == "CementMixer")
                 {
                     controller.PS_ShopImageOne.gameObject.SetActive(false);
                     controller.PS_ShopImageThree.gameObject.SetActive(false);

@@ -18,9 +18,9 @@ public class RotationWiggle : MonoBehaviour
 		timer+= Time.deltaTime*speed;
 
 		#region Wiggle
-		// The step is the sine of the timer, so the rotation swings back and forth around the
-		// start instead of drifting; speed scales both rate and swing size.
-		transform.RotateAround(transform.position, aroundAxis, Mathf.Sin(timer) * (speed / 1) * amount);
+		// The step is this frame's change of amount * sin(timer), so the rotation swings up to
+		// amount degrees either side of the start at any frame rate; speed scales the rate.
+		transform.RotateAround(transform.position, aroundAxis, Mathf.Cos(timer) * (speed / 1) * amount * Time.deltaTime);
 		#endregion
 	}
 

@@ -309,6 +309,8 @@ public class ShopListController : MonoBehaviour
                         citySnappedItem = i;
 
                         ChangeShop(ShopType.City);
+                        // The city tab is already open, so ChangeShop kept its snapped item over i.
+                        list.ScrollToItem(i, 0);
                         
                         break;
                     }

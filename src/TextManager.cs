@@ -215,8 +215,8 @@ public class TextManager : MonoBehaviour
 		if (currentCash < targetCash)
 		{
 			// About half a second to cover the gap: with a gap of 1000 at 60 fps, each step adds
-			// 33.
-			currentCash += (int) (cashDifference * 2f * Time.deltaTime);
+			// 33, and never less than 1.
+			currentCash += Mathf.Max(1, (int) (cashDifference * 2f * Time.deltaTime));
 		}
 		
 		// Clamps any overshoot, then stops the loop and tells the game over screen that counting

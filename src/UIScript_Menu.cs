@@ -175,11 +175,11 @@ public class UIScript_Menu : MonoBehaviour
 	 * loaded - otherwise we will see a jump on the loading screen.
 	 */
 	private System.Collections.IEnumerator DelayActionPlayGame() {
-		// The 0.35 s wait lets the loading panel finish appearing before the level load starts.
-		yield return new WaitForSeconds(0.35f);
-		
 		MenuNav.Instance.LoadingPanel.BringIn();
 		MenuNav.Instance.LoadingPanel.GetComponentInChildren<AnimatedLoadingBar>().PlayAnim();
+		
+		// The 0.35 s wait lets the loading panel finish appearing before the level load starts.
+		yield return new WaitForSeconds(0.35f);
 		
 		ActionPlayGame();		
 	}

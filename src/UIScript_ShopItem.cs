@@ -258,8 +258,6 @@ public class UIScript_ShopItem : MonoBehaviour
 	/// </summary>
 	private void Click_Credits()
 	{
-		// The NewYork popup is opened from Click_Main but has no case here, so this button does
-		// nothing for NewYork.
 		if(CurrencyManager.CanSpendCurrency(price))
 		{
 			if(LevelType == ShopItemHandler.Levels.MAX)
@@ -273,6 +271,7 @@ public class UIScript_ShopItem : MonoBehaviour
 				case ShopItemHandler.Levels.Classic: PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Classic, false, false); break;
 				case ShopItemHandler.Levels.Historic: PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Historic, false, false); break;
 				case ShopItemHandler.Levels.Tourist: PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_Tourist, false, false); break;
+				case ShopItemHandler.Levels.NewYork: PopupManager.Instance.CreatePopup(PopupManager.PopupType.Shop_NewYork, false, false); break;
 				}
 			}
 		}

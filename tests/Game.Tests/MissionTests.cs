@@ -94,6 +94,18 @@ namespace Game.Tests
 			Assert.Equal(new[] { 0, 10, 9 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
 		}
 
+		// A mission credit too small for a frame's step still counts up to its end on the summary.
+		[Fact]
+		public void ASmallCreditCountsUpToItsEndOnTheSummary()
+		{
+			GameManager game = Round();
+			Command("touch");
+			ToGameOver(game);
+			int cash = int.Parse(Text("Txt_GOCash").Replace(",", ""));
+			TextManager.Instance.AddCreditsFromMission(10);
+			RunUntil(() => Text("Txt_GOCash") == (cash + 10).ToString("N0"), 2);
+		}
+
 		// A banner already shown, asked for again while another shows, lets the next mission's banner through.
 		[Fact]
 		public void QueuedBannersShowInTurnPastOneAlreadyShown()

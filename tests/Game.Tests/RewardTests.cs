@@ -86,6 +86,24 @@ namespace Game.Tests
 			Assert.True(Shown("Txt_BonusTimer"));
 		}
 
+		// The bonus badge's wiggle swings its amount (1 degree) either side of where it started.
+		[Fact]
+		public void TheBonusWiggleSwingsEvenlyAboutItsStart()
+		{
+			Fresh.App();
+			RotationWiggle wiggle = new GameObject("Wiggle").AddComponent<RotationWiggle>();
+			float least = 0, most = 0;
+			for (int i = 0; i < 300; i++)
+			{
+				Host.Frame();
+				float z = wiggle.transform.eulerAngles.z > 180 ? wiggle.transform.eulerAngles.z - 360 : wiggle.transform.eulerAngles.z;
+				least = Math.Min(least, z);
+				most = Math.Max(most, z);
+			}
+			Assert.InRange(most, 0.9f, 1.05f);
+			Assert.InRange(least, -1.05f, -0.9f);
+		}
+
 		[Fact]
 		public void ABombVideoFromTheShopAdds25TapBombs()
 		{

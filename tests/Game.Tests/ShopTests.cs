@@ -105,6 +105,43 @@ namespace Game.Tests
 			Assert.Equal("Game_Classic", Host.Scene);
 		}
 
+		// The shop opened from the game-over screen five times, with the Classic level's mission in the first slot.
+		static void ShopVisitsWithALevelMission(bool classicUnlocked)
+		{
+			int renovation = Array.FindIndex(MissionData.Data, m => m.GID == "MULTI_CLASSIC");
+			Fresh.Start(Player.Scenes.First, () =>
+			{
+				MissionSystem.Initialize();
+				foreach (Mission m in MissionData.Data.Take(renovation)) m.StoreAsCompleted();
+				MissionSystem.AdvanceMission(0);
+				PlayerPrefs.SetInt("FirstTime", 1);
+				PlayerPrefs.SetInt("AffordableSeen", 1);
+				if (classicUnlocked) ShopItemHandler.Instance.UnlockLevel(ShopItemHandler.Levels.Classic);
+			});
+			UnityEngine.Random.InitState(2);
+			Host.Run(8);
+			for (int i = 0; i < 5; i++)
+			{
+				InitialMenuPanelController.shopVehicleActive = true;
+				Command("load Menu_Traditional");
+				Host.Run(2);
+			}
+		}
+
+		// A level mission's locked level is offered with the city list on it; an unlocked one offers nothing.
+		[Fact]
+		public void ALevelMissionOffersItsLevelOnlyWhileItIsLocked()
+		{
+			ShopVisitsWithALevelMission(false);
+			Assert.Equal(PopupManager.PopupType.Shop_Offer, Popup());
+			Assert.Equal("Classic", PopupEvaluation.Instance.OfferedItem.name);
+			Assert.Equal("Classic(Clone)", UnityEngine.Object.FindObjectOfType<UIScrollList>().SnappedItem.gameObject.name);
+
+			ShopVisitsWithALevelMission(true);
+			Assert.Null(Popup());
+			Assert.False(PopupEvaluation.Instance.Eligible);
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
