@@ -27,6 +27,14 @@ namespace Game.Tests
 			Host.Start(scene);
 		}
 
+		// A round of Game_Traditional past its tutorials, one second in, from seed 3; setUp as for Start.
+		public static void Round(Action setUp = null)
+		{
+			Start("Game_Traditional", () => { PlayerPrefs.SetInt("FirstTime", 1); PlayerPrefs.SetInt("FirstCrash", 1); if (setUp != null) setUp(); });
+			UnityEngine.Random.InitState(3);
+			Host.Run(1);
+		}
+
 		public static void App()
 		{
 			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt"));

@@ -17,12 +17,6 @@ namespace Game.Tests
 			return typeof(LaneController).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(lane);
 		}
 
-		static void Round(Action setUp = null)
-		{
-			Fresh.Start("Game_Traditional", () => { PlayerPrefs.SetInt("FirstTime", 1); PlayerPrefs.SetInt("FirstCrash", 1); if (setUp != null) setUp(); });
-			UnityEngine.Random.InitState(3);
-		}
-
 		// Cross lanes count the long vehicles they hold: one that has passed through gives its slot back.
 		[Fact]
 		public void CrossLanesGiveBackALongVehiclesSlotOnceItHasPassed()
@@ -46,7 +40,6 @@ namespace Game.Tests
 		public void EmergencyVehiclesStayOutOfTheCooldownList()
 		{
 			Round(() => ShopItemHandler.Instance.UnlockVehicle(VehicleType.Ambulance));
-			Host.Run(1);
 			foreach (LaneController l in GameManager.Instance.lanes)
 			{
 				Assert.Contains(((System.Collections.ArrayList)Field(l, "allowedVehicles")).Cast<VehicleController>(), v => v.IsEmergencyVehicle);

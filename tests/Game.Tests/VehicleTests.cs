@@ -46,13 +46,6 @@ namespace Game.Tests
 			Assert.True(turret.target.GetComponent<VehicleController>().hasExploded);
 		}
 
-		// A round under way, with no tutorials.
-		static void Round()
-		{
-			Fresh.Start("Game_Traditional", () => { PlayerPrefs.SetInt("FirstTime", 1); PlayerPrefs.SetInt("FirstCrash", 1); });
-			Host.Run(1);
-		}
-
 		// A vehicle of that type, off the lanes, as a crash throws one.
 		static VehicleController Put(VehicleType type, Vector3 at)
 		{
