@@ -259,6 +259,11 @@ public class LaneController : MonoBehaviour {
 		}
 	}
 	
+	// The long vehicles, of which a lane holds at most two at once.
+	private static bool IsLongVehicle(VehicleController vehicle) {
+		return vehicle.type == VehicleType.Truck || vehicle.type == VehicleType.Coach || vehicle.type == VehicleType.Bus || vehicle.type == VehicleType.Transporter || vehicle.type == VehicleType.FuelTanker || vehicle.type == VehicleType.BigRig;
+	}
+	
 	/// <summary>
 	/// Only player lanes award points, cash and mission progress. AI lanes just release a long
 	/// vehicle's slot.
@@ -266,7 +271,7 @@ public class LaneController : MonoBehaviour {
 	private void VehicleSurvived(ref VehicleController vehicle) {
 		// let the game manager know our vehicle has just survived...
 		
-		if(vehicle.type == VehicleType.Truck || vehicle.type == VehicleType.Coach || vehicle.type == VehicleType.Bus || vehicle.type == VehicleType.Transporter || vehicle.type == VehicleType.FuelTanker || vehicle.type == VehicleType.BigRig) {
+		if(IsLongVehicle(vehicle)) {
 			// This releases the long-vehicle slot taken in GetVehicle, in every lane.
 			longVehicleCount--;
 		}
@@ -335,7 +340,7 @@ public class LaneController : MonoBehaviour {
 		// break if we can't spawn the proposed vehicle
 		if(!CanSpawn(ref vehicle)) {
 			// A long vehicle that did not fit gives back the slot GetVehicle took for it.
-			if(vehicle.type == VehicleType.Truck || vehicle.type == VehicleType.Coach || vehicle.type == VehicleType.Bus || vehicle.type == VehicleType.Transporter || vehicle.type == VehicleType.FuelTanker || vehicle.type == VehicleType.BigRig)
+			if(IsLongVehicle(vehicle))
 				longVehicleCount--;
 			if(playerControlled) {
 				// wait to finish jam
@@ -400,7 +405,7 @@ public class LaneController : MonoBehaviour {
 		
 		// While trucks are not yet allowed, or once two long vehicles are already counted, a long
 		// pick is swapped for entry 0 of the list.
-		if(vehicle.type == VehicleType.Truck || vehicle.type == VehicleType.Coach || vehicle.type == VehicleType.Bus || vehicle.type == VehicleType.Transporter || vehicle.type == VehicleType.FuelTanker || vehicle.type == VehicleType.BigRig) {
+		if(IsLongVehicle(vehicle)) {
 			if(!spawnTrucks) {
                 // truncate to the first vehicle which should be the cheapest
                 vehicle = (VehicleController)(tmpAllowedVehicles[0]);

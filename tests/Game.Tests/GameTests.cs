@@ -12,11 +12,6 @@ namespace Game.Tests
 	{
 		static readonly VehicleType[] Long = { VehicleType.Truck, VehicleType.Coach, VehicleType.Bus, VehicleType.Transporter, VehicleType.FuelTanker, VehicleType.BigRig };
 
-		static object Field(LaneController lane, string name)
-		{
-			return typeof(LaneController).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(lane);
-		}
-
 		// Cross lanes count the long vehicles they hold: one that has passed through gives its slot back.
 		[Fact]
 		public void CrossLanesGiveBackALongVehiclesSlotOnceItHasPassed()
@@ -27,12 +22,12 @@ namespace Game.Tests
 			for (int t = 0; t < 10; t++)
 			{
 				Host.Run(1);
-				most = Math.Max(most, cross.Max(l => (int)Field(l, "longVehicleCount")));
+				most = Math.Max(most, cross.Max(l => (int)Player.Build.Get(l, "longVehicleCount")));
 			}
 			Assert.False(GameManager.Instance.GameOver);
 			Assert.True(most > 0);
 			foreach (LaneController l in cross)
-				Assert.Equal(l.vehicles.Cast<VehicleController>().Count(v => Long.Contains(v.type)), (int)Field(l, "longVehicleCount"));
+				Assert.Equal(l.vehicles.Cast<VehicleController>().Count(v => Long.Contains(v.type)), (int)Player.Build.Get(l, "longVehicleCount"));
 		}
 
 		// With a bought ambulance in the pool, the list a lane picks from during the emergency cooldown holds none.
@@ -42,8 +37,8 @@ namespace Game.Tests
 			Round(() => ShopItemHandler.Instance.UnlockVehicle(VehicleType.Ambulance));
 			foreach (LaneController l in GameManager.Instance.lanes)
 			{
-				Assert.Contains(((System.Collections.ArrayList)Field(l, "allowedVehicles")).Cast<VehicleController>(), v => v.IsEmergencyVehicle);
-				Assert.DoesNotContain(((System.Collections.ArrayList)Field(l, "allowedVehiclesNoEmergency")).Cast<VehicleController>(), v => v.IsEmergencyVehicle);
+				Assert.Contains(((System.Collections.ArrayList)Player.Build.Get(l, "allowedVehicles")).Cast<VehicleController>(), v => v.IsEmergencyVehicle);
+				Assert.DoesNotContain(((System.Collections.ArrayList)Player.Build.Get(l, "allowedVehiclesNoEmergency")).Cast<VehicleController>(), v => v.IsEmergencyVehicle);
 			}
 		}
 

@@ -95,7 +95,7 @@ namespace Game.Tests
 			crate.AddComponent<BoxCollider>();
 			crate.AddComponent<Rigidbody>();
 			RandomExplosion blast = new GameObject("Blast").AddComponent<RandomExplosion>();
-			typeof(RandomExplosion).GetField("destructionRadius", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(blast, 100f);
+			Player.Build.Set(blast, "destructionRadius", 100f);
 			blast.Detonate(RandomExplosion.ExplosionType.None, new Vector3(0, 0, -150), 0, 0, 100, 800, 80, false, true);
 			Host.Run(0.5f);
 			Assert.Equal(near.explosionDamageThreshold, near.damage);
