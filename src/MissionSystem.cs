@@ -226,6 +226,7 @@ public static class MissionSystem {
             // from taking the same mission. If no candidate exists, the slot keeps its completed
             // mission.
             for (int i = 0; i < missionIndices.Length; i++) {
+                if (missionIndices[i] < 0) { continue; }
                 Mission m = MissionData.Data[missionIndices[i]];
                 if (m.IsStoredAsCompleted) {
                     for (int j = 0; j < TotalCount; j++) {
@@ -288,7 +289,7 @@ public static class MissionSystem {
     }
 
     /// <summary>
-    /// Clears every mission's completion flag, including ones outside the original set, and fills
+    /// Clears every mission's completion flag and progress, including ones outside the original set, and fills
     /// slots with the first three missions. It assumes MissionData.Data holds at least three
     /// entries.
     /// </summary>
@@ -298,6 +299,7 @@ public static class MissionSystem {
         activeMissionIndex3 = 2;
         foreach (Mission m in MissionData.Data) {
             m.ResetPersistentData();
+            m.ResetMission();
         }
         SaveToPlayerPrefs();
     }
@@ -526,7 +528,8 @@ public static class MissionSystem {
     }
 
     /// <summary>
-    /// Replaces the given slot with the first incomplete mission held by no slot. The caller should
+    /// Replaces the given slot with the first incomplete mission held by no slot, or empties it when
+    /// none is left. The caller should
     /// pass a slot whose mission is already stored as completed, or that mission will be offered
     /// again later.
     /// </summary>
@@ -536,13 +539,14 @@ public static class MissionSystem {
         for (int i = 0; i < MissionData.Data.Length; i++) {
             Mission m = MissionData.Data[i];
             // When no candidate exists and every mission is complete, the whole set restarts from
-            // the beginning; while other slots still hold incomplete missions, the slot keeps its own.
+            // the beginning; while other slots still hold incomplete missions, the slot is emptied.
             if ((m.IsStoredAsCompleted == false) && missionIndices.Any((int j) => j == i) == false) {
                 missionIndices[index] = i;
                 missionsCompleted = false;
                 break;
             }
         }
+        if (missionsCompleted) { missionIndices[index] = -1; }
         activeMissionIndex1 = missionIndices[0];
         activeMissionIndex2 = missionIndices[1];
         activeMissionIndex3 = missionIndices[2];

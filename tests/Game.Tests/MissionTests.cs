@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Player.Program;
@@ -94,6 +95,41 @@ namespace Game.Tests
 			Assert.Equal(new[] { 0, 10, 9 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
 		}
 
+		// A save at the end of the set: slots 0 to 2, the first a car short, every other mission done. The first is paid
+		// once: after Collect and Next, a Retry's game over shows it no more, leaving pays nothing and a restart keeps it out.
+		[Fact]
+		public void AtTheEndOfTheSetACollectedMissionIsPaidOnce()
+		{
+			Fresh.Round(() =>
+			{
+				foreach (Mission m in MissionData.Data.Skip(3)) m.StoreAsCompleted();
+				MissionSystem.IncrementProgression(MissionData.Data[0].GID, 9);
+			});
+			MissionController.Instance.CarPass(VehicleType.Sports);
+			Command("touch");
+			ToGameOver(GameManager.Instance);
+			Assert.Equal("COLLECT 500", Text("Txt_Mission1_txt_collectValue"));
+			int coins = Coins();
+			Command("press Collect Mission1");
+			Host.Run(2);
+			Command("press Next Mission1");
+			Host.Run(1);
+			Assert.Equal(coins + 500, Coins());
+
+			Command("press Retry");
+			Host.Run(1);
+			Command("touch");
+			ToGameOver(GameManager.Instance);
+			Assert.DoesNotContain("MISSION COMPLETE", Show());
+			coins = Coins();
+			Command("press Menu");
+			Assert.Equal(coins, Coins());
+			typeof(MissionSystem).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			MissionSystem.Initialize();
+			Assert.Equal(new[] { -1, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+			Assert.False(MissionSystem.GetMissionComplete(0));
+		}
+
 		// A mission credit too small for a frame's step still counts up to its end on the summary.
 		[Fact]
 		public void ASmallCreditCountsUpToItsEndOnTheSummary()
@@ -175,12 +211,13 @@ namespace Game.Tests
 			MissionSystem.AdvanceMission(0);
 			Assert.Equal(new[] { 0, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
 			Assert.Equal(0, PlayerPrefs.GetInt(MissionData.Data[0].Name));
+			Assert.False(MissionSystem.GetMissionComplete(1));
 
-			// While the other two slots hold the last unfinished missions, the set does not restart.
+			// While the other two slots hold the last unfinished missions, the set does not restart and the slot is emptied.
 			foreach (Mission m in MissionData.Data.Skip(3)) m.StoreAsCompleted();
 			MissionData.Data[0].StoreAsCompleted();
 			MissionSystem.AdvanceMission(0);
-			Assert.Equal(new[] { 0, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+			Assert.Equal(new[] { -1, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
 			Assert.Equal(1, PlayerPrefs.GetInt(MissionData.Data[5].Name));
 			Assert.Equal(MissionSystem.TotalCount - 2, MissionSystem.CompletedCount);
 		}
