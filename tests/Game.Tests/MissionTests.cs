@@ -41,6 +41,14 @@ namespace Game.Tests
 			Host.Run(4);
 		}
 
+		static void CollectAndNext()
+		{
+			Command("press Collect Mission1");
+			Host.Run(2);
+			Command("press Next Mission1");
+			Host.Run(1);
+		}
+
 		[Fact]
 		public void PassingTenCarsShowsTheBannerAndCollectThenNextPayItsCoinsAndBringTheNextMission()
 		{
@@ -62,10 +70,7 @@ namespace Game.Tests
 			Assert.Equal("COLLECT 500", Text("Txt_Mission1_txt_collectValue"));
 
 			int coins = Coins();
-			Command("press Collect Mission1");
-			Host.Run(2);
-			Command("press Next Mission1");
-			Host.Run(1);
+			CollectAndNext();
 			Assert.Equal(coins + 500, Coins());
 			Assert.Equal(10, PlayerPrefs.GetInt("ActiveMissionIndex1"));
 			Assert.Equal(1, PlayerPrefs.GetInt("Smooth"));
@@ -110,10 +115,7 @@ namespace Game.Tests
 			ToGameOver(GameManager.Instance);
 			Assert.Equal("COLLECT 500", Text("Txt_Mission1_txt_collectValue"));
 			int coins = Coins();
-			Command("press Collect Mission1");
-			Host.Run(2);
-			Command("press Next Mission1");
-			Host.Run(1);
+			CollectAndNext();
 			Assert.Equal(coins + 500, Coins());
 
 			Command("press Retry");
