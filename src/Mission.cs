@@ -34,7 +34,6 @@ public class Mission  {
 
     private bool invalidated;
 
-    private static Dictionary<string, int> dt;
 
     
     public Mission(string Name, string Desc, string GID, string Type, float Param1, float Param2, int Credits, int IID, bool partOfOriginalSetOfMissions = true) {

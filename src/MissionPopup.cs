@@ -15,10 +15,10 @@ public class MissionPopup : MonoBehaviour
     [SerializeField] private float speed = 1.0f;
 
 	/// <summary>
-	/// completedMissions makes each mission index show at most once for this component's lifetime.
+	/// shownMissions makes each mission index show at most once for this component's lifetime.
 	/// </summary>
 	private List<int> queuedMissions = new List<int>();
-	private List<int> completedMissions = new List<int>();
+	private List<int> shownMissions = new List<int>();
 
 	private int activeMission = -1;
 
@@ -26,7 +26,7 @@ public class MissionPopup : MonoBehaviour
 	
     private float popupHeight = 0.0f;
     private bool active = false;
-    private bool banhammer = false;
+    private bool dismissed = false;
     private float waitTime = 0.0f;
     private Direction direction = Direction.In;
 
@@ -49,9 +49,9 @@ public class MissionPopup : MonoBehaviour
     /// </summary>
     public void Dismiss()
     {
-        banhammer = true;
+        dismissed = true;
 
-        if (banhammer)
+        if (dismissed)
         {
             waitTime = 0.0f;
             direction = Direction.Out;
@@ -61,24 +61,24 @@ public class MissionPopup : MonoBehaviour
 
     public void BringIn(int missionIndex)
     {
-        if (!banhammer)
+        if (!dismissed)
         {
             if (!active)
             {
-				bool missionCompleted = false;
-				for(int c = 0; c < this.completedMissions.Count; c++)
+				bool alreadyShown = false;
+				for(int c = 0; c < this.shownMissions.Count; c++)
 				{
-					if(this.completedMissions[c] == missionIndex)
+					if(this.shownMissions[c] == missionIndex)
 					{
-						missionCompleted = true;
+						alreadyShown = true;
 						break;
 					}
 				}
-                if(!missionCompleted)
+                if(!alreadyShown)
 				{
 					active = true;
 					activeMission = missionIndex;
-					this.completedMissions.Add(missionIndex);
+					this.shownMissions.Add(missionIndex);
 					PopulateObjects();
 				}
             }
