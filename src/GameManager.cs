@@ -472,13 +472,13 @@ public class GameManager : MonoBehaviour {
 
 			// Pads the shown score with leading zeros to six digits, e.g. 420 shows as 000420;
 			// scores of six or more digits are shown as they are.
-			int dif = score.ToString().Length;
+			int digits = score.ToString().Length;
 			UIController_Game.Instance.Txt_MainScore.Text = string.Empty;
-			if (dif < 6)
+			if (digits < 6)
 			{
-				for (int i = 0; i < (6 - dif); i++)
+				for (int i = 0; i < (6 - digits); i++)
 				{
-					UIController_Game.Instance.Txt_MainScore.Text += (char)'0';
+					UIController_Game.Instance.Txt_MainScore.Text += '0';
 				}
 			}
             
@@ -779,10 +779,10 @@ public class GameManager : MonoBehaviour {
 	}
     
     // misc
-    private int clearedcars = 0;
-    private int carshit = 0;
+    private int clearedCars = 0;
+    private int carsHit = 0;
 
-    public int CarsHit { get { return carshit; } set { carshit = value; } }
+    public int CarsHit { get { return carsHit; } set { carsHit = value; } }
 
     public bool GameOverScreen { get { return bringInGameOver; } }
 }

@@ -149,8 +149,8 @@ public class MonsterTruckPhysics : MonoBehaviour
 				if(Physics.Raycast(raycastOrigins[i].position, raycastOrigins[i].forward, out raycastHit, raycastDistance, vehicleLayerMask))
 				{
 					// The attachedRigidbody is assumed non-null on anything in the vehicle mask.
-					MonsterTruckRigidbody monsterTuckRigidbody = raycastHit.collider.attachedRigidbody.gameObject.GetComponent<MonsterTruckRigidbody>();
-					if(monsterTuckRigidbody != null)
+					MonsterTruckRigidbody monsterTruckRigidbody = raycastHit.collider.attachedRigidbody.gameObject.GetComponent<MonsterTruckRigidbody>();
+					if(monsterTruckRigidbody != null)
 					{
 						forceStop = true;
 						break;

@@ -113,7 +113,7 @@ public class VehicleController : MonoBehaviour {
 	[SerializeField]
 	private int totalToAddToGamePool = 1;
 	
-	public float stopPoint = 99999;
+	public float stopPoint = LaneController.DEFAULT_STOP_POINT;
 	
 	public bool isAlarmOn = true;
 	
