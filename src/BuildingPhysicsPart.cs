@@ -29,10 +29,10 @@ public class BuildingPhysicsPart : MonoBehaviour
 		// Torque is always the fixed value and enableRandomTorque is not read.
 		rigidbody.AddTorque(torque);
 		
-		foreach(MonoBehaviour monoBevahiour in stopMonoBehaviours)
+		foreach(MonoBehaviour monoBehaviour in stopMonoBehaviours)
 		{
 			// Any scripts that move the part are turned off so they stop fighting the physics.
-			monoBevahiour.enabled = false;	
+			monoBehaviour.enabled = false;	
 		}
 		
 		if(audio != null)

@@ -63,9 +63,9 @@ public class CollisionVelocityAudio : MonoBehaviour {
 
             // The integer overload excludes the upper bound, so any index from 0 to Length-1 can
             // come back; an empty array would make the next line throw.
-            int srand = UnityEngine.Random.Range(0, collisionSounds.Length);
+            int soundIndex = UnityEngine.Random.Range(0, collisionSounds.Length);
 
-            collisionAudioSource.clip = collisionSounds[srand];
+            collisionAudioSource.clip = collisionSounds[soundIndex];
 
             collisionAudioSource.Play();
         }

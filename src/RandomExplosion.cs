@@ -88,7 +88,7 @@ public class RandomExplosion : MonoBehaviour
 
 	void DoExplode()
 	{
-		float totaltransferedForce = 0.0f;
+		float totalTransferredForce = 0.0f;
 		// Clearing explode and setting exploded first keeps a second call from repeating the
 		// blast.
 		if(explode)
@@ -166,7 +166,7 @@ public class RandomExplosion : MonoBehaviour
 					}
 
 					element.GetComponent<Rigidbody>().AddExplosionForce(explosionGeneratedForce, randomCentre, radius, (radius/4000.0f) * scaleFactor, ForceMode.Impulse);
-					totaltransferedForce += explosionGeneratedForce;
+					totalTransferredForce += explosionGeneratedForce;
 
 				}
 			}
@@ -181,7 +181,7 @@ public class RandomExplosion : MonoBehaviour
 
 			// Summed force of 7000 or more maps to 1; matrix mode also needs two further rolls, at
 			// most about a 10 percent chance.
-			float powerOfExplosion = Mathf.Clamp01(totaltransferedForce / 7000.0f);
+			float powerOfExplosion = Mathf.Clamp01(totalTransferredForce / 7000.0f);
 			if(powerOfExplosion > 0.1f && Random.Range(0.0f, 1.0f) <= powerOfExplosion && Random.Range(0.0f, 1.0f) < 0.1f && matrixEligible)
 			{
 				CameraManager.Instance.MatrixModeOn(gameObject);

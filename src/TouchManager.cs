@@ -41,7 +41,7 @@ public class TouchManager : MonoBehaviour {
 	 * this is the way the components should be connected. Register/unregister
 	 * Ideally an interface would be used here
 	 */
-	private ArrayList touchRecievers;
+	private ArrayList touchReceivers;
 	
 	public Vector3 worldCoordinatesOfTouch;
 	public Vector3 screenCoordinatesOfTouch;
@@ -63,7 +63,7 @@ public class TouchManager : MonoBehaviour {
 	 */
 	void Awake () {
 		currentTouches = new Hashtable();
-		touchRecievers = new ArrayList();
+		touchReceivers = new ArrayList();
 		
 		screenCoordinatesOfTouch = new Vector3(0, 0, 0);
 		mInstance = this;
@@ -89,8 +89,7 @@ public class TouchManager : MonoBehaviour {
 		 */
 		if(Input.GetMouseButtonDown(0) && currentTouches.Count == 0){
 			retVal = true;
-			Vector3 mbd = Input.mousePosition;
-			MouseDown(mbd);
+			MouseDown(Input.mousePosition);
 		}
 		/**
 		 * Another part of the handling of the mouse events (and convert it to a touch event)
@@ -229,7 +228,7 @@ public class TouchManager : MonoBehaviour {
 		}
 		
 		// Receivers are told every frame, even when no touch changed.
-		foreach(NPTouchComponent nptc in touchRecievers){
+		foreach(NPTouchComponent nptc in touchReceivers){
 			nptc.	touchesUpdated();
 		}
 	}
@@ -281,12 +280,12 @@ public class TouchManager : MonoBehaviour {
 	 */
 	public void registerComponentForUpdateCallback(NPTouchComponent comp){
 		// Duplicate registrations are ignored, so a component gets only one callback per frame.
-		if(touchRecievers.IndexOf(comp) == -1){
-			touchRecievers.Add(comp);
+		if(touchReceivers.IndexOf(comp) == -1){
+			touchReceivers.Add(comp);
 		}
 	}
 	public void unregisterComponentForUpdateCallback(NPTouchComponent comp){
-		touchRecievers.Remove(comp);
+		touchReceivers.Remove(comp);
 	}
 
 }
