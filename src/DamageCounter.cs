@@ -27,7 +27,6 @@ public class DamageCounter : MonoBehaviour {
     {
         // The n0 format adds group separators with no decimals, so 12345 becomes "12,345" in an
         // English culture.
-        string displayAmount = string.Format("{0:n0}", amount);
-        damageCount.Text = "$"+displayAmount;   
+        damageCount.Text = "$" + string.Format("{0:n0}", amount);
     }
 }

@@ -76,7 +76,7 @@ public class GameManager : MonoBehaviour {
 	{
 		if (enableBonusScore)
         {
-            increment = Mathf.FloorToInt(2 * increment);
+            increment = Mathf.FloorToInt(BonusScoreController.bonusMultiplier * increment);
         }
         iCashEarned += increment;
     }
@@ -450,7 +450,7 @@ public class GameManager : MonoBehaviour {
 		{
 			if (enableBonusScore)
 			{
-				points = Mathf.FloorToInt(2 * points);
+				points = Mathf.FloorToInt(BonusScoreController.bonusMultiplier * points);
 			}
 
 			// add the score to the number above lane and hence main score
@@ -519,7 +519,7 @@ public class GameManager : MonoBehaviour {
 	{
 		// The int overload of Random.Range excludes the top, so this returns one of SOUND values
 		// 19 to 22.
-		return (SOUND)Random.Range(19,23);
+		return (SOUND)Random.Range((int)SOUND.ALARM_1, (int)SOUND.ALARM_5);
 	}
 
 	public void PlayCrash(float severity)
@@ -540,7 +540,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		// Picks among SOUND values 10 to 12; the top value is excluded.
-		SOUND crashSound = (SOUND)Random.Range(10,13);
+		SOUND crashSound = (SOUND)Random.Range((int)SOUND.CRASH_1, (int)SOUND.CRASH_4);
 
 		PlaySound(crashSound, true, volume);
 	}
@@ -553,7 +553,7 @@ public class GameManager : MonoBehaviour {
 			//only play shortly after a stop
 			if (Time.timeSinceLevelLoad - timeSinceStop < 0.25f) {
 				// Picks SOUND value 7 or 8.
-				SOUND skid = (SOUND)Random.Range(7, 9);
+				SOUND skid = (SOUND)Random.Range((int)SOUND.SKID_1, (int)SOUND.SKID_3);
 				PlaySound(skid);
 			}
 		}
@@ -590,7 +590,7 @@ public class GameManager : MonoBehaviour {
 	//alarm
 	public void PlayAlarm()
 	{
-		SOUND alarm = (SOUND)Random.Range(19,23);
+		SOUND alarm = (SOUND)Random.Range((int)SOUND.ALARM_1, (int)SOUND.ALARM_5);
 		PlaySound(alarm, 0.15f);
 	}
 

@@ -444,9 +444,9 @@ public class LaneController : MonoBehaviour {
 	private void AddPaidForVehicles() {
 		activeEmergencyVehicles = 0;
 		
-		VehicleController[] emergencyExtras = GameManager.Instance.VehicleControllers;
+		VehicleController[] paidForVehicles = GameManager.Instance.VehicleControllers;
 		
-		foreach(VehicleController vc in emergencyExtras) {
+		foreach(VehicleController vc in paidForVehicles) {
 			AddVehicle(vc);
 		}
 
@@ -478,8 +478,8 @@ public class LaneController : MonoBehaviour {
 	}
 	
 	private bool IsVehicleExcluded(ref VehicleController vehicle) {
-		foreach(VehicleController eVeh in excludedVehicles) {
-			if(eVeh.Equals(vehicle))
+		foreach(VehicleController excludedVehicle in excludedVehicles) {
+			if(excludedVehicle.Equals(vehicle))
 				return true;
 		}
 		return false;

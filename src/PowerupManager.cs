@@ -39,9 +39,9 @@ public class PowerupManager : MonoBehaviour
 		{
             // Random.Range with ints excludes the upper bound, giving 0 or 1, a 50/50 split
             // between 100 and 250 starting bombs, reported to Flurry.
-            int randomUpperLimit = Random.Range(0, 2);
+            int startingAmountGroup = Random.Range(0, 2);
 
-            if (randomUpperLimit == 0)
+            if (startingAmountGroup == 0)
             {
                 uses = 100;
             }

@@ -17,8 +17,7 @@ public class TaxiController : VehicleController
 	void Start () 
 	{
 		Initialise();
-		GameObject myBody = gameObject;
-		headlightFlasher = myBody.GetComponent<HeadlightFlasher>();
+		headlightFlasher = gameObject.GetComponent<HeadlightFlasher>();
 
 		if(isUnderLaneControl) //Start beeping if it is in the way
 		{

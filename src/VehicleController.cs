@@ -503,9 +503,7 @@ public class VehicleController : MonoBehaviour {
 				
 				if (other.gameObject.tag == "Vehicle") {
 					
-					int cp = other.contacts.Length;
-					
-					if (cp >= 1) {
+					if (other.contacts.Length >= 1) {
 						
 						if (cachedRigid != null) {
 							
