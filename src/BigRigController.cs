@@ -22,14 +22,14 @@ public class BigRigController : VehicleController
         }
     }
 
-	private void DetachTrailer(Vector3 collisionVelocity)
+	private void DetachTrailer(Vector3 collisionForce)
 	{
         // The truck collider takes the detached-trailer bounds before the trailer gets its own
         // body.
         mainBoxCollider.size = truckWithTrailerDetachedColliderBounds.size;
         mainBoxCollider.center = truckWithTrailerDetachedColliderBounds.center;
 
-        Rigidbody mainRigidBody = base.gameObject.GetComponent<Rigidbody>();
+        Rigidbody mainRigidBody = gameObject.GetComponent<Rigidbody>();
         trailer.transform.parent = null;
         Rigidbody trailerRigidBody = trailer.AddComponent<Rigidbody>();
         // Mass is split evenly, e.g. a 2000 truck leaves 1000 on the truck and 1000 on the
@@ -41,7 +41,7 @@ public class BigRigController : VehicleController
         trailerRigidBody.isKinematic = false;
 
 		// The same momentum vector is used as both force and torque.
-		trailerRigidBody.AddForce(collisionVelocity);
-		trailerRigidBody.AddTorque(collisionVelocity);
+		trailerRigidBody.AddForce(collisionForce);
+		trailerRigidBody.AddTorque(collisionForce);
 	}
 }

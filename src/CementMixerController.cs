@@ -14,7 +14,7 @@ public class CementMixerController : MonoBehaviour
 	
 	private void Awake ()
 	{
-        cachedTrans = base.transform;
+        cachedTrans = transform;
 	}
 
     void Start()

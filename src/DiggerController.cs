@@ -21,7 +21,7 @@ public class DiggerController : MonoBehaviour
 
 	void Start ()
 	{
-        cachedTrans = base.transform;
+        cachedTrans = transform;
         // time varies by ±20% per digger, e.g. 2 s becomes 1.6 to 2.4 s.
         time *= UnityEngine.Random.Range(0.8f, 1.2f);
 	}

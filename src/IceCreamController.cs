@@ -13,7 +13,7 @@ public class IceCreamController : MonoBehaviour
         // The ball collider starts off. EnableCollider turns it on later.
         sc = GetComponentInChildren<SphereCollider>();
         sc.enabled = false;
-        cachedTrans = base.transform;
+        cachedTrans = transform;
     }
 
     public void Hit()

@@ -143,9 +143,8 @@ public class JetcarController : MonoBehaviour
 			AS_loop.pitch = pitch;
 			// Volume falls with distance from z = 0, reaching zero at z = 60 ahead or z = -125
 			// behind and staying there, then divided by 3; z = 30 gives 0.5/3 ≈ 0.17.
-			int min = cachedTrans.position.z > 0 ? 60 : 125;
-			float minus = 3f;
-			AS_loop.volume = (Mathf.Max(0, 1 - Mathf.Abs(cachedTrans.position.z)/min))/minus;
+			int audibleDistance = cachedTrans.position.z > 0 ? 60 : 125;
+			AS_loop.volume = (Mathf.Max(0, 1 - Mathf.Abs(cachedTrans.position.z)/audibleDistance))/3f;
 		}
 	}
 }

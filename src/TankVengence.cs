@@ -16,7 +16,7 @@ public class TankVengence : MonoBehaviour
 	public Transform turret;
 	public Renderer muzzleFlash;	
 	
-	private bool targetNear;
+	private bool targetInRange;
 	private bool upright;
 	
 	// Use this for initialization
@@ -26,7 +26,7 @@ public class TankVengence : MonoBehaviour
 		canShoot = true;
 		shootTimesUp = false;
 		muzzleFlash.enabled = false;
-		targetNear = false;
+		targetInRange = false;
 		// The upper bound is exclusive, so 2, 3 or 4 shots.
 		shotsToTake = UnityEngine.Random.Range(2, 5);
 		upright = false;
@@ -36,7 +36,7 @@ public class TankVengence : MonoBehaviour
 	void Update () 
 	{
 		// Reset each frame so IsTargetting shows only this frame's result.
-		targetNear = false;
+		targetInRange = false;
 		upright = false;
 		
 		if ( target == null || turret == null || !canShoot )
@@ -56,7 +56,7 @@ public class TankVengence : MonoBehaviour
 			return;
 		}
 		
-		targetNear = true;
+		targetInRange = true;
 		
 		// The tank must be almost level, within about 8 degrees, to aim or shoot.
 		if(Vector3.Dot(transform.up, Vector3.up) < 0.99f)
@@ -102,7 +102,7 @@ public class TankVengence : MonoBehaviour
 			{
 				if(canShoot || shotsToTake > 0)
 				{
-					if(targetNear && upright)
+					if(targetInRange && upright)
 					{
 						return true;
 					}
