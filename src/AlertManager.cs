@@ -54,9 +54,9 @@ public class AlertManager : MonoBehaviour {
 
 	public event System.EventHandler alertButtonClicked;
 
-	public static void SetDelegate(System.EventHandler ehandler)
+	public static void SetDelegate(System.EventHandler handler)
 	{
-		Instance.alertButtonClicked += ehandler;
+		Instance.alertButtonClicked += handler;
 	}
 
 	public string actionTitle = null;

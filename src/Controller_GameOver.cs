@@ -67,15 +67,11 @@ public class Controller_GameOver : MonoBehaviour {
         started = true;
         currentStamp = go_score;
         
-        Transform tempT = go_score.transform;
-        Vector3 tempV = new Vector3(0, 0, 0);
         // Every panel starts at zero scale, hidden until StampScore scales it down from 10.
-        go_bonus.transform.localScale = tempV;
-        tempV = tempV;
-        go_cash.transform.localScale = tempV;
-        tempV = tempV;
-        go_damage.transform.localScale = tempV;
-        tempT.localScale = tempV;
+        go_bonus.transform.localScale = Vector3.zero;
+        go_cash.transform.localScale = Vector3.zero;
+        go_damage.transform.localScale = Vector3.zero;
+        go_score.transform.localScale = Vector3.zero;
     }
     private void OnEnable () {
 		// The first OnEnable runs before Start, so the stamp sequence starts only when the object

@@ -146,8 +146,7 @@ public class TextManager : MonoBehaviour
 				break;
 		}
 		
-		Color a = new Color(1,1,1,alpha / 255f);
-		text.Color = a;	
+		text.Color = new Color(1,1,1,alpha / 255f);
 	}
 	
 	public void ShowText(bool show, bool dismiss, string message)
@@ -170,8 +169,7 @@ public class TextManager : MonoBehaviour
 				alpha = 0;
 				text.Text = string.Empty;
 				
-				Color a = new Color(1,1,1,alpha);
-				text.Color = a;	
+				text.Color = new Color(1,1,1,alpha);
 			}
 			
 			state = State.Hide;

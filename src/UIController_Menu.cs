@@ -88,7 +88,7 @@ public class UIController_Menu : MonoBehaviour {
     /// </summary>
     private void MyAwake()
     {
-        int soundInt = (int)PlayerPrefs.GetInt("Sound");
+        int soundInt = PlayerPrefs.GetInt("Sound");
         soundOn = soundInt == 0 ? true : false;
         AudioListener.volume = Mathf.Abs(soundInt - 1);
 

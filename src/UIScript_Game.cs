@@ -34,13 +34,13 @@ public class UIScript_Game : MonoBehaviour {
 		
 		// Flips the stored flag between 0 and 1. Here 0 means sound on; a missing key reads as 0,
 		// which becomes 1 and so turns sound off.
-		int tempSound = Mathf.Abs( PlayerPrefs.GetInt("Sound")-1 );
+		int sound = Mathf.Abs( PlayerPrefs.GetInt("Sound")-1 );
 		
-		bool tmpSoundCheck = tempSound == 0 ? true : false;
-		AudioListener.volume = tmpSoundCheck ? 1 : 0;
-		PlayerPrefs.SetInt("Sound", tempSound);
+		bool soundOn = sound == 0 ? true : false;
+		AudioListener.volume = soundOn ? 1 : 0;
+		PlayerPrefs.SetInt("Sound", sound);
 		
-		if(tmpSoundCheck){
+		if(soundOn){
 			UIController_Game.Instance.GO_SoundOn.active = true;
 			UIController_Game.Instance.GO_SoundOff.active = false;
 		} else {			
@@ -48,7 +48,7 @@ public class UIScript_Game : MonoBehaviour {
 			UIController_Game.Instance.GO_SoundOff.active = true;
 		}
 		
-		NPFlurryController.ReportPieChartEvent("Gameplay Pause", "Action", "Sound " + (tmpSoundCheck ? "On" : "Off"));
+		NPFlurryController.ReportPieChartEvent("Gameplay Pause", "Action", "Sound " + (soundOn ? "On" : "Off"));
 	}
 	
 	private void Menu(){
@@ -82,15 +82,15 @@ public class UIScript_Game : MonoBehaviour {
 		MissionController.Instance.AdvanceCompletedMissions();
 		// Draws 0..100 inclusive, which gives 101 outcomes: Traditional 11, Classic 10, Historic
 		// 40 and Tourist 40.
-		int tempLevel = UnityEngine.Random.Range(0, 101);
+		int roll = UnityEngine.Random.Range(0, 101);
 		// These static flags are set before the load and tell the menu scene which panel to open
 		// after loading.
 		string levelLogic = "Menu_Traditional";
-		if(tempLevel<11){
+		if(roll<11){
 			levelLogic = "Menu_Traditional";
-		} else if (tempLevel<21){
+		} else if (roll<21){
 			levelLogic = "Menu_Classic";
-		} else if (tempLevel<61){
+		} else if (roll<61){
 			levelLogic = "Menu_Historic";
 		} else {
 			levelLogic = "Menu_Tourist";

@@ -214,8 +214,8 @@ public class UIScript_Menu : MonoBehaviour
 			}
 			// Random.Range with int bounds excludes the maximum, so the index is valid whenever
 			// the list is not empty. An empty list throws.
-			int tempIndex = UnityEngine.Random.Range(0, cityList.Count);
-			levelChoice = cityList[tempIndex].ToString();
+			int cityIndex = UnityEngine.Random.Range(0, cityList.Count);
+			levelChoice = cityList[cityIndex].ToString();
         }
 		
 		NPFlurryManager.Instance.StartTimer(NPFlurryManager.TimerType.MenuToGame);
