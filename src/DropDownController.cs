@@ -219,22 +219,22 @@ public class DropDownController : MonoBehaviour
 							{
 								// The upper bound leaves out the last item, so only affordable
 								// items are picked here.
-								var itemRand = closeItems[UnityEngine.Random.Range(0, closeItems.Count - 1)];
+								var randomItem = closeItems[UnityEngine.Random.Range(0, closeItems.Count - 1)];
 								
-								remarkDesc = string.Format("You can now unlock the {0}!", itemRand.presentableName);
+								remarkDesc = string.Format("You can now unlock the {0}!", randomItem.presentableName);
 								
-								SetShop(itemRand);	
+								SetShop(randomItem);	
 							}
 						}
 					}
 					else 
 					{
 						// No item was out of reach, so any gathered item can be unlocked now.
-						var itemRand = closeItems[UnityEngine.Random.Range(0, closeItems.Count)];
+						var randomItem = closeItems[UnityEngine.Random.Range(0, closeItems.Count)];
 						
-						remarkDesc = string.Format("You can now unlock the {0}!", itemRand.presentableName);
+						remarkDesc = string.Format("You can now unlock the {0}!", randomItem.presentableName);
 						
-						SetShop(itemRand);
+						SetShop(randomItem);
 					}
 				}
 			}

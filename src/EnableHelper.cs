@@ -54,12 +54,10 @@ public class EnableHelper : MonoBehaviour {
 			case Type.SoundOn:
 				// GetInt returns 0 when "Sound" was never saved, so with no setting the SoundOn
 				// element stays and SoundOff hides.
-				int setting = PlayerPrefs.GetInt("Sound");
-				if (setting != 0) { gameObject.active = false; }
+				if (PlayerPrefs.GetInt("Sound") != 0) { gameObject.active = false; }
 				break;
 			case Type.SoundOff:
-				int settingOn = PlayerPrefs.GetInt("Sound");
-				if (settingOn != 1) { gameObject.active = false; }
+				if (PlayerPrefs.GetInt("Sound") != 1) { gameObject.active = false; }
 				break;
 			case Type.Game_Continue:
 				// Start has not run yet on the first enable, so this hides the continue element
