@@ -348,7 +348,7 @@ public class ShopListController : MonoBehaviour
             vehicleSnappedItem = UnityEngine.Random.Range(0,vehicleItemPrefabs.Count);
         }
 
-        bool newYork = true;
+        bool pickRandomCity = true;
         for (int i = 0; i < cityItemPrefabs.Count; i++)
         {
             UIScript_ShopItem item;
@@ -359,7 +359,7 @@ public class ShopListController : MonoBehaviour
             if (item != null && item.LevelType == ShopItemHandler.Levels.NewYork)
             {
                 citySnappedItem = i;
-                newYork = false;
+                pickRandomCity = false;
                 break;
             }
             if (item != null)
@@ -370,7 +370,7 @@ public class ShopListController : MonoBehaviour
                 }
             }
         }
-        if (newYork)
+        if (pickRandomCity)
         {
             if (lockedItems.Count > 0)
             {
