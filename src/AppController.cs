@@ -119,12 +119,12 @@ public class AppController : MonoBehaviour
 
 		// The market is fixed by the field's initial value, so without an edit the Google id is
 		// always used.
-		switch((int)market)
+		switch(market)
 		{
-			case (int)Market.Google:
+			case Market.Google:
 				appID = "com.dallavo.trafficpanic4";
 				break;
-			case (int)Market.Amazon:
+			case Market.Amazon:
 				appID = "YOUR_AMAZON_APP_ID";
 				break;
 			default:

@@ -6,15 +6,15 @@ public class NPConverter {
 
 	public static ArrayList HashTableToArrayList(Hashtable hTable)
 	{
-		ArrayList temp = new ArrayList();
+		ArrayList values = new ArrayList();
 		
 		// Every key must be a boxed int, or the cast throws InvalidCastException. Values follow
 		// Hashtable enumeration order, not key order.
 		foreach(int key in hTable.Keys)
 		{
-			temp.Add(hTable[key]);
+			values.Add(hTable[key]);
 		}
-		return temp;
+		return values;
 	}
 
 	public static float ConvertToRadians(float angleInDegrees) {

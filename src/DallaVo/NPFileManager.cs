@@ -7,7 +7,7 @@ public class NPFileManager : MonoBehaviour {
 
 	public static string privateDirectory() {
 		
-		return Application.dataPath.ToString();
+		return Application.dataPath;
 	}
 
 	public static string GetiPhoneDocumentsPath() {
