@@ -170,29 +170,29 @@ public sealed class CameraManager : SingletonBase<CameraManager> {
 
                 float weight = 0.25f;
 
-                VehicleController vcontroller = collisionObjects[k].GetComponent<VehicleController>();
+                VehicleController vehicle = collisionObjects[k].GetComponent<VehicleController>();
 
-                if (vcontroller) {
+                if (vehicle) {
                     //all damaged cars have a higher weighting so that they are likely to be visible
-                    if (vcontroller.damage > 0) {
+                    if (vehicle.damage > 0) {
                         weight += 0.75f;
                     }
 
-                    RandomExplosion randExp = vcontroller.gameObject.GetComponent<RandomExplosion>();
-                    if (randExp != null && randExp.SetToExplode()) {
+                    RandomExplosion explosion = vehicle.gameObject.GetComponent<RandomExplosion>();
+                    if (explosion != null && explosion.SetToExplode()) {
                         weight += 100.0f;   //ensure we get the static cameras that focus on it
 
                         somethingToSee = true;
                     }
-                    if (vcontroller.isOnFire) {
+                    if (vehicle.isOnFire) {
                         weight += 5.0f;
                     }
 
-                    TankVengence tv = vcontroller.gameObject.GetComponent<TankVengence>();
-                    if (tv != null && tv.IsTargetting()) {
+                    TankVengence tank = vehicle.gameObject.GetComponent<TankVengence>();
+                    if (tank != null && tank.IsTargetting()) {
                         weight += 200.0f;
-                        if (tv.target) {
-                            averageLocation += tv.target.position * 150.0f;  //we do really wanna see him put the tank to use
+                        if (tank.target) {
+                            averageLocation += tank.target.position * 150.0f;  //we do really wanna see him put the tank to use
                             totalWeight += 150.0f;
                         }
 
