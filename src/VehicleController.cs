@@ -305,15 +305,15 @@ public class VehicleController : MonoBehaviour {
 		// An offset of zero keeps the Rigidbody's own centre of mass. Otherwise the offset is
 		// relative to the box collider's centre: -1 with a centre height of 0.8 puts it at -0.2.
 		if (centerOfGravityOffset != 0f) {
-			float cVal = 0f;
+			float colliderCentreY = 0f;
 			
-			BoxCollider bCol = GetComponent<BoxCollider>();
+			BoxCollider boxCollider = GetComponent<BoxCollider>();
 			
-			if (bCol != null) {
-				cVal = bCol.center.y;
+			if (boxCollider != null) {
+				colliderCentreY = boxCollider.center.y;
 			}
 			
-			cachedRigid.centerOfMass = new Vector3(0f, centerOfGravityOffset + cVal, 0f);
+			cachedRigid.centerOfMass = new Vector3(0f, centerOfGravityOffset + colliderCentreY, 0f);
 		}
 	}
 	
@@ -435,9 +435,9 @@ public class VehicleController : MonoBehaviour {
 				GetComponent<IceCreamController>().Hit();
 				break;
 			case VehicleType.CementMixer:
-				BoxCollider bCol = GetComponent<BoxCollider>();
-				bCol.size = new Vector3(6.5f, 6.7f, bCol.size.z);
-				bCol.center = new Vector3(0f, 3.15f, 0f);
+				BoxCollider boxCollider = GetComponent<BoxCollider>();
+				boxCollider.size = new Vector3(6.5f, 6.7f, boxCollider.size.z);
+				boxCollider.center = new Vector3(0f, 3.15f, 0f);
 				
 				GetComponent<CementMixerController>().Hit();
 				break;
@@ -690,24 +690,24 @@ public class VehicleController : MonoBehaviour {
 	#endregion
 	
 	public float GetHalfLength(bool frontHalf) {
-		BoxCollider boxCol = GetComponent<BoxCollider>();
+		BoxCollider boxCollider = GetComponent<BoxCollider>();
 		
 		// Front: (extent + front gap + centre z) × z scale. Back: (extent − centre z + rear gap) ×
 		// z scale. With extent 2, centre 0.5, front gap 1 and scale 1, the front gives 3.5.
-		float val = boxCol.extents.z;
+		float halfLength = boxCollider.extents.z;
 		
 		if (frontHalf) {
-			val += stopGapFront;
-			val += boxCol.center.z;
+			halfLength += stopGapFront;
+			halfLength += boxCollider.center.z;
 		}
 		else {
-			val -= boxCol.center.z;
-			val += stopGapBehind;
+			halfLength -= boxCollider.center.z;
+			halfLength += stopGapBehind;
 		}
 		
-		val *= transform.localScale.z;
+		halfLength *= transform.localScale.z;
 		
-		return val;
+		return halfLength;
 	}
 	
 	public void DestroyVehicle(bool noForce = false) {
