@@ -78,7 +78,7 @@ public class DelayedExplosion : MonoBehaviour
 		RandomExplosion explosion = gameObject.AddComponent<RandomExplosion>();
 
 		// Only a gas station asks the explosion to destroy the nearest vehicle.
-		bool destroyNearest = gasStation ? true : false;
+		bool destroyNearest = gasStation;
 
 		switch(explosionType)
 		{

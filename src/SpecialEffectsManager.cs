@@ -90,9 +90,7 @@ public class SpecialEffectsManager : MonoBehaviour
 
 	public GameObject CreateSteam(GameObject parentObject)
 	{
-		GameObject steams = (GameObject)Instantiate(steam, parentObject.transform.position, Quaternion.identity);
-
-		return steams;
+		return (GameObject)Instantiate(steam, parentObject.transform.position, Quaternion.identity);
 	}
 
 	public GameObject CreateVehicleSmoke(GameObject parentObject)
@@ -105,8 +103,7 @@ public class SpecialEffectsManager : MonoBehaviour
 
 			eligibleSmoke = false;
 			StartCoroutine(WaitForSmoke());
-			GameObject smoke = (GameObject)Instantiate(smokeVehicleEffect, parentObject.transform.position, Quaternion.identity);
-			return smoke;
+			return (GameObject)Instantiate(smokeVehicleEffect, parentObject.transform.position, Quaternion.identity);
 		}
 		return null;
 	}
@@ -128,7 +125,7 @@ public class SpecialEffectsManager : MonoBehaviour
 		// Assigning instance for the singleton
 		if (_instance == null) 
 		{
-			_instance = (SpecialEffectsManager)GetComponent<SpecialEffectsManager> ();
+			_instance = GetComponent<SpecialEffectsManager> ();
 		}		
 	}
 }
