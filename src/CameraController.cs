@@ -255,7 +255,7 @@ public class CameraController : MonoBehaviour {
 
             else {
                 StartCoroutine(WaitToChange(0.75f));
-                CameraManager.Instance.SetActiveCamera(0);
+                CameraManager.Instance.SetActiveCamera((int) CameraId.CamDefault);
                 SnapCamera();
             }
         }

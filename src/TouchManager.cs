@@ -97,9 +97,9 @@ public class TouchManager : MonoBehaviour {
 		else {
 			// The mouse always uses key "0", the same key as a touch down from the mouse position,
 			// so the lookup finds that touch.
-			string tempKey = string.Format("{0}", 0);
-			NPTouch npTouch = updateExistingTouchFromMouse(tempKey);
-			retVal = HandleTouch(npTouch, tempKey);
+			string touchKey = string.Format("{0}", 0);
+			NPTouch npTouch = updateExistingTouchFromMouse(touchKey);
+			retVal = HandleTouch(npTouch, touchKey);
 		}
 		return retVal;
 	}
@@ -125,9 +125,9 @@ public class TouchManager : MonoBehaviour {
 			 * Touches that are not stationary are updated and handled
 			 */
 			else if(touch.phase != TouchPhase.Stationary){
-				string tempKey = string.Format ("{0}", touch.fingerId);
-				NPTouch npTouch = updateExistingTouchFromTouch(touch, tempKey);
-				retVal = HandleTouch(npTouch, tempKey);
+				string touchKey = string.Format ("{0}", touch.fingerId);
+				NPTouch npTouch = updateExistingTouchFromTouch(touch, touchKey);
+				retVal = HandleTouch(npTouch, touchKey);
 			}
 		}
 		return retVal;
