@@ -22,8 +22,6 @@ public class HackAspectRatioShiftPosition : MonoBehaviour
 
     void Start ()
     {
-        float ratio = CurrentRatio;
-        Vector3 posShift = Vector3.zero;
 
         // Ratios from 0.6 to 0.7 fall in neither range and the item stays where it is; the shift
         // is applied once, at Start.

@@ -20,7 +20,7 @@ public class RotationWiggle : MonoBehaviour
 		#region Wiggle
 		// The step is this frame's change of amount * sin(timer), so the rotation swings up to
 		// amount degrees either side of the start at any frame rate; speed scales the rate.
-		transform.RotateAround(transform.position, aroundAxis, Mathf.Cos(timer) * (speed / 1) * amount * Time.deltaTime);
+		transform.RotateAround(transform.position, aroundAxis, Mathf.Cos(timer) * speed * amount * Time.deltaTime);
 		#endregion
 	}
 

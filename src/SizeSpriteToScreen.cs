@@ -17,13 +17,13 @@ public class SizeSpriteToScreen : MonoBehaviour
 		
 		// The first of Sprite, PackedSprite or UIBtnChangePanel found supplies the default size;
 		// with none of them the object is left alone.
-		Sprite s = GetComponent<Sprite>();
-		PackedSprite s2 = GetComponent<PackedSprite>();
+		Sprite sprite = GetComponent<Sprite>();
+		PackedSprite packedSprite = GetComponent<PackedSprite>();
 		UIBtnChangePanel ui = GetComponent<UIBtnChangePanel>();
 		
-		if (s == null)
+		if (sprite == null)
 		{
-			if (s2 ==  null)
+			if (packedSprite ==  null)
 			{
 				if (ui == null)
 				{
@@ -35,14 +35,14 @@ public class SizeSpriteToScreen : MonoBehaviour
 			}
 			else
 			{
-				width = s2.width;
-				height = s2.height;
+				width = packedSprite.width;
+				height = packedSprite.height;
 			}
 		}
 		else
 		{
-			width = s.width;
-			height = s.height;
+			width = sprite.width;
+			height = sprite.height;
 		}
 		
 		// Small screens scale further: a 480-wide screen with sizeHorizontally and 100 percent
@@ -76,15 +76,15 @@ public class SizeSpriteToScreen : MonoBehaviour
 			height = (height / 100f) * heightOffsetPercent;
 		}
 		
-		if (s != null)
+		if (sprite != null)
 		{
-			s.Setup(width, height, s.lowerLeftPixel, s.pixelDimensions);
+			sprite.Setup(width, height, sprite.lowerLeftPixel, sprite.pixelDimensions);
 		}
 		
 		// A PackedSprite takes priority over the button, so only one of them is set up.
-		if (s2 != null)
+		if (packedSprite != null)
 		{
-			s2.Setup(width, height);
+			packedSprite.Setup(width, height);
 		}
 		else if (ui != null)
 		{
