@@ -206,7 +206,7 @@ public class UIScript_Menu : MonoBehaviour
 			System.Collections.Generic.List<string> cityList = new System.Collections.Generic.List<string>();
             // Only the first six enum values are checked. RandomLevel and locked cities are
             // skipped.
-            for(int i=0;i<6;++i){
+            for(int i=0;i<(int)ShopItemHandler.Levels.MAX;++i){
                 ShopItemHandler.Levels cityKey = (ShopItemHandler.Levels)i;
 				if(cityKey != ShopItemHandler.Levels.RandomLevel && ShopItemHandler.Instance.IsLevelUnlocked(cityKey)){
 					cityList.Add(cityKey.ToString());
@@ -215,7 +215,7 @@ public class UIScript_Menu : MonoBehaviour
 			// Random.Range with int bounds excludes the maximum, so the index is valid whenever
 			// the list is not empty. An empty list throws.
 			int cityIndex = UnityEngine.Random.Range(0, cityList.Count);
-			levelChoice = cityList[cityIndex].ToString();
+			levelChoice = cityList[cityIndex];
         }
 		
 		NPFlurryManager.Instance.StartTimer(NPFlurryManager.TimerType.MenuToGame);
@@ -240,7 +240,7 @@ public class UIScript_Menu : MonoBehaviour
 		// The popup shows once per session, and only when no bonus time is left and more videos
 		// can still be watched.
 		if (!BonusScoreController.HasRemainingBonusTime && !hasShownMultiplierPopup && !ADManager.Instance.HasViewedMaxVideos) {
-			PopupController pc = PopupManager.Instance.CreatePopup(PopupManager.PopupType.Multiplier_Video, false, true);
+			PopupManager.Instance.CreatePopup(PopupManager.PopupType.Multiplier_Video, false, true);
 			PopupManager.Instance.CompletedBonusPopupNarrativeEvent += MadeDecisionOnWatchVideo;		
 			hasShownMultiplierPopup = true;
 		} else {
