@@ -68,10 +68,9 @@ public class PopupManager : MonoBehaviour
         else { controller.GO_LeftButton.SetActiveRecursively(true); }
         controller.GO_RightButton.SetActiveRecursively(true);
 
-        SpriteText rightBtn = controller.Txt_RightButton;
         // All description and button texts are blanked so unused fields from a previous type don't
         // show through.
-        controller.Txt_HalfDescription.Text = controller.Txt_QuaterDescription.Text = controller.Txt_FullDescription.Text = controller.Txt_LeftButton_Helvetica.Text = controller.Txt_LeftButton.Text = controller.Txt_RightButton_Helvetica.Text = rightBtn.Text = string.Empty;
+        controller.Txt_HalfDescription.Text = controller.Txt_QuaterDescription.Text = controller.Txt_FullDescription.Text = controller.Txt_LeftButton_Helvetica.Text = controller.Txt_LeftButton.Text = controller.Txt_RightButton_Helvetica.Text = controller.Txt_RightButton.Text = string.Empty;
         controller.Txt_FullDescription.SetCharacterSize(20);
         controller.PS_IconImage.PlayAnim(0);
         controller.PS_MainImage.gameObject.SetActive(true);
@@ -271,24 +270,24 @@ public class PopupManager : MonoBehaviour
                 controller.Offers_GO_RandomTextParent.SetActive(false);
 
                 // Same slot choice as Shop_Offer.
-                string items = PopupEvaluation.Instance.OfferedItem.name;
-                if (items == "Classic" || items == "Historic" || items == "Tourist")
+                string missedItem = PopupEvaluation.Instance.OfferedItem.name;
+                if (missedItem == "Classic" || missedItem == "Historic" || missedItem == "Tourist")
                 {
                     controller.PS_ShopImageOne.gameObject.SetActive(false);
                     controller.PS_ShopImageTwo.gameObject.SetActive(false);
-                    controller.PS_ShopImageThree.PlayAnim(items);
+                    controller.PS_ShopImageThree.PlayAnim(missedItem);
                 }
-                else if (items == "Tractor" || items == "Transporter" || items == "WhiteVan" || items == "Digger" || items == "FireworksTruck" || items == "JetCar" || items == "IceCreamVan" || items == "CementMixer")
+                else if (missedItem == "Tractor" || missedItem == "Transporter" || missedItem == "WhiteVan" || missedItem == "Digger" || missedItem == "FireworksTruck" || missedItem == "JetCar" || missedItem == "IceCreamVan" || missedItem == "CementMixer")
                 {
                     controller.PS_ShopImageOne.gameObject.SetActive(false);
                     controller.PS_ShopImageThree.gameObject.SetActive(false);
-                    controller.PS_ShopImageTwo.PlayAnim(items);
+                    controller.PS_ShopImageTwo.PlayAnim(missedItem);
                 }
                 else
                 {
                     controller.PS_ShopImageTwo.gameObject.SetActive(false);
                     controller.PS_ShopImageThree.gameObject.SetActive(false);
-                    controller.PS_ShopImageOne.PlayAnim(items);
+                    controller.PS_ShopImageOne.PlayAnim(missedItem);
                 }
 
                 controller.Offers_GO_RandomTextParent.SetActiveRecursively(true);
