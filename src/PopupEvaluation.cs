@@ -196,7 +196,7 @@ public class PopupEvaluation : MonoBehaviour {
                         updateType = !ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Classic);
 
                         // Just in case it is already unlocked
-                        if (!ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Classic))
+                        if (updateType)
                             offeredItem = ShopItemHandler.Instance.GetLevel(ShopItemHandler.Levels.Classic);
                     }
                     break;
@@ -207,7 +207,7 @@ public class PopupEvaluation : MonoBehaviour {
                         updateType = !ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Historic);
 
                         // Just in case it is already unlocked
-                        if (!ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Historic))
+                        if (updateType)
                             offeredItem = ShopItemHandler.Instance.GetLevel(ShopItemHandler.Levels.Historic);
                     }
                     break;
@@ -218,7 +218,7 @@ public class PopupEvaluation : MonoBehaviour {
                         updateType = !ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Tourist);
 
                         // Just in case it is already unlocked
-                        if (!ShopItemHandler.Instance.IsLevelUnlocked(ShopItemHandler.Levels.Tourist))
+                        if (updateType)
                             offeredItem = ShopItemHandler.Instance.GetLevel(ShopItemHandler.Levels.Tourist);
                     }
                     break;

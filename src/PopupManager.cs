@@ -205,27 +205,7 @@ public class PopupManager : MonoBehaviour
                 controller.Offers_GO_HiscoreTextParent.SetActive(false);
                 controller.Offers_GO_RandomTextParent.SetActive(false);
                 
-                // The item name picks which of three image slots is used: city levels in slot
-                // three, listed vehicles in slot two, anything else in slot one.
-                string item = PopupEvaluation.Instance.OfferedItem.name;
-                if (item == "Classic" || item == "Historic" || item == "Tourist")
-                {
-                    controller.PS_ShopImageOne.gameObject.SetActive(false);
-                    controller.PS_ShopImageTwo.gameObject.SetActive(false);
-                    controller.PS_ShopImageThree.PlayAnim(item);
-                }
-                else if (item == "Tractor" || item == "Transporter" || item == "WhiteVan" || item == "Digger" || item == "FireworksTruck" || item == "JetCar" || item == "IceCreamVan" || item == "CementMixer")
-                {
-                    controller.PS_ShopImageOne.gameObject.SetActive(false);
-                    controller.PS_ShopImageThree.gameObject.SetActive(false);
-                    controller.PS_ShopImageTwo.PlayAnim(item);
-                }
-                else
-                {
-                    controller.PS_ShopImageTwo.gameObject.SetActive(false);
-                    controller.PS_ShopImageThree.gameObject.SetActive(false);
-                    controller.PS_ShopImageOne.PlayAnim(item);
-                }
+                ShowOfferedItemImage(controller);
 
                 switch (PopupEvaluation.Instance.PopupType)
                 {
@@ -269,26 +249,7 @@ public class PopupManager : MonoBehaviour
                 controller.Offers_GO_HiscoreTextParent.SetActive(false);
                 controller.Offers_GO_RandomTextParent.SetActive(false);
 
-                // Same slot choice as Shop_Offer.
-                string missedItem = PopupEvaluation.Instance.OfferedItem.name;
-                if (missedItem == "Classic" || missedItem == "Historic" || missedItem == "Tourist")
-                {
-                    controller.PS_ShopImageOne.gameObject.SetActive(false);
-                    controller.PS_ShopImageTwo.gameObject.SetActive(false);
-                    controller.PS_ShopImageThree.PlayAnim(missedItem);
-                }
-                else if (missedItem == "Tractor" || missedItem == "Transporter" || missedItem == "WhiteVan" || missedItem == "Digger" || missedItem == "FireworksTruck" || missedItem == "JetCar" || missedItem == "IceCreamVan" || missedItem == "CementMixer")
-                {
-                    controller.PS_ShopImageOne.gameObject.SetActive(false);
-                    controller.PS_ShopImageThree.gameObject.SetActive(false);
-                    controller.PS_ShopImageTwo.PlayAnim(missedItem);
-                }
-                else
-                {
-                    controller.PS_ShopImageTwo.gameObject.SetActive(false);
-                    controller.PS_ShopImageThree.gameObject.SetActive(false);
-                    controller.PS_ShopImageOne.PlayAnim(missedItem);
-                }
+                ShowOfferedItemImage(controller);
 
                 controller.Offers_GO_RandomTextParent.SetActiveRecursively(true);
                 controller.Offers_Txt_Random.Text = "Are you sure you want to miss this one time offer?";
@@ -339,6 +300,33 @@ public class PopupManager : MonoBehaviour
         }
 
         return controller;
+    }
+
+    /// <summary>
+    /// The offered item's name picks which of three image slots is used: city levels in slot
+    /// three, listed vehicles in slot two, anything else in slot one.
+    /// </summary>
+    private void ShowOfferedItemImage(PopupController controller)
+    {
+        string item = PopupEvaluation.Instance.OfferedItem.name;
+        if (item == "Classic" || item == "Historic" || item == "Tourist")
+        {
+            controller.PS_ShopImageOne.gameObject.SetActive(false);
+            controller.PS_ShopImageTwo.gameObject.SetActive(false);
+            controller.PS_ShopImageThree.PlayAnim(item);
+        }
+        else if (item == "Tractor" || item == "Transporter" || item == "WhiteVan" || item == "Digger" || item == "FireworksTruck" || item == "JetCar" || item == "IceCreamVan" || item == "CementMixer")
+        {
+            controller.PS_ShopImageOne.gameObject.SetActive(false);
+            controller.PS_ShopImageThree.gameObject.SetActive(false);
+            controller.PS_ShopImageTwo.PlayAnim(item);
+        }
+        else
+        {
+            controller.PS_ShopImageTwo.gameObject.SetActive(false);
+            controller.PS_ShopImageThree.gameObject.SetActive(false);
+            controller.PS_ShopImageOne.PlayAnim(item);
+        }
     }
 
     /// <summary>
