@@ -11,6 +11,7 @@ namespace Game.Tests
 	public class MissionTests
 	{
 		static int Coins() { return PlayerPrefs.GetInt("CurrencyManager_Currency"); }
+		static int[] Slots() { return new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") }; }
 
 		// A player whose third slot has run through missions 2 to 8: slots hold 0 ("Pass 10 cars", 500 coins),
 		// 1 ("Use 5 taplosives", 500) and 9, so a completed slot is refilled by mission 10 (1000 coins):
@@ -97,7 +98,7 @@ namespace Game.Tests
 			int coins = Coins();
 			Command(exit);
 			Assert.Equal(coins + 500, Coins());
-			Assert.Equal(new[] { 0, 10, 9 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+			Assert.Equal(new[] { 0, 10, 9 }, Slots());
 		}
 
 		// A save at the end of the set: slots 0 to 2, the first a car short, every other mission done. The first is paid
@@ -128,7 +129,7 @@ namespace Game.Tests
 			Assert.Equal(coins, Coins());
 			typeof(MissionSystem).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			MissionSystem.Initialize();
-			Assert.Equal(new[] { -1, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+			Assert.Equal(new[] { -1, 1, 2 }, Slots());
 			Assert.False(MissionSystem.GetMissionComplete(0));
 		}
 
@@ -211,7 +212,7 @@ namespace Game.Tests
 			// With every mission done, advancing starts the whole set again.
 			foreach (Mission m in MissionData.Data) m.StoreAsCompleted();
 			MissionSystem.AdvanceMission(0);
-			Assert.Equal(new[] { 0, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+			Assert.Equal(new[] { 0, 1, 2 }, Slots());
 			Assert.Equal(0, PlayerPrefs.GetInt(MissionData.Data[0].Name));
 			Assert.False(MissionSystem.GetMissionComplete(1));
 
@@ -219,7 +220,7 @@ namespace Game.Tests
 			foreach (Mission m in MissionData.Data.Skip(3)) m.StoreAsCompleted();
 			MissionData.Data[0].StoreAsCompleted();
 			MissionSystem.AdvanceMission(0);
-			Assert.Equal(new[] { -1, 1, 2 }, new[] { PlayerPrefs.GetInt("ActiveMissionIndex1"), PlayerPrefs.GetInt("ActiveMissionIndex2"), PlayerPrefs.GetInt("ActiveMissionIndex3") });
+			Assert.Equal(new[] { -1, 1, 2 }, Slots());
 			Assert.Equal(1, PlayerPrefs.GetInt(MissionData.Data[5].Name));
 			Assert.Equal(MissionSystem.TotalCount - 2, MissionSystem.CompletedCount);
 		}
