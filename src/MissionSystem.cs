@@ -289,9 +289,9 @@ public static class MissionSystem {
     }
 
     /// <summary>
-    /// Clears every mission's completion flag and progress, including ones outside the original set, and fills
-    /// slots with the first three missions. It assumes MissionData.Data holds at least three
-    /// entries.
+    /// Clears every mission's completion flag and progress, including ones outside the original
+    /// set, and fills slots with the first three missions. It assumes MissionData.Data holds at
+    /// least three entries.
     /// </summary>
     private static void StartMissionsFromStart() {
         activeMissionIndex1 = 0;
@@ -529,9 +529,8 @@ public static class MissionSystem {
 
     /// <summary>
     /// Replaces the given slot with the first incomplete mission held by no slot, or empties it when
-    /// none is left. The caller should
-    /// pass a slot whose mission is already stored as completed, or that mission will be offered
-    /// again later.
+    /// none is left. The caller should pass a slot whose mission is already stored as completed, or
+    /// that mission will be offered again later.
     /// </summary>
     public static void AdvanceMission(int index) {
         bool missionsCompleted = true;
